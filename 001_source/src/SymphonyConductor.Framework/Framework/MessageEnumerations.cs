@@ -1,0 +1,21 @@
+namespace Symphony.Conductor.Framework
+{
+	/// <summary>
+	/// Service Listener Name tags
+	/// </summary>
+	public enum ViewModelMessages
+	{
+        PerformAction,
+        CloseApp,
+        CloseAppRegardless
+	}
+
+    /// <summary>
+    /// Used in various SymphonySorter and CollectionViewSource items.
+    /// </summary>
+    public enum SynergySortOrder
+    {
+        Ascending,
+        Descending
+    }
+}

@@ -1,0 +1,5 @@
+namespace Symphony.Conductor.Model
+{
+	public delegate void SyncDataChangedEventHandler(string fieldName);
+	
+}

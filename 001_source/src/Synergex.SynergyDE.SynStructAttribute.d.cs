@@ -1,0 +1,9 @@
+namespace Synergex.SynergyDE
+{
+	internal sealed class SynArray0Attribute : System.Attribute
+	{
+		public SynArray0Attribute()
+		{
+		}
+	}
+}

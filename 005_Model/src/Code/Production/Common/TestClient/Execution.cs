@@ -1,0 +1,135 @@
+namespace Symphony.Harmony.Client {
+    using Symphony.Harmony.Core.Tracing;
+    using Microsoft.ServiceBus;
+    using System;
+    using System.IO;
+    using System.Runtime.Serialization.Json;
+    using System.Text;
+    using System.ServiceModel;
+    using System.ServiceModel.Description;
+    using System.Threading.Tasks;
+    using System.Net.Http;
+    using System.Diagnostics;
+
+    public class Execution {
+        DBConnector mConnector;
+        bool mDoInProcess = false;
+
+        public Execution(DBConnector connector) {
+            mConnector = connector;
+        }
+
+        public Execution(DBConnector connector, bool doInProcess) {
+            mConnector = connector;
+        }
+
+        public async Task<string> Call(string clientID, string jsonRequest) {
+            String result;
+
+            if (mDoInProcess) {
+                Symphony.Harmony.Server.Execution execution = new Symphony.Harmony.Server.Execution();
+                Symphony.Harmony.Model.Matrix_Data xsd_dat_ref = new Symphony.Harmony.Model.Matrix_Data();
+                result = execution.Call(clientID, jsonRequest, ref xsd_dat_ref, false, null);
+            } else {
+                result = await doCall("{\"CallingClientGUID\":\"" + clientID + "\",\"CoreParserObject\":\"" + jsonRequest + "\"}");
+            }
+            return result;
+        }
+
+        public async Task<string> Call(string clientID, MemoryStream bsonRequest) {
+			String result;
+
+            result = await doCall("{\"CallingClientGUID\":\"" + clientID + "\",\"InBinaryMode\":\"True\",\"CoreParserObject\":\"" + Convert.ToBase64String(bsonRequest.ToArray()) + "\"}");
+            return result;
+        }
+
+        private async Task<string> doCall(string request) {
+            String jsonCommand = request;
+            String result;
+            String toServer = "";
+
+            result = "";
+            try {
+				HostServiceType serverType = mConnector.ServerType;
+				switch (serverType) {
+					case HostServiceType.ConsoleServerWeb:
+					case HostServiceType.ServiceServerWeb:
+                        Debug.WriteLine("(JSON)Server type call (WEB) : " + TraceInstance.FormatDateTime(mConnector));
+						toServer = "http://" + mConnector.DBServer + "/SymphonyBridgeServer/ExecuteCommand";
+                        result = await makeRemoteWebCall(mConnector, toServer, jsonCommand, mConnector.WaitTimeInSeconds);
+						break;
+					case HostServiceType.ConsoleServerTcp:
+					case HostServiceType.ServiceServerTcp:
+                        Debug.WriteLine("(JSON)Server type call (TCP) : " + TraceInstance.FormatDateTime(mConnector));
+						toServer = "net.tcp://" + mConnector.DBServer + "/SymphonyBridgeService";
+                        result = await makeRemoteTcpCall(mConnector, toServer, jsonCommand, mConnector.WaitTimeInSeconds);
+						break;
+					case HostServiceType.RelayServer:
+                        Debug.WriteLine("(JSON)Server type call (Relay) : " + TraceInstance.FormatDateTime(mConnector));
+                        toServer = mConnector.DBServer;
+						result = await makeRelayCall(mConnector, toServer, mConnector.DBServerKey, jsonCommand, mConnector.WaitTimeInSeconds);
+						break;
+					case HostServiceType.IISServer:
+                        Debug.WriteLine("(JSON)Server type call (IIS) : " + TraceInstance.FormatDateTime(mConnector));
+						toServer = "http://" + mConnector.DBServer + "/SymphonyBridgeServer.svc/ExecuteCommand";
+						break;
+				}
+			} catch (AggregateException aggEx) {
+				throw new DataException("HARMONY-NOTSERVER", "No Symphony Bridge Server can be located");
+			}
+			mConnector.DBUserName = string.Empty;
+			mConnector.DBPassword = string.Empty;
+			mConnector.DBAuthToken = string.Empty;
+			return result;
+		}
+
+		private static async Task<String> makeRemoteWebCall(DBConnector connector, String toServer, String jsonCommand, int waitTime) {
+			using (HttpClient httpClient = new HttpClient()) {
+				httpClient.Timeout = new System.TimeSpan(0, 0, 0, waitTime, 0);
+
+                ByteArrayContent buffer = new ByteArrayContent(UTF8Encoding.UTF8.GetBytes(jsonCommand));
+                HttpResponseMessage response = await httpClient.PostAsync(toServer, buffer);
+                String responseHTML = await response.Content.ReadAsStringAsync();
+                return responseHTML;
+			}
+		}
+
+		private static async Task<String> makeRemoteTcpCall(DBConnector connector, String toServer, String jsonCommand, int waitTime) {
+			try {
+				NetTcpBinding tcpBinding = new NetTcpBinding();
+				tcpBinding.MaxReceivedMessageSize = 65536000;
+				ChannelFactory<ISymphonyBridgeServiceChannel> channelFactory = new ChannelFactory<ISymphonyBridgeServiceChannel>(tcpBinding, toServer);
+				channelFactory.Endpoint.Behaviors.Add(new UseDefaultDNSMachineNameBehavior());
+				ISymphonyBridgeServiceChannel exeCmdChannel = channelFactory.CreateChannel();
+				byte[] messageBytes = Encoding.UTF8.GetBytes(jsonCommand);
+				MemoryStream messageStream = new MemoryStream(messageBytes);
+				Stream responseStream = exeCmdChannel.ExecuteCommand(messageStream);
+				StreamReader reader = new StreamReader(responseStream, System.Text.Encoding.Unicode);
+                String responseHTML = reader.ReadToEnd();
+                return responseHTML;
+			} catch (AggregateException aggEx) {
+				throw aggEx.InnerExceptions[0];
+			}
+		}
+
+		private static async Task<String> makeRelayCall(DBConnector connector, String toServer, String serverKey, String jsonCommand, int waitTime) {
+			try {
+				NetTcpRelayBinding tcpBinding = new NetTcpRelayBinding();
+				tcpBinding.MaxReceivedMessageSize = 65536000;
+				ChannelFactory<SymphonyBridgeServerCore.Interface.ISymphonyBridgeService> channelFactory = new ChannelFactory<SymphonyBridgeServerCore.Interface.ISymphonyBridgeService>(tcpBinding, new EndpointAddress(Microsoft.ServiceBus.ServiceBusEnvironment.CreateServiceUri("sb", toServer, "SymphonyBridgeService")));
+                TransportClientEndpointBehavior transportClientEndpointBehavior = new TransportClientEndpointBehavior();
+                transportClientEndpointBehavior.TokenProvider = Microsoft.ServiceBus.TokenProvider.CreateSharedAccessSignatureTokenProvider("RootManageSharedAccessKey", serverKey);
+				channelFactory.Endpoint.Behaviors.Add(transportClientEndpointBehavior);
+				SymphonyBridgeServerCore.Interface.ISymphonyBridgeService exeCmdChannel = channelFactory.CreateChannel();
+				byte[] messageBytes = Encoding.UTF8.GetBytes(jsonCommand);
+				MemoryStream messageStream = new MemoryStream(messageBytes);
+				Stream responseStream = exeCmdChannel.ExecuteCommand(messageStream);
+				StreamReader reader = new StreamReader(responseStream);
+                String responseHTML = reader.ReadToEnd();
+                return responseHTML;
+			} catch (AggregateException aggEx) {
+				throw aggEx.InnerExceptions[0];
+			}
+        }
+    }
+}

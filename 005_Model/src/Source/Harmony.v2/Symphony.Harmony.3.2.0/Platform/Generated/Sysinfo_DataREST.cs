@@ -1,0 +1,486 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using Newtonsoft.Json;
+using System.Runtime.InteropServices;
+using System.Reflection;
+using Synergex.SynergyDE;
+using Symphony.Conductor.Converters;
+using Symphony.Conductor.Model;
+using Symphony.Harmony.Model;
+
+namespace Symphony.Harmony.Model {
+  /// <summary>
+  /// JSON serializable version of sysinfo (Sysinfo_Data.cs).
+  /// </summary>
+  [JsonObject(MemberSerialization.OptIn)]
+  public class Sysinfo_DataREST : DataObjectBase {
+    #region Private Variables
+
+    private string mFieldList;
+    
+    
+    /// <summary>
+    /// Field converter
+    /// </summary>
+    private SynergyDecimalDateConverter mDateConveter;
+    /// <summary>
+    /// Field converter
+    /// </summary>
+    private SynergyAlphaConverter mAlphaConveter;
+    /// <summary>
+    /// Field converter
+    /// </summary>
+    private SynergyDecimalConverter mDecimalConveter;
+    /// <summary>
+    /// Field converter
+    /// </summary>
+    private SynergyImpliedDecimalConverter mImpliedDecimalConveter;
+    /// <summary>
+    /// Field converter
+    /// </summary>
+    private SynergyIntConverter mIntegerConveter;
+    /// <summary>
+    /// Field converter
+    /// </summary>
+    private SynergyLongConverter mLongConveter;
+    /// <summary>
+    /// Field converter
+    /// </summary>
+    private SynergyAlphaYNConverter mAlphaYNConveter;
+
+    #endregion
+    #region Public Fields
+    public static List<MemberInfo> SynergyMemberInfo;
+
+    
+    /// <summary>
+    /// Native memory pointer that holds all the Synergy data
+    /// </summary>
+    public IntPtr recordPointer;
+    /// <summary>
+    /// Provides access to Synergy data
+    /// </summary>
+    public SysinfoRecordAccessor accessor;
+
+    #endregion
+    #region Initialization Methods
+    
+    /// <summary>
+    /// initialize field converters
+    /// </summary>
+    public void InitConverters(int pos,int len,int flg) {
+
+      mDateConveter = new SynergyDecimalDateConverter();
+      mAlphaConveter = new SynergyAlphaConverter();
+      mDecimalConveter = new SynergyDecimalConverter();
+      mImpliedDecimalConveter = new SynergyImpliedDecimalConverter();
+      mIntegerConveter = new SynergyIntConverter();
+      mLongConveter = new SynergyLongConverter();
+      mAlphaYNConveter = new SynergyAlphaYNConverter();
+    }
+    
+    /// <summary>
+    /// Main constructor, allocates Synergy memory and initializes data
+    /// </summary>
+    public Sysinfo_DataREST() {
+      if ( recordPointer == IntPtr.Zero )
+      {
+        AllocateRecord();
+        accessor = new SysinfoRecordAccessor(ref SysUtil2.MakeRef<SysinfoRecordBuffer>(recordPointer));
+        InitConverters(0,56,3);
+      }
+      mFieldList = String.Empty;
+      if ( SynergyMemberInfo == null )
+      {
+        this.DefineSerialiazableDataElements(null);
+      }
+    }
+    
+    /// <summary>
+    /// Constructor based on a string
+    /// </summary>
+    /// <param name="SynRec">String to initialize data with</param>
+    public Sysinfo_DataREST([In] string SynRec) {
+      if ( recordPointer == IntPtr.Zero )
+      {
+        AllocateRecord();
+        accessor = new SysinfoRecordAccessor(ref SysUtil2.MakeRef<SysinfoRecordBuffer>(recordPointer));
+        InitConverters(0,56,3);
+      }
+      mFieldList = String.Empty;
+      SynergyRecord = SynRec;
+      if ( SynergyMemberInfo == null )
+      {
+        this.DefineSerialiazableDataElements(null);
+      }
+    }
+    
+    /// <summary>
+    /// Init this proxy with server object.
+    /// </summary>
+    /// <param name="inputObject">The server object to read data from</param>
+    public void PutServerObject([In] Sysinfo_Data inputObject) {
+
+      SynergyRecord = inputObject.SynergyRecord;
+    }
+    #endregion
+    #region MMR Initialization Methods
+    
+    /// <summary>
+    /// Create field structure. 
+    /// </summary>
+    /// <param name="fieldList">List of fields to include in structure</param>
+    public void DefineSerialiazableDataElements([In] List<string> fieldList) {
+      if ( SynergyMemberInfo == null )
+      {
+        SynergyMemberInfo = new List<MemberInfo>();
+      }
+      else
+      {
+        SynergyMemberInfo.Clear();
+      }
+      Type classRef = typeof(Sysinfo_DataREST);
+      if ( fieldList == null )
+      {
+        SynergyMemberInfo.Add(classRef.GetRuntimeProperty("Api_verion") as MemberInfo);
+        SynergyMemberInfo.Add(classRef.GetRuntimeProperty("Framework_verison") as MemberInfo);
+        SynergyMemberInfo.Add(classRef.GetRuntimeProperty("Synergy_version") as MemberInfo);
+        SynergyMemberInfo.Add(classRef.GetRuntimeProperty("Catalogue_exposed") as MemberInfo);
+        SynergyMemberInfo.Add(classRef.GetRuntimeProperty("Authentication_enabled") as MemberInfo);
+        SynergyMemberInfo.Add(classRef.GetRuntimeProperty("Current_domain_count") as MemberInfo);
+      }
+      else
+      {
+        foreach ( String field in fieldList )
+        {
+          SynergyMemberInfo.Add(classRef.GetRuntimeProperty(SysUtil.RelRange(field, 1, 1) + SysUtil.AbsRange(field, 2, field.Length).ToLower()) as MemberInfo);
+        }
+      }
+    }
+    #endregion
+    #region MMR Properties
+    
+    [JsonProperty]
+    public string Api_verion {
+      get
+      {
+        return (String) mAlphaConveter.Convert(((AlphaDesc) ((VariantDesc) accessor.MainHolder.mSysinfo_main.str_api_verion).ValueCopy()), null, null, null);
+      }
+      [param: In]
+      set
+      {
+        accessor.MainHolder.mSysinfo_main.str_api_verion.Store((AlphaDesc) mAlphaConveter.ConvertBack(value, null, null, null));
+        if ( mFieldList.Length == 0 ) 
+        {
+          mFieldList = mFieldList + "Api_verion";
+        }
+        else
+        {
+          mFieldList = mFieldList + "," + "Api_verion";
+        }
+      }
+    }
+    
+    [JsonProperty]
+    public string Framework_verison {
+      get
+      {
+        return (String) mAlphaConveter.Convert(((AlphaDesc) ((VariantDesc) accessor.MainHolder.mSysinfo_main.str_framework_verison).ValueCopy()), null, null, null);
+      }
+      [param: In]
+      set
+      {
+        accessor.MainHolder.mSysinfo_main.str_framework_verison.Store((AlphaDesc) mAlphaConveter.ConvertBack(value, null, null, null));
+        if ( mFieldList.Length == 0 ) 
+        {
+          mFieldList = mFieldList + "Framework_verison";
+        }
+        else
+        {
+          mFieldList = mFieldList + "," + "Framework_verison";
+        }
+      }
+    }
+    
+    [JsonProperty]
+    public string Synergy_version {
+      get
+      {
+        return (String) mAlphaConveter.Convert(((AlphaDesc) ((VariantDesc) accessor.MainHolder.mSysinfo_main.str_synergy_version).ValueCopy()), null, null, null);
+      }
+      [param: In]
+      set
+      {
+        accessor.MainHolder.mSysinfo_main.str_synergy_version.Store((AlphaDesc) mAlphaConveter.ConvertBack(value, null, null, null));
+        if ( mFieldList.Length == 0 ) 
+        {
+          mFieldList = mFieldList + "Synergy_version";
+        }
+        else
+        {
+          mFieldList = mFieldList + "," + "Synergy_version";
+        }
+      }
+    }
+    
+    [JsonProperty]
+    public bool Catalogue_exposed {
+      get
+      {
+        return SysUtil2.MakeRef<SysinfoRecordBuffer>(recordPointer).MainLayout.mSysinfo_main.str_catalogue_exposed;
+      }
+      [param: In]
+      set
+      {
+        SysUtil2.MakeRef<SysinfoRecordBuffer>(recordPointer).MainLayout.mSysinfo_main.str_catalogue_exposed = value;
+        if ( mFieldList.Length == 0 ) 
+        {
+          mFieldList = mFieldList + "Catalogue_exposed";
+        }
+        else
+        {
+          mFieldList = mFieldList + "," + "Catalogue_exposed";
+        }
+      }
+    }
+    
+    [JsonProperty]
+    public bool Authentication_enabled {
+      get
+      {
+        return SysUtil2.MakeRef<SysinfoRecordBuffer>(recordPointer).MainLayout.mSysinfo_main.str_authentication_enabled;
+      }
+      [param: In]
+      set
+      {
+        SysUtil2.MakeRef<SysinfoRecordBuffer>(recordPointer).MainLayout.mSysinfo_main.str_authentication_enabled = value;
+        if ( mFieldList.Length == 0 ) 
+        {
+          mFieldList = mFieldList + "Authentication_enabled";
+        }
+        else
+        {
+          mFieldList = mFieldList + "," + "Authentication_enabled";
+        }
+      }
+    }
+    
+    [JsonProperty]
+    public int Current_domain_count {
+      get
+      {
+        return (int) mIntegerConveter.Convert(((IntegerDesc) ((VariantDesc) accessor.MainHolder.mSysinfo_main.str_current_domain_count).ValueCopy()), null, null, null);
+      }
+      [param: In]
+      set
+      {
+        accessor.MainHolder.mSysinfo_main.str_current_domain_count.Store((IntegerDesc) mIntegerConveter.ConvertBack(value, null, null, null));
+        if ( mFieldList.Length == 0 ) 
+        {
+          mFieldList = mFieldList + "Current_domain_count";
+        }
+        else
+        {
+          mFieldList = mFieldList + "," + "Current_domain_count";
+        }
+      }
+    }
+    #endregion
+    #region Properties
+
+    public override string SynergyRecord{
+        get { return ((VariantDesc) accessor.MainHolder.mSysinfo_main.FullRecord).ToString(); }
+        [param: In] set { ((VariantDesc) accessor.MainHolder.mSysinfo_main.FullRecord).Store(value); }
+    }
+    #endregion
+    #region Validation methods
+    
+    /// <summary>
+    /// Validate the various members of this class for proper values (min > max for example)
+    /// </summary>
+    public override void InitialValidateData() {
+    }
+    #endregion
+    #region Focus methods
+    
+    /// <summary>
+    /// Set focus to a field based on its name
+    /// </summary>
+    /// <param name="fieldName">Field name to set focus to</param>
+    public override void SetFieldFocusFlag([In] string fieldName) {
+    }
+    #endregion
+    #region Protected and Private Methods
+
+    /// <summary>
+    /// Size of the Synergy data structure
+    /// </summary>
+    public override int StructureSize {
+      get { return 52; }
+    }
+
+    /// <summary>
+    /// Allocate native memory for the record and clear it
+    /// </summary>
+    private void AllocateRecord() {
+      recordPointer = SysRoutines.malloc2(56);
+      SysUtil2.MakeRef<SysinfoRecordBuffer>(recordPointer) = default(SysinfoRecordBuffer);
+    }
+
+    /// <summary>
+    /// Release the native record memory
+    /// </summary>
+    ~Sysinfo_DataREST() {
+      SysRoutines.free2(recordPointer, 56);
+    }
+    #endregion
+    #region Accessors
+    
+    /// <summary>
+    /// Returns a list of fields used when configuring this DataREST object
+    /// </summary>
+    public string FieldList {
+      get { return mFieldList; }
+    }
+    #endregion
+
+    [SynRecord(md=-2147483648, sz=52, of=0, df=262160, nm="Symphony.Harmony.Model.Sysinfo_DataREST.#1")]
+    public sealed class SysinfoMainHolder
+    {
+      [SynLoad(tp=44, of=0, tn="Symphony.Harmony.Model.STRSysinfo", ac=1)]
+      public SysInfo mSysinfo_main;
+
+      public SysinfoMainHolder(ref SysinfoMainLayout ptr)
+      {
+        IntPtr mappedAddress = SysUtil2.MakePtr<SysinfoMainLayout>(ref ptr);
+        mSysinfo_main = new SysInfo(ref ptr.mSysinfo_main);
+      }
+
+    }
+    public sealed class SysinfoRecordAccessor
+    {
+      public SysinfoMainHolder MainHolder;
+
+      public SysinfoRecordAccessor(ref SysinfoRecordBuffer sn)
+      {
+        this.MainHolder = new SysinfoMainHolder(ref sn.MainLayout);
+      }
+
+    }
+    [SynRecord(md=-2147483648, sz=52, of=0, df=262160, nm="Symphony.Harmony.Model.Sysinfo_DataREST.#1")]
+    [StructLayout(LayoutKind.Explicit, Size=52)]
+    public struct SysinfoMainLayout
+    {
+      [FieldOffset(0)]
+      public SysinfoStructure mSysinfo_main;
+    }
+    [StructLayout(LayoutKind.Explicit, Size=56)]
+    public struct SysinfoRecordBuffer
+    {
+      [FieldOffset(0)]
+      public SysinfoMainLayout MainLayout;
+    }
+  }
+
+  /// <summary>
+  /// Web service interface structure.
+  /// </summary>
+  [SynStruct(md=128, sz=804, nm="Symphony.Harmony.Model.STRTable")]
+  public sealed partial class TableRecord:IStructWrapper<TableRecord>
+  {
+    public AlphaDesc FullRecord;
+    public static AlphaDesc FullRecordRelative;
+    [SynLoad(rt=16, tp=1, sz=200, of=604)]
+    public AlphaDesc str_tablespec;
+    public static AlphaDesc TableSpecRelative;
+    [SynLoad(rt=16, tp=1, sz=200, of=404)]
+    public AlphaDesc str_restablename;
+    public static AlphaDesc RestTableNameRelative;
+    [SynLoad(rt=16, tp=1, sz=200, of=200)]
+    public AlphaDesc str_fullyqualifiedname;
+    public static AlphaDesc FullyQualifiedNameRelative;
+    [SynLoad(rt=16, tp=1, sz=100, of=100)]
+    public AlphaDesc str_assemblyname;
+    public static AlphaDesc AssemblyNameRelative;
+    [SynLoad(rt=16, tp=1, sz=100, of=0)]
+    public AlphaDesc str_name;
+    public static AlphaDesc NameRelative;
+    IntPtr dataPointer;
+
+    public static void ResetStatics()
+    {
+    }
+
+    public TableRecord()
+    {
+    }
+
+    public TableRecord(ref TableStructure ptr)
+    {
+      IntPtr mappedAddress = SysUtil2.MakePtr<TableStructure>(ref ptr);
+      this.InitDescr(mappedAddress, 0);
+      this.InitBuffer(0, 804, 3);
+    }
+
+    public static TableRecord Create(ref TableStructure ptr)
+    {
+      IntPtr mappedAddress;
+      TableRecord retVal = new TableRecord();
+      mappedAddress = SysUtil2.MakePtr<TableStructure>(ref ptr);
+      retVal.InitDescr(mappedAddress, 0);
+      return retVal;
+    }
+
+    /// <summary>
+    /// Initialize the descriptors
+    /// </summary>
+    /// <param name="ptr">The address of the data in memory that we are mapping into</param>
+    public unsafe void InitDescr(IntPtr ptr, Int32 offs)
+    {
+      FullRecord = new AlphaDesc(ptr, offs, 804);
+      str_tablespec = new AlphaDesc(ptr, 604 + offs, 200);
+      str_restablename = new AlphaDesc(ptr, 404 + offs, 200);
+      str_fullyqualifiedname = new AlphaDesc(ptr, 200 + offs, 200);
+      str_assemblyname = new AlphaDesc(ptr, 100 + offs, 100);
+      str_name = new AlphaDesc(ptr, 0 + offs, 100);
+      dataPointer = new IntPtr((byte*) ptr + offs);
+    }
+
+    public void InitApply()
+    {
+      this.InitBuffer(0, 804, 3);
+    }
+
+    static TableRecord()
+    {
+      TableRecord.FullRecordRelative = AlphaDesc.CreateRelative(0, 804);
+      TableRecord.TableSpecRelative = AlphaDesc.CreateRelative(604, 200);
+      TableRecord.RestTableNameRelative = AlphaDesc.CreateRelative(404, 200);
+      TableRecord.FullyQualifiedNameRelative = AlphaDesc.CreateRelative(200, 200);
+      TableRecord.AssemblyNameRelative = AlphaDesc.CreateRelative(100, 100);
+      TableRecord.NameRelative = AlphaDesc.CreateRelative(0, 100);
+    }
+
+    /// <summary>
+    /// Raw assign of the record data from another instance
+    /// </summary>
+    public TableRecord Assign(TableRecord rhs)
+    {
+      SysUtil2.MakeRef<TableStructure>(dataPointer) = SysUtil2.MakeRef<TableStructure>(rhs.dataPointer);
+      return this;
+    }
+
+    /// <summary>
+    /// Init memory to default state, either spaces or binary zeros depending on data types
+    /// </summary>
+    /// <param name="pos">Ordinal position of the fields to initialize</param>
+    /// <param name="len">Length of the record to initialize</param>
+    /// <param name="flg">Flags controlling the initialization process</param>
+    public unsafe void InitBuffer(int pos, int len, int flg)
+    {
+      SysRoutines.init((IntPtr) ((byte*) dataPointer + pos), SysUtil2.MakePtr<TableBuffer>(ref TableRecord.bdg), pos, len);
+    }
+  }
+}

@@ -1,0 +1,438 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Bson;
+using Newtonsoft.Json.Converters;
+using Newtonsoft.Json.Linq;
+using Newtonsoft.Json.Serialization;
+using Symphony.Conductor.Model;
+using Symphony.Harmony.Client;
+using Symphony.Harmony.Core;
+using Symphony.Harmony.Enumerations;
+using Symphony.Harmony.Security;
+using Symphony.Harmony.Server;
+
+namespace Symphony.Harmony
+{
+	/// <summary>
+	/// Executes a Stored Procedure returning a data object.
+	/// </summary>
+	public partial class DataExecute : List<DataObjectBase>
+	{
+		#region Private Members
+
+		DBConnector mConnector;
+		Execution mRemoteComms;
+		commandParser mCoreParser;
+		string mLastErrorType;
+
+		#endregion
+
+		#region Static Methods
+
+		/// <summary>
+		/// Instatiates a new DataExecute class and initializes the system
+		/// </summary>
+		/// <param name="connector">Handle to the DBConnector for local or remote access</param>
+		/// <param name="executeCommand">Command to be executed</param>
+		/// <param name="dataObject">instance of relevant Data Object</param>
+		/// <param name="bindVars">list of Bind Variables</param>
+		/// <returns>DataExecute Class</returns>
+		public static async Task<DataExecute> RunDataExecute(DBConnector connector, string executeCommand, DataObjectBase dataObject, params object[] bindVars)
+		{
+
+			try
+			{
+				DataExecute execInstance = new DataExecute(connector, executeCommand, dataObject, bindVars);
+				if (execInstance.isRunningRemote)
+				{
+					await execInstance.objectInitializer(connector, executeCommand);
+				}
+				return execInstance;
+			}
+			catch (AggregateException ex)
+			{
+				Tracing.TraceInstance.Write("HARMONY-DataExecute::RunDataExecute, command is : " + executeCommand, true);
+				Tracing.TraceInstance.Write("HARMONY-DataExecute::RunDataExecute, exception is : " + ex.InnerException.Message, true);
+				Tracing.TraceInstance.WriteException(ex.InnerException);
+				DataException DE = ex.InnerException as DataException;
+				if (DE != null)
+					throw DE;
+				else
+					throw new DataException("HARMONY-EXCEPTION", ex.InnerException.Message);
+			}
+			catch (DataException ex)
+			{
+				Tracing.TraceInstance.Write("HARMONY-DataExecute::RunDataExecute, command is : " + executeCommand, true);
+				Tracing.TraceInstance.Write("HARMONY-DataExecute::RunDataExecute, exception is : " + ex.Message, true);
+				Tracing.TraceInstance.WriteException(ex);
+				throw ex;
+			}
+			catch (Exception ex)
+			{
+				Tracing.TraceInstance.Write("HARMONY-DataExecute::RunDataExecute, command is : " + executeCommand, true);
+				Tracing.TraceInstance.Write("HARMONY-DataExecute::RunDataExecute, exception is : " + ex.Message, true);
+				Tracing.TraceInstance.WriteException(ex);
+				throw new DataException("HARMONY-EXCEPTION", ex.Message);
+			}
+		}
+
+		#endregion
+
+		#region Constructors
+
+		/// <summary>
+		/// Initializes a new instance of the DataExecute class.
+		/// </summary>
+		/// <param name="connector">Handle to the DBConnector for local or remote access</param>
+		/// <param name="executeCommand">Command to be executed</param>
+		/// <param name="dataObject">instance of relevant Data Object</param>
+		/// <param name="bindVars">list of Bind Variables</param>
+		internal DataExecute(DBConnector connector, String executeCommand, DataObjectBase dataObject, params object[] bindVars)
+		{
+			ClearLastError(0, 32, 3);
+			mConnector = connector;
+			mCoreParser = new commandParser(mConnector);
+			mCoreParser.CommandToExecute = executeCommand;
+			mCoreParser.CommandType = TypeOfCommand.StoreProcedure;
+
+			if (dataObject == null)
+				throw new DataException("HARMONY-NULLDATAOBJECT", "Null Data Object argument supplied");
+
+			dataObjectInitializer(connector, dataObject);
+
+			if (bindVars != null && bindVars.Length > 0)
+			{
+				mCoreParser.ArgumentObjects.Clear();
+				mCoreParser.ArgumentTypes.Clear();
+
+				for (int i = 0; i <= bindVars.Length - 1; i++)
+				{
+					Type sqlArg = bindVars[i].GetType();
+					if (sqlArg.FullName == null)
+					{
+						string NULLString = "";
+						sqlArg = NULLString.GetType();
+					}
+					mCoreParser.ArgumentTypes.Add(sqlArg);
+
+					if (sqlArg.Name.IndexOf(Literals.AlphaLiteral110) != -1 && mConnector.DBIsLocal == true)
+					{
+						IContractResolver resolver = new ContractResolver();
+						string json = JsonConvert.SerializeObject(bindVars[i], new JsonSerializerSettings { ContractResolver = resolver });
+						mCoreParser.ArgumentObjects.Add(json);
+					}
+					else
+						mCoreParser.ArgumentObjects.Add(bindVars[i]);
+				}
+			}
+
+			if (mConnector.DBIsLocal == true)
+			{
+				Authentication authObject = new Authentication();
+				if (authObject.AuthenticationEnabled == true)
+				{
+					Guid uID;
+					Guid.TryParse(connector.ClientID, out uID);
+					string authResponse = authObject.AuthenticateConnection(ref connector.DBUserName, ref connector.DBPassword, ref connector.DBAuthToken, uID);
+					if (!String.IsNullOrEmpty(authResponse))
+						throw new DataException("HARMONY-AUTHFAIL", authResponse);
+				}
+				try
+				{
+					objectInitializer(connector, mCoreParser.CommandToExecute).Wait();
+				}
+				catch (AggregateException ex)
+				{
+					Tracing.TraceInstance.Write("HARMONY-DataExecute: Exceution is : " + ex.InnerException.Message, true);
+					Tracing.TraceInstance.WriteException(ex.InnerException);
+					DataException DE = ex.InnerException as DataException;
+					if (DE != null)
+						throw DE;
+					else
+						throw new DataException("HARMONY-EXCEPTION", ex.InnerException.Message);
+				}
+				catch (DataException ex)
+				{
+					Tracing.TraceInstance.Write("HARMONY-DataExecute: Exceution is : " + ex.Message, true);
+					Tracing.TraceInstance.WriteException(ex.InnerException);
+					throw ex;
+				}
+				catch (Exception ex)
+				{
+					Tracing.TraceInstance.Write("HARMONY-DataExecute: Exceution is : " + ex.Message, true);
+					Tracing.TraceInstance.WriteException(ex);
+					throw new DataException("HARMONY-EXCEPTION", ex.Message);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Initializes a new instance of the DataExecute class.
+		/// </summary>
+		/// <param name="connector">Handle to the DBConnector for local or remote access</param>
+		/// <param name="parser">Core Parser object instance</param>
+		internal DataExecute(DBConnector connector, commandParser parser)
+		{
+			ClearLastError(0, 32, 3);
+			Tracing.TraceInstance.Write("HARMONY-DataExecute: in DataExecute");
+			mCoreParser = parser;
+			mConnector = mCoreParser.CoreInitializer;
+
+			// Authenticate the connection
+			Authentication authObject = new Authentication();
+			if (authObject.AuthenticationEnabled == true)
+			{
+				Guid uID;
+				Guid.TryParse(connector.ClientID, out uID);
+				string authResponse = authObject.AuthenticateConnection(ref connector.DBUserName, ref connector.DBPassword, ref connector.DBAuthToken, uID);
+				if (!String.IsNullOrEmpty(authResponse))
+					throw new DataException("HARMONY-AUTHFAIL", authResponse);
+			}
+
+			try
+			{
+				Tracing.TraceInstance.Write("HARMONY-DataExecute: call objectInitializer");
+				objectInitializer(connector, mCoreParser.CommandToExecute).Wait();
+			}
+			catch (AggregateException ex)
+			{
+				Tracing.TraceInstance.Write("HARMONY-DataExecute::RunDataExecute, command is : " + parser.CommandToExecute, true);
+				Tracing.TraceInstance.WriteException(ex.InnerException);
+				DataException DE = ex.InnerException as DataException;
+				if (DE != null)
+					throw DE;
+				else
+					throw new DataException("HARMONY-EXCEPTION", ex.InnerException.Message);
+			}
+			catch (DataException ex)
+			{
+				Tracing.TraceInstance.Write("HARMONY-DataExecute::RunDataExecute, command is : " + parser.CommandToExecute, true);
+				Tracing.TraceInstance.WriteException(ex.InnerException);
+				throw ex;
+			}
+			catch (Exception ex)
+			{
+				Tracing.TraceInstance.Write("HARMONY-DataExecute::RunDataExecute, command is : " + parser.CommandToExecute, true);
+				Tracing.TraceInstance.WriteException(ex);
+				throw new DataException("HARMONY-EXCEPTION", ex.Message);
+			}
+
+		}
+
+		#endregion
+
+		#region Private Methods
+		void dataObjectInitializer(DBConnector connector, DataObjectBase dataObject)
+		{
+			mCoreParser.DataObject = dataObject.GetType();
+		}
+
+		async Task objectInitializer(DBConnector connector, string executeCommand)
+		{
+			Tracing.TraceInstance.Write("HARMONY-DataExecute::objectInitializer");
+
+			if (mConnector == null)
+			{
+				Tracing.TraceInstance.Write("HARMONY-DataExecute::objectInitializer, mConnector is NULL");
+				mConnector = connector;
+				mCoreParser = new commandParser(mConnector);
+			}
+
+			if (mConnector.DBIsLocal != true)
+			{
+				try
+				{
+					mRemoteComms = new Execution(mConnector);
+
+
+					mCoreParser.parseCommand(executeCommand, false);
+					Tracing.TraceInstance.Write("HARMONY-DataExecute::objectInitializer, parsed the command");
+					if (mCoreParser.CommandType != TypeOfCommand.StoreProcedure)
+						throw new DataException("HARMONIC-NOTSELCMD", "Command provided is not a EXEC operation.");
+
+					await ExecuteAsync();
+
+				}
+				catch (AggregateException ex)
+				{
+					Tracing.TraceInstance.Write("HARMONY-DataExecute::objectInitializer, command is : " + executeCommand, true);
+					Tracing.TraceInstance.WriteException(ex);
+					DataException DE = ex.InnerException as DataException;
+					if (DE != null)
+						throw DE;
+					else
+						throw new DataException("HARMONY-EXCEPTION", ex.InnerException.Message);
+				}
+				catch (DataException ex)
+				{
+					Tracing.TraceInstance.Write("HARMONY-DataExecute::objectInitializer, command is : " + executeCommand, true);
+					Tracing.TraceInstance.WriteException(ex.InnerException);
+					throw ex;
+				}
+				catch (Exception ex)
+				{
+					Tracing.TraceInstance.Write("HARMONY-DataExecute::objectInitializer, command is : " + executeCommand, true);
+					Tracing.TraceInstance.WriteException(ex);
+					throw new DataException("HARMONY-EXCEPTION", ex.Message);
+				}
+			}
+			else
+			{
+				try
+				{
+					Tracing.TraceInstance.Write("HARMONY-DataExecute::objectInitializer, command is : " + executeCommand, true);
+					mCoreParser.parseCommand(executeCommand, true);
+					if (mCoreParser.CommandType != TypeOfCommand.StoreProcedure)
+						throw new DataException("HARMONY-NOTPROCCMD", "Command provided is not a Stored Procedure operation.");
+
+					Authentication authObject = new Authentication();
+					if (authObject.AuthenticationEnabled == true)
+					{
+						Guid uID;
+						Guid.TryParse(connector.ClientID, out uID);
+						string execResponse = authObject.AuthenticateExecRequest(uID, mCoreParser.StoredProcedureName);
+						if (!String.IsNullOrEmpty(execResponse))
+							throw new DataException("HARMONY-EXECAUTHFAIL", execResponse);
+					}
+
+					Tracing.TraceInstance.Write("HARMONY-DataExecute::objectInitializer, do Execute()");
+					Execute();
+				}
+				catch (AggregateException ex)
+				{
+					Tracing.TraceInstance.Write("HARMONY-DataExecute::RunDataExecute, command is : " + executeCommand, true);
+					Tracing.TraceInstance.WriteException(ex.InnerException);
+					DataException DE = ex.InnerException as DataException;
+					if (DE != null)
+						throw DE;
+					else
+						throw new DataException("HARMONY-EXCEPTION", ex.InnerException.Message);
+				}
+				catch (DataException ex)
+				{
+					Tracing.TraceInstance.Write("HARMONY-DataExecute::RunDataExecute, command is : " + executeCommand, true);
+					Tracing.TraceInstance.WriteException(ex);
+					throw ex;
+				}
+				catch (Exception ex)
+				{
+					Tracing.TraceInstance.Write("HARMONY-DataExecute::RunDataExecute, command is : " + executeCommand, true);
+					Tracing.TraceInstance.WriteException(ex);
+					throw new DataException("HARMONY-EXCEPTION", ex.Message);
+				}
+			}
+
+		}
+
+		/// <summary>
+		/// Implements an asynchronous execution of remote SQL commands
+		/// </summary>
+		public async Task ExecuteAsync()
+		{
+			if (mConnector.DBIsLocal == true)
+				throw new DataException("HARMONY-INVALIDONLOCAL", "Invalid call for local data access, use Execute() method");
+			try
+			{
+				Tracing.TraceInstance.Write("HARMONY-DataExecute::ExecuteAsync await executeInternal()");
+				await executeInternal();
+			}
+			catch (AggregateException ex)
+			{
+				Tracing.TraceInstance.Write("HARMONY-DataExecute::ExecuteAsync exception" + ex.InnerException.Message, true);
+				Tracing.TraceInstance.WriteException(ex.InnerException);
+				DataException DE = ex.InnerException as DataException;
+				if (DE != null)
+					throw DE;
+				else
+					throw new DataException("HARMONY-EXCEPTION", ex.InnerException.Message);
+			}
+			catch (DataException ex)
+			{
+				Tracing.TraceInstance.Write("HARMONY-DataExecute::ExecuteAsync exception" + ex.Message, true);
+				Tracing.TraceInstance.WriteException(ex);
+				throw ex;
+			}
+			catch (Exception ex)
+			{
+				Tracing.TraceInstance.Write("HARMONY-DataExecute::ExecuteAsync exception" + ex.Message, true);
+				Tracing.TraceInstance.WriteException(ex);
+				throw new DataException("HARMONY-EXCEPTION", ex.Message);
+			}
+		}
+
+		/// <summary>
+		/// Executes the procedure and packages up the returned data objects
+		/// </summary>
+		internal void Execute()
+		{
+			Tracing.TraceInstance.Write("HARMONY-DataExecute::Execute");
+			if (!mConnector.DBIsLocal)
+				throw new DataException("HARMONY-INVALIDONREMOTE", "Invalid call for remote data access, use ExecuteAsync() method");
+			try
+			{
+				Task taskResult = executeInternal();
+				Tracing.TraceInstance.Write("HARMONY-DataExecute::Execute do taskResult.Wait()");
+				taskResult.Wait();
+			}
+			catch (AggregateException ex)
+			{
+				Tracing.TraceInstance.Write("HARMONY-DataExecute::Execute : " + ex.InnerExceptions[0].Message, true);
+				Tracing.TraceInstance.WriteException(ex.InnerException);
+				DataException dE = ex.InnerException as DataException;
+				if (dE != null)
+					throw dE;
+				else
+					throw new DataException("HARMONY-EXCEPTION", ex.InnerException.Message);
+			}
+			catch (DataException ex)
+			{
+				Tracing.TraceInstance.Write("HARMONY-DataExecute::Execute : " + ex.Message, true);
+				Tracing.TraceInstance.WriteException(ex);
+				throw ex;
+
+			}
+			catch (Exception ex)
+			{
+				Tracing.TraceInstance.Write("HARMONY-DataExecute::Execute : " + ex.Message, true);
+				Tracing.TraceInstance.WriteException(ex);
+				throw new DataException("HARMONY-EXCEPTION", ex.Message);
+			}
+		}
+
+		bool MatchesStoredProcedure(MethodInfo methInfo)
+		{
+			Tracing.TraceInstance.Write("HARMONY-DataExecute::validExecutionRequest");
+			return methInfo.Name == mCoreParser.StoredProcedureName;
+		}
+
+		#endregion
+		#region Public Properties
+
+		/// <summary>
+		/// Is the connector connected remotely or locally
+		/// </summary>
+		internal bool isRunningRemote
+		{
+			get { return !mConnector.DBIsLocal; }
+		}
+
+		/// <summary>
+		/// Returns an error state if the last command resulted in an error
+		/// </summary>
+		public string LastErrorType
+		{
+			get { return mLastErrorType; }
+		}
+		#endregion
+
+		#region Error Support
+		public void ClearLastError(int pos, int len, int flg)
+		{
+			mLastErrorType = String.Empty;
+		}
+		#endregion
+	}
+}

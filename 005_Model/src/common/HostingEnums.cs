@@ -1,0 +1,15 @@
+namespace Symphony.Harmony
+{   
+    #region Enumerations
+
+    public enum HostServiceType
+    {
+        ConsoleServerWeb,
+        ConsoleServerTcp,
+        IISServer,
+        ServiceServerWeb,
+        ServiceServerTcp,
+        RelayServer
+    }
+    #endregion    
+}
