@@ -85,6 +85,7 @@ namespace Symphony.Core
 		public static void RegisterDebugLogging(IDebugLogging debugInstance)
 		{
 			mDebugInstance = debugInstance;
+			mDebugSwitchChecked = false;
 		}
 
 		#endregion

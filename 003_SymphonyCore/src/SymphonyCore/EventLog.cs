@@ -116,7 +116,7 @@ namespace Symphony.Core.Diagnostics
 		/// </summary>
 		public EventLog()
 		{
-		    const string in_selconnectionString = "GET_LOG_DATABASE_CONNECTION_STRING";
+		    const string in_selconnectionString = "SYMPHONY_EVENT_LOG_DATABASE";
 		    string connectionString = Environment.GetEnvironmentVariable(in_selconnectionString);
             
 			if (string.IsNullOrEmpty(connectionString))
