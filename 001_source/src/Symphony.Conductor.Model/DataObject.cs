@@ -14,12 +14,6 @@ namespace Symphony.Conductor.Model
 	using Newtonsoft.Json;
 	using System.Windows.Data;
 
-	public enum DataObjectNotificationState
-	{
-		RaiseEvents,
-		SupressEvents,
-	}
-
 
 	/// <summary>
 	/// Base class for all Data objects, these represent Synergy Records and are used to exchange data between a DataBridge
@@ -68,7 +62,7 @@ namespace Symphony.Conductor.Model
 		private class SymphonyPropertyChangedEventArgs : PropertyChangedEventArgs
 		{
 			// Override the base class implementation of PropertyName   
-			private string _1PropertyName;
+			public string _1PropertyName;
 			public SymphonyPropertyChangedEventArgs()
 				: base(null)
 			{
@@ -80,11 +74,6 @@ namespace Symphony.Conductor.Model
 				get       
 				{          
 					return _1PropertyName;
-				}
-
-				set 
-				{
-					_1PropertyName = value;
 				}
 			}
 		}
@@ -888,7 +877,7 @@ namespace Symphony.Conductor.Model
 			{
 				mPropertyArgs = new SymphonyPropertyChangedEventArgs();
 			}
-			mPropertyArgs.PropertyName = name;
+			mPropertyArgs._1PropertyName = name;
 			PropertyChanged?.Invoke(this, mPropertyArgs);
 		}
 

@@ -1,6 +1,8 @@
 namespace Symphony.Conductor
 {
     using Symphony.Conductor.Static;
+    using Symphony.ConductorWPF;
+    using Symphony.Core;
 
     /// <summary>Static initializer class for Symphony.Conductor</summary>
     public class Initializer
@@ -10,6 +12,7 @@ namespace Symphony.Conductor
         public static void Execute()
         {
             ThreadSafe.AnchorToUIThread();
+            DebugView.RegisterDebugLogging(new DebugLogging());
         }
 
         /// <summary>Gets the product version</summary>

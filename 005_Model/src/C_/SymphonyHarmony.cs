@@ -1,4 +1,3 @@
-using Microsoft.ServiceBus;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Bson;
 using Newtonsoft.Json.Serialization;
@@ -64,7 +63,7 @@ namespace Symphony.Harmony
         /// </summary>
         public void SetPropertyNotificaitons(bool doNotifications)
         {
-            Symphony.Conductor.Static.ThreadSafe.RunningAsServer = doNotifications;
+            Symphony.Conductor.Static.ThreadSafe.RunningAsServer = !doNotifications;
         }
 
         public void ResetDefaults(int pos, int len, int flg)
@@ -487,7 +486,8 @@ namespace Symphony.Harmony.Server
                 sResponse = JsonConvert.SerializeObject(mResponse, jSettings);
                 Tracing.TraceInstance.Write(((VariantDesc)(Literals.AlphaLiteral144 + SysRoutines.f_string(sResponse.Length))).ToString());
             }
-            methodData.SynergyRecord = mCoreParser.CallMatrix.SynergyRecord;
+            if (mCoreParser != null)
+                methodData.SynergyRecord = mCoreParser.CallMatrix.SynergyRecord;
             mResponse = null;
             mCoreParser = null;
             return sResponse;

@@ -9,13 +9,11 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Bson;
 using Newtonsoft.Json.Serialization;
 using Symphony.Conductor;
-using Symphony.Conductor.Constants;
 using Symphony.Conductor.Model;
 using Symphony.Harmony.Client;
 using Symphony.Harmony.Enumerations;
 using Symphony.Harmony.Core;
 using Symphony.Harmony.Model;
-using Symphony.Harmony.Request;
 using Symphony.Harmony.Server;
 using Synergex.SynergyDE;
 
@@ -31,6 +29,7 @@ namespace Symphony.Harmony
 		private Core.commandParser mCoreParser;
 		private long mInsertCount = 0;
 		private string mKeyValue = "";
+		private MemHandles mMemHandles = new MemHandles();
 		#endregion
 
 		#region Public Static Methods
@@ -175,6 +174,7 @@ namespace Symphony.Harmony
 			mCoreParser = new commandParser(mConnector, dataObject);
 			mCoreParser.CommandToExecute = insertCommand;
 			mCoreParser.CommandType = TypeOfCommand.Insertion;
+			mCoreParser.DoingInsertWithResponse = doingInsertWithReturn;
 
 			dataObjectInitializer(connector,dataObject);
 
@@ -231,7 +231,7 @@ namespace Symphony.Harmony
 			{
 				try
 				{
-					mRemoteComms = new Execution(mConnector);
+					mRemoteComms = new Client.Execution(mConnector);
 
 					mCoreParser.parseCommand(insertCommand, false);
 
@@ -468,7 +468,10 @@ namespace Symphony.Harmony
 					foreach(var item in response.CollectionObject)
 					{
 						dataObjectRecord = (DataObjectBase)item;
-						mInsertCount = ((IntResponse_Data)dataObjectRecord).IntValue;
+						if(dataObjectRecord is StringResponse_Data)
+							mKeyValue = ((StringResponse_Data)dataObjectRecord).StringValue;
+						else
+							mInsertCount = ((IntResponse_Data)dataObjectRecord).IntValue;
 					}
 				}
 			}
@@ -476,6 +479,46 @@ namespace Symphony.Harmony
 		#endregion
 
 		#region Local Operations
+		//=============================================================
+		// Set the data object type and load its record into the record area
+		//=============================================================
+		private void dataObjectInitializer(
+			[In] DBConnector connector,
+			[In] DataObjectBase dataObject)
+		{
+			mMemPnt = mCoreParser.dataObjectInitializer(dataObject, mMemHandles, out mStructureSize);
+		}
+
+		//=============================================================
+		// Store the record (with any VALUES) in the table's file
+		//=============================================================
+		private void localPutResultsInObject()
+		{
+			int channel = _NS_SymphonyHarmony.Literals.IntegerLiteral91;
+			AlphaDesc record = (AlphaDesc)SysRoutines.hatm1(((VariantDesc)MemMapperLayout.memberDescriptor.CopyDesc()).RelRangeNC(1, mStructureSize), mMemPnt);
+
+			mCoreParser.applyValueItems(record);
+			SysRoutines.ioopen(IntegerDesc.WrapDesc(ref channel), _NS_SymphonyHarmony.Literals.AlphaLiteral106, AlphaDesc.Cnvrt(mCoreParser.TableName));
+			try
+			{
+				Core.FileHookManagment hookManager = new Core.FileHookManagment(channel);
+				SysRoutines.iostore(channel, record);
+				mInsertCount = 1;
+
+				if(mCoreParser.DoingInsertWithResponse)
+					mKeyValue = SysRoutines.f_keyval(IntegerDesc.Cnvrt(channel), record, _NS_SymphonyHarmony.Literals.IntegerLiteral91, VariantDesc.notPassedAlpha).ToString();
+			}
+			finally
+			{
+				SysRoutines.ioclose(channel);
+			}
+		}
+
+		public void Dispose()
+		{
+			SysRoutines.disposeHandles(mMemHandles);
+		}
+
 		[SynStruct(md=132, sz=1, nm="Symphony.Harmony.DataInsert.localPutResultsInObject.memMapper")]
 		private sealed class MemMapperLayout
 		{

@@ -9,7 +9,8 @@ namespace Symphony.Harmony
         IISServer,
         ServiceServerWeb,
         ServiceServerTcp,
-        RelayServer
+        RelayServer,
+        Direct
     }
     #endregion    
 }

@@ -28,6 +28,7 @@ namespace Symphony.Harmony
         Synergex.SynergyDE.Select.Select mSelectObject;
         From mFromObject;
         int mUpdateCount;
+        MemHandles mMemHandles = new MemHandles();
 
         //Unmanaged storage holding the channel record
         public IntPtr RecordPointer;
@@ -541,6 +542,42 @@ namespace Symphony.Harmony
         public int UpdateCount
         {
             get { return mUpdateCount; }
+        }
+
+        /// <summary>
+        /// Set the data object type and load its record into the record area
+        /// </summary>
+        void dataObjectInitializer(DBConnector connector, Symphony.Conductor.Model.DataObjectBase dataObject)
+        {
+            mMemPnt = mCoreParser.dataObjectInitializer(dataObject, mMemHandles, out mStructureSize);
+        }
+
+        /// <summary>
+        /// Apply the SET values to each selected record and write it back
+        /// </summary>
+        void localPutResultsInObject()
+        {
+            mUpdateCount = 0;
+            foreach (AlphaDesc record in mSelectObject)
+            {
+                mCoreParser.applyValueItems(record);
+                SysRoutines.iowrite(RecordAccess.Record.mChannelNumber, record);
+                mUpdateCount++;
+            }
+
+            mSelectObject.Dispose();
+            mSelectObject = null;
+            mFromObject.Dispose();
+            mFromObject = null;
+            SysRoutines.ioclose(RecordAccess.Record.mChannelNumber);
+            RecordAccess.Record.mChannelNumber.Store(0);
+
+            mCoreParser.traceSelectLog("UPDATE");
+        }
+
+        public void Dispose()
+        {
+            Core.commandParser.releaseResources(mSelectObject, mFromObject, RecordAccess.Record.mChannelNumber, mMemHandles);
         }
 
         private void InitializeRecordStorage()

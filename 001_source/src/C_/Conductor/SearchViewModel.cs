@@ -1,6 +1,6 @@
 using Symphony.Conductor.Commands;
 using Symphony.Conductor.Model;
-using Symphony.Conductor.Static.ThreadSafe;
+using static Symphony.Conductor.Static.ThreadSafe;
 using Symphony.Core;
 using System.Collections.ObjectModel;
 

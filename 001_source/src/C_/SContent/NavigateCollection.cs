@@ -3,7 +3,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using Symphony.Conductor.Commands;
 using Symphony.Conductor.Model;
-using Symphony.Conductor.Static.ThreadSafe;
+using static Symphony.Conductor.Static.ThreadSafe;
 
 namespace Symphony.Conductor.Components
 {

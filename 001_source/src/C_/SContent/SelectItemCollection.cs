@@ -16,9 +16,18 @@ namespace Symphony.Conductor.Content
 				mValueIndex = value;
 				var handler = PropertyChanged;
 	            if (handler != null)
-		            handler(this, new PropertyChangedEventArgs("ValueItem"));
+		            handler(this, new PropertyChangedEventArgs("ValueIndex"));
 			}
 		}
 		#endregion
+	}
+
+	/// <summary>
+	/// A value and its description, an item of a SelectionItemList
+	/// </summary>
+	public class SelectionItem
+	{
+		public string Value { get; set; }
+		public string Description { get; set; }
 	}
 }

@@ -16,6 +16,8 @@ namespace Symphony.Conductor.Framework
     public enum SynergySortOrder
     {
         Ascending,
-        Descending
+        Descending,
+        SDE_SORTORD_ASCEND = Ascending,
+        SDE_SORTORD_DESCEND = Descending
     }
 }

@@ -17,5 +17,6 @@ namespace Symphony.Conductor.Model
     {
         RaiseEvents,
         NoNotification,
+        SupressEvents,
     }
 }

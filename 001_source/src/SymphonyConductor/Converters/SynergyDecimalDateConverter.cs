@@ -151,7 +151,7 @@ namespace Symphony.Conductor.Converters
                         if (jDate != 0)
                         {
                             ((VariantDesc)records.locals.julDate).Store(jDate);
-                            _NS_SymphonyConductor._CL.ConvertJulianDateValue(records.dateLayout.dateLayout, records.locals.julDate, "D8", "A8");
+                            _NS_SymphonyConductor._CL.ConvertJulianDateValue(records.dateLayout.dateLayout, records.locals.julDate, _NS_SymphonyConductor._lits.qq, -8);
                             records.dateLayout.dateLayouta.Store((NumericParam)records.dateLayout.dateLayout, "D8");
                             structvar.convertflags.gotDate = true;
                         }
@@ -214,7 +214,7 @@ namespace Symphony.Conductor.Converters
                         }
                     }
 
-                    if (SysRoutines.f_instr(1, textVal, "D8") != 0)
+                    if (SysRoutines.f_instr(1, textVal, "D8") != 0 && SysRoutines.f_instr(1, textVal, "D8R") == 0)
                     {
                         DebugView.Write("Date Convert doing none-reverse D8 date processing");
 
@@ -384,11 +384,11 @@ namespace Symphony.Conductor.Converters
                     records.dateLayout.nrMon.Store(records.dateLayout.mon);
                     records.dateLayout.nrYear.Store(records.dateLayout.year);
 
-                    _NS_SymphonyConductor._CL.ConvertJulianDateValue(records.dateLayout.nonRevDate, records.locals.julDate, "A8", VariantDesc.notPassedDecimal);
+                    _NS_SymphonyConductor._CL.ConvertJulianDateValue(records.dateLayout.nonRevDate, records.locals.julDate, _NS_SymphonyConductor._lits.qm, VariantDesc.notPassedDecimal);
                     return (DecimalDesc)records.locals.julDate.ValueCopy();
                 }
 
-                if (SysRoutines.f_instr(1, textVal, "D6") != 0)
+                if (SysRoutines.f_instr(1, textVal, "D6") != 0 && SysRoutines.f_instr(1, textVal, "D6R") == 0 && SysRoutines.f_instr(1, textVal, "D6S") == 0)
                 {
                     DebugView.Write("Date ConvertBack doing YYMMDD date processing");
 
@@ -410,7 +410,7 @@ namespace Symphony.Conductor.Converters
                     return (DecimalDesc)records.locals.d6Date.ValueCopy();
                 }
 
-                if (SysRoutines.f_instr(1, textVal, "D8") != 0)
+                if (SysRoutines.f_instr(1, textVal, "D8") != 0 && SysRoutines.f_instr(1, textVal, "D8S") == 0)
                 {
                     DebugView.Write("Date ConvertBack doing DDMMYYYY date processing");
 

@@ -12,9 +12,32 @@ namespace _NS_SymphonyConductor
     // Normal Literal declarations
     internal sealed class _lits
     {
-        public static DecimalDesc NullValueResult;
+        public static DecimalDesc NullValueResult = 0;
 
-        public static AlphaDesc ConvertBackResultText;
+        public static AlphaDesc ConvertBackResultText = "IntegerTF ConvertBack result : ";
+
+        public static DecimalDesc oc = 0;
+        public static IntegerDesc od = IntegerDesc.Cnvrt(0);
+        public static AlphaDesc oe = "NTD";
+        public static AlphaDesc of = "DateTime ConvertBack result : ";
+        public static AlphaDesc ob = " ";
+        public static DecimalDesc om = 1;
+        public static AlphaDesc qz = " ";
+        public static AlphaDesc ra = "Alpha ConvertBack result : ";
+        public static AlphaDesc rb = "Y";
+        public static AlphaDesc rc = "N";
+        public static AlphaDesc rd = "AlphaYN ConvertBack result : ";
+        public static DecimalDesc sa = 100;
+
+        // ConvertJulianDateValue: type codes date to julian (qm) and julian to date (qq), then its constants
+        public static DecimalDesc qm = 1;
+        public static DecimalDesc qq = 2;
+        public static DecimalDesc qn = 100;
+        public static DecimalDesc qo = 1900;
+        public static DecimalDesc qp = 50;
+        public static DecimalDesc qt = 10000;
+        public static DecimalDesc qs = 2415019;
+        public static DecimalDesc qr = 2958466;
     }
 }
 #pragma warning restore 0436, 0162

@@ -1,6 +1,7 @@
 namespace Symphony.Conductor.Converters
 {
     using Symphony.Core;
+    using Synergex.SynergyDE;
     using System;
     using System.Globalization;
     using System.Runtime.InteropServices;

@@ -1,6 +1,7 @@
 namespace Symphony.Conductor.Converters
 {
     using Symphony.Core;
+    using Synergex.SynergyDE;
     using System;
     using System.Runtime.InteropServices;
     using System.Windows.Data;

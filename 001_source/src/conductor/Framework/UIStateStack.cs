@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Windows;
 using Symphony.Core;
+using Synergex.SynergyDE;
 
 namespace Symphony.Conductor.Framework
 {

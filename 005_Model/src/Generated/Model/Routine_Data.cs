@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 using System.Linq;
 using System.Text;
 using Synergex.SynergyDE;
-using Synergex.SynergyDE.select;
+using Synergex.SynergyDE.Select;
 using System.Reflection;
 using Newtonsoft.Json;
 

@@ -29,6 +29,7 @@ namespace Symphony.Harmony
         private Synergex.SynergyDE.Select.Select mSelectObject;
         private Synergex.SynergyDE.Select.From mFromObject;
         private int mChannelNumber;
+        private MemHandles mMemHandles = new MemHandles();
 
         // Relative descriptor used to map the record area held at mMemPnt
         private static readonly AlphaDesc sMemMapper = AlphaDesc.CreateRelative(0, 1);
@@ -347,6 +348,12 @@ namespace Symphony.Harmony
             return (AlphaDesc)SysRoutines.hatm1((VariantDesc)(AlphaDesc)((VariantDesc)sMemMapper.CopyDesc()).RelRangeNC(1, mStructureSize), mMemPnt);
         }
 
+        // Set the data object type and load its record into the record area
+        private void dataObjectInitializer([In] DBConnector connector, [In] Conductor.Model.DataObjectBase dataObject)
+        {
+            mMemPnt = mCoreParser.dataObjectInitializer(dataObject, mMemHandles, out mStructureSize);
+        }
+
         private void buildSelectCommand()
         {
             int status = 0;
@@ -368,13 +375,13 @@ namespace Symphony.Harmony
                 try
                 {
                     Core.Tracing.TraceInstance.Write("HARMONY-DataSelect::buildSelectCommand: Attempt open INDEX file");
-                    SysRoutines.ioopen((NumericParam)mChannelNumber, Literals.AlphaLiteral120, AlphaDesc.Cnvrt(mCoreParser.TableName));
+                    SysRoutines.ioopen(IntegerDesc.WrapDesc(ref mChannelNumber), Literals.AlphaLiteral120, AlphaDesc.Cnvrt(mCoreParser.TableName));
                     Core.Tracing.TraceInstance.Write((Literals.AlphaLiteral121 + SysRoutines.f_isinfoa(((VariantDesc)mChannelNumber).ToNumericParam(), Literals.AlphaLiteral122, (NumericParam)VariantDesc.notPassedDecimal, (NumericParam)VariantDesc.notPassedDecimal)).ToString());
                 }
                 catch (Synergex.SynergyDE.FileIOException)
                 {
                     Core.Tracing.TraceInstance.Write("HARMONY-DataSelect::buildSelectCommand: Attempt open RELATIVE file");
-                    SysRoutines.ioopen((NumericParam)mChannelNumber, Literals.AlphaLiteral123, AlphaDesc.Cnvrt(mCoreParser.TableName), new SysRoutines.SynIoQual().SetRecsiz(mStructureSize));
+                    SysRoutines.ioopen(IntegerDesc.WrapDesc(ref mChannelNumber), Literals.AlphaLiteral123, AlphaDesc.Cnvrt(mCoreParser.TableName), new SysRoutines.SynIoQual().SetRecsiz(mStructureSize));
 
                     //Get the full filename from the channel
                     AlphaDesc fName = new AlphaDesc(255);
@@ -560,6 +567,12 @@ namespace Symphony.Harmony
                 mFromObject = null;
             }
 
+            if (mChannelNumber != 0)
+            {
+                SysRoutines.ioclose(mChannelNumber);
+                mChannelNumber = 0;
+            }
+
             //Trace the query to a temporary file
             try
             {
@@ -599,6 +612,11 @@ namespace Symphony.Harmony
                     // access the file, such as it does not exist etc..
                 }
             }
+        }
+
+        public void Dispose()
+        {
+            Core.commandParser.releaseResources(mSelectObject, mFromObject, mChannelNumber, mMemHandles);
         }
         #endregion
     }

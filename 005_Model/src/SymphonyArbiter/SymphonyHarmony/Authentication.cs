@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using _NS_SymphonyHarmony;
 
 namespace Symphony.Harmony.Server
 {
@@ -35,7 +36,7 @@ namespace Symphony.Harmony.Server
             if (logLength != 0)
             {
 
-                Type myType = Type.GetType(_logValue.ToString());
+                Type myType = Type.GetType(_logValue.RelRange(1, logLength).ToString());
                 try
                 {
                     mClassTypeInfo = myType.GetTypeInfo();
@@ -124,7 +125,7 @@ namespace Symphony.Harmony.Server
                             SysRoutines.f_data_decrypt(Literals.IntegerLiteral03, _passValue, (AlphaDesc)authInfo.encUserName.RelRange(1, authRecord.authInfo.encUsernameLength), tmpAlpha, VariantDesc.notPassedDecimal, VariantDesc.notPassedAlpha, VariantDesc.notPassedAlpha, VariantDesc.notPassedDecimal);
                             username = tmpAlpha.RelRange(1, authRecord.authInfo.usernameLength).ToString();
 
-                            SysRoutines.f_data_decrypt(Literals.IntegerLiteral03, _passValue, (AlphaDesc)authInfo.encUserName.RelRange(1, authRecord.authInfo.encPasswordLength), tmpAlpha, VariantDesc.notPassedDecimal, VariantDesc.notPassedAlpha, VariantDesc.notPassedAlpha, VariantDesc.notPassedDecimal);
+                            SysRoutines.f_data_decrypt(Literals.IntegerLiteral03, _passValue, (AlphaDesc)authInfo.encPassword.RelRange(1, authRecord.authInfo.encPasswordLength), tmpAlpha, VariantDesc.notPassedDecimal, VariantDesc.notPassedAlpha, VariantDesc.notPassedAlpha, VariantDesc.notPassedDecimal);
                             password = tmpAlpha.RelRange(1, authRecord.authInfo.passwordLength).ToString();
 
                             SysRoutines.f_data_decrypt(Literals.IntegerLiteral03, _passValue, (AlphaDesc)authInfo.encAuthToken.RelRange(1, authRecord.authInfo.encAuthTokenLength), tmpAlpha, VariantDesc.notPassedDecimal, VariantDesc.notPassedAlpha, VariantDesc.notPassedAlpha, VariantDesc.notPassedDecimal);
@@ -345,7 +346,7 @@ namespace Symphony.Harmony.Server
                     object[] methodParameters = new object[5];
 
                     methodParameters[0] = token;
-                    methodParameters[1] = ClientRequestType.UpdateRequest;
+                    methodParameters[1] = ClientRequestType.InsertRequest;
                     methodParameters[2] = tableName;
                     methodParameters[3] = fields;
                     methodParameters[4] = dataArea;
@@ -414,7 +415,7 @@ namespace Symphony.Harmony.Server
                     object[] methodParameters = new object[5];
 
                     methodParameters[0] = token;
-                    methodParameters[1] = ClientRequestType.UpdateRequest;
+                    methodParameters[1] = ClientRequestType.DeleteRequest;
                     methodParameters[2] = tableName;
                     methodParameters[3] = fields;
                     methodParameters[4] = dataArea;

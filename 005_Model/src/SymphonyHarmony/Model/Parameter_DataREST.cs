@@ -30,9 +30,9 @@ namespace Symphony.Harmony.Model
 		[Synergex.SynergyDE.SynRecord(md = -2147483648, sz = 204, of = 0, df = 262160, nm = "Symphony.Harmony.Model.Parameter_DataREST.#1")]
 		public sealed class ParameterView {
 			[Synergex.SynergyDE.SynLoad(tp = 44, of = 0, tn = "Symphony.Harmony.Model.STRParameter", ac = 1)]
-			public ParameterMainView mParameter_main;
+			public StrParameter mParameter_main;
 			public ParameterView(ref ParameterBuffer ptr) {
-				mParameter_main = new ParameterMainView(ref ptr.mParameter_main);
+				mParameter_main = new StrParameter(ref ptr.mParameter_main);
 			}
 		}
 		public sealed class ParameterAccessor {
@@ -101,10 +101,10 @@ namespace Symphony.Harmony.Model
 		}
 		public override string SynergyRecord {
 			get {
-				return RecordAccessor.View.mParameter_main.ayt.ToString();
+				return RecordAccessor.View.mParameter_main.parameter_s.ToString();
 			}
 			set {
-				RecordAccessor.View.mParameter_main.ayt.Store(value);
+				RecordAccessor.View.mParameter_main.parameter_s.Store(value);
 			}
 		}
 		public void InitConverters(int pos, int len, int flg) {

@@ -9,7 +9,6 @@ using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using Symphony.Core;
 using Symphony.Conductor.Static;
-using Symphony.Conductor.Contract.UIState;
 using Symphony.Conductor.Framework;
 using Symphony.Conductor.Model;
 using Symphony.Conductor.Commands;

@@ -50,7 +50,7 @@ namespace Symphony.Harmony.Exps
 
                 mErrorDictionary.Add("HARMONY-NULLDATAOBJECT", "host data object can not be null.");
 
-                mErrorDictionary.Add("HARMONY-NULLDATAOBJECT", "Null Data Object argument supplied.");
+                mErrorDictionary["HARMONY-NULLDATAOBJECT"] = "Null Data Object argument supplied.";
                 mErrorDictionary.Add("HARMONY-NOTPROCCMD", "Command provided is not a Stored Procedure operation.");
                 mErrorDictionary.Add("HARMONY-NOTDELCMD", "Command provided is not a delete operation.");
                 mErrorDictionary.Add("HARMONY-NOTINSCMD", "Command provided is not an insert operation.");
@@ -60,19 +60,19 @@ namespace Symphony.Harmony.Exps
                 #region Remote Data Enginge
                 mErrorDictionary.Add("HARMONY-INVALIDONLOCAL", "Invalid call for local data access, use Execute() method.");
                 mErrorDictionary.Add("HARMONY-INVALIDONREMOTE", "Invalid call for remote data access, use ExecuteAsync() method.");
-                mErrorDictionary.Add("HARMONY-METHNOEXEC", "Method cannot be found.");
-                mErrorDictionary.Add("HARMONY-METHNOEXEC", "Method cannot be executed, must be marked {MethodSecurity(true)}.");
-                mErrorDictionary.Add("HARMONY-INVALIDONREMOTE", "Invalid call for Remote data access.");
-                mErrorDictionary.Add("HARMONY-NULLDATAOBJECT", "Null Data Object argument suppied.");
-                mErrorDictionary.Add("HARMONY-NOTSELCMD", "Command provided is not a SELECT operation.");
+                mErrorDictionary["HARMONY-METHNOEXEC"] = "Method cannot be found.";
+                mErrorDictionary["HARMONY-METHNOEXEC"] = "Method cannot be executed, must be marked {MethodSecurity(true)}.";
+                mErrorDictionary["HARMONY-INVALIDONREMOTE"] = "Invalid call for Remote data access.";
+                mErrorDictionary["HARMONY-NULLDATAOBJECT"] = "Null Data Object argument suppied.";
+                mErrorDictionary["HARMONY-NOTSELCMD"] = "Command provided is not a SELECT operation.";
 
                 mErrorDictionary.Add("HARMONY-NOFLDDEF", "No selection fields have been defined.");
                 mErrorDictionary.Add("HARMONY-TBLFILENOTDEF", "Table or file name is not defined or cannot be determined.");
                 mErrorDictionary.Add("HARMONY-TMMNOTFOUND", "Table mapping method can not be found.");
                 #endregion
                 #region Static data engine
-                mErrorDictionary.Add("HARMONY-INVALIDONLOCAL", "Invalid call for local data access, use Execute() method.");
-                mErrorDictionary.Add("HARMONY-INVALIDONREMOTE", "Invalid call for remote data access, use RunDataSelect() static method.");
+                mErrorDictionary["HARMONY-INVALIDONLOCAL"] = "Invalid call for local data access, use Execute() method.";
+                mErrorDictionary["HARMONY-INVALIDONREMOTE"] = "Invalid call for remote data access, use RunDataSelect() static method.";
                 mErrorDictionary.Add("HARMONY:FILENOTFND", "File not found.");
                 mErrorDictionary.Add("HARMONY-NODATACON", "No data connetion model specified, use SYNLOCAL: or SYNREMOTE:.");
                 mErrorDictionary.Add("HARMONY-INVCONSTRING", "Invalid connection string.");
@@ -86,7 +86,7 @@ namespace Symphony.Harmony.Exps
                 mErrorDictionary.Add("HARMONY-BADROUTINEREQ", "Problem accessing routine information : ");
                 mErrorDictionary.Add("HARMONY-BADPARAMREQ", "Problem accessing parameter information : ");
 
-                mErrorDictionary.Add("HARMONY-BADPARAMREQ", "Problem accessing parameter information : ");
+                mErrorDictionary["HARMONY-BADPARAMREQ"] = "Problem accessing parameter information : ";
                 mErrorDictionary.Add("HARMONY-HTTPRESPONSE", "HTTP Status reposnse from client");
             }
             catch (Exception)

@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Symphony.Conductor;
-using Symphony.Conductor.Attributes;
 using Symphony.Conductor.Converters;
 using Symphony.Conductor.Framework;
 using Symphony.Conductor.Model;

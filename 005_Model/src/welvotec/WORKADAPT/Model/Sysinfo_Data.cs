@@ -2,7 +2,6 @@ namespace Symphony.Harmony.Model
 {
 	using Newtonsoft.Json;
 	using Symphony.Conductor.Converters;
-	using Symphony.Conductor.Exc;
 	using Symphony.Conductor.Framework;
 	using Symphony.Conductor.Model;
 	using Symphony.Harmony.Model;

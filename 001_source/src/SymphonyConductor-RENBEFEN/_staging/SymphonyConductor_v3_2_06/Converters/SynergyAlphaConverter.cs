@@ -81,7 +81,7 @@ namespace Symphony.Conductor.Converters
                     retVal = winOneCodePage.GetString(tmp, 0, tmp.Length);
                 }
 
-                if (UC)
+                else if (UC)
                 {
                     retVal = value.ToString().TrimEnd().ToUpper();
                 }

@@ -52,6 +52,22 @@ namespace Symphony.Conductor.Utility
 
 		#endregion
 
+		#region constructor
+
+		/// <summary>
+		/// start the background thread that runs the dispatcher
+		/// </summary>
+		private BackgroundDispatcher()
+		{
+			TaskCompletionSource<Dispatcher> dispatcherTaskSource = new TaskCompletionSource<Dispatcher>();
+			this.mDispatcher = dispatcherTaskSource.Task;
+			this.mThread = new Thread(new ParameterizedThreadStart(runDispatcher));
+			this.mThread.IsBackground = true;
+			this.mThread.Start(dispatcherTaskSource);
+		}
+
+		#endregion
+
 		#region dispatcher
 
 		/// <summary>

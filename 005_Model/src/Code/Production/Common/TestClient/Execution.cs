@@ -1,7 +1,9 @@
 namespace Symphony.Harmony.Client {
-    using Symphony.Harmony.Core.Tracing;
+    using static Symphony.Harmony.Core.Tracing;
+    using Newtonsoft.Json;
     using Microsoft.ServiceBus;
     using System;
+    using System.Collections.Generic;
     using System.IO;
     using System.Runtime.Serialization.Json;
     using System.Text;
@@ -17,21 +19,21 @@ namespace Symphony.Harmony.Client {
 
         public Execution(DBConnector connector) {
             mConnector = connector;
+            mDoInProcess = connector.ServerType == HostServiceType.Direct;
         }
 
         public Execution(DBConnector connector, bool doInProcess) {
             mConnector = connector;
+            mDoInProcess = doInProcess;
         }
 
         public async Task<string> Call(string clientID, string jsonRequest) {
             String result;
 
             if (mDoInProcess) {
-                Symphony.Harmony.Server.Execution execution = new Symphony.Harmony.Server.Execution();
-                Symphony.Harmony.Model.Matrix_Data xsd_dat_ref = new Symphony.Harmony.Model.Matrix_Data();
-                result = execution.Call(clientID, jsonRequest, ref xsd_dat_ref, false, null);
+                result = callInProcess(clientID, jsonRequest, false);
             } else {
-                result = await doCall("{\"CallingClientGUID\":\"" + clientID + "\",\"CoreParserObject\":\"" + jsonRequest + "\"}");
+                result = await doCall(JsonConvert.SerializeObject(new { CallingClientGUID = clientID, CoreParserObject = jsonRequest }));
             }
             return result;
         }
@@ -39,8 +41,18 @@ namespace Symphony.Harmony.Client {
         public async Task<string> Call(string clientID, MemoryStream bsonRequest) {
 			String result;
 
-            result = await doCall("{\"CallingClientGUID\":\"" + clientID + "\",\"InBinaryMode\":\"True\",\"CoreParserObject\":\"" + Convert.ToBase64String(bsonRequest.ToArray()) + "\"}");
+            if (mDoInProcess) {
+                result = callInProcess(clientID, Convert.ToBase64String(bsonRequest.ToArray()), true);
+            } else {
+                result = await doCall(JsonConvert.SerializeObject(new { CallingClientGUID = clientID, InBinaryMode = "True", CoreParserObject = Convert.ToBase64String(bsonRequest.ToArray()) }));
+            }
             return result;
+        }
+
+        private string callInProcess(string clientID, string request, bool doingBSON) {
+            Symphony.Harmony.Server.Execution execution = new Symphony.Harmony.Server.Execution();
+            Symphony.Harmony.Model.Matrix_Data xsd_dat_ref = new Symphony.Harmony.Model.Matrix_Data();
+            return execution.Call(clientID, request, ref xsd_dat_ref, doingBSON, new List<string>());
         }
 
         private async Task<string> doCall(string request) {
@@ -72,6 +84,7 @@ namespace Symphony.Harmony.Client {
 					case HostServiceType.IISServer:
                         Debug.WriteLine("(JSON)Server type call (IIS) : " + TraceInstance.FormatDateTime(mConnector));
 						toServer = "http://" + mConnector.DBServer + "/SymphonyBridgeServer.svc/ExecuteCommand";
+                        result = await makeRemoteWebCall(mConnector, toServer, jsonCommand, mConnector.WaitTimeInSeconds);
 						break;
 				}
 			} catch (AggregateException aggEx) {
@@ -131,5 +144,8 @@ namespace Symphony.Harmony.Client {
 				throw aggEx.InnerExceptions[0];
 			}
         }
+    }
+
+    public interface ISymphonyBridgeServiceChannel : SymphonyBridgeServerCore.Interface.ISymphonyBridgeService, IClientChannel {
     }
 }

@@ -25,6 +25,7 @@ namespace Symphony.Harmony
 
         private IntPtr memoryPointer;
         private IntegerDesc mChannelNumber;
+        private MemHandles mMemHandles = new MemHandles();
 
         /*******************************************************/
         /// <summary>
@@ -248,6 +249,24 @@ namespace Symphony.Harmony
         ~DataDelete()
         {
             SysRoutines.free2(memoryPointer, 8);
+        }
+
+        /*******************************************************/
+        /// <summary>
+        /// Set the data object type and load its record into the record area
+        /// </summary>
+        private void dataObjectInitializer([In] DBConnector connector, [In] Conductor.Model.DataObjectBase dataObject)
+        {
+            mMemPnt = mCoreParser.dataObjectInitializer(dataObject, mMemHandles, out mStructureSize);
+        }
+
+        /*******************************************************/
+        /// <summary>
+        /// Release the select, the channel and the record area
+        /// </summary>
+        public void Dispose()
+        {
+            Harmony.Core.commandParser.releaseResources(mSelectObject, mFromObject, mChannelNumber, mMemHandles);
         }
 
 
@@ -680,6 +699,7 @@ namespace Symphony.Harmony
             if (mChannelNumber)
             {
                 SysRoutines.ioclose(((VariantDesc)mChannelNumber).ToInt());
+                mChannelNumber.Store(0);
             }
 
             try

@@ -114,7 +114,7 @@ namespace Symphony.Harmony.Model
             extendedConstructor();
         }
 
-        public Parameter_Data([In] [SynLoad(tp = 44, tn="Symphony.Harmony.Model.STRParameter")]Gen_Couple<ParameterStructure, global::ParameterMainView> synRec)
+        public Parameter_Data([In] [SynLoad(tp = 44, tn="Symphony.Harmony.Model.STRParameter")]Gen_Couple<ParameterStructure, StrParameter> synRec)
         {
             if (RecordPointer == 0)
             {
@@ -151,7 +151,7 @@ namespace Symphony.Harmony.Model
             extendedConstructor();
         }
 
-        public Parameter_Data([In] [SynLoad(tp = 44, tn="Symphony.Harmony.Model.STRParameter")]Gen_Couple<ParameterStructure, global::ParameterMainView> synRec, [In] DataObjectNotificationState notifyUI)
+        public Parameter_Data([In] [SynLoad(tp = 44, tn="Symphony.Harmony.Model.STRParameter")]Gen_Couple<ParameterStructure, StrParameter> synRec, [In] DataObjectNotificationState notifyUI)
         {
             if (RecordPointer == 0)
             {
@@ -740,11 +740,11 @@ namespace Symphony.Harmony.Model
         public sealed class ParameterMainView
         {
             [SynLoad(tp = 44, of = 0, tn = "Symphony.Harmony.Model.STRParameter", ac = 1)]
-            public global::ParameterMainView parameter_main;
+            public StrParameter parameter_main;
             public ParameterMainView(ref ParameterRecordBuffer ptr)
             {
                 nint ptrAsInt = SysUtil2.MakePtr(ref ptr);
-                parameter_main = new global::ParameterMainView(ref ptr.parameter_main);
+                parameter_main = new StrParameter(ref ptr.parameter_main);
             }
         }
         public sealed class ParameterRecordHolder

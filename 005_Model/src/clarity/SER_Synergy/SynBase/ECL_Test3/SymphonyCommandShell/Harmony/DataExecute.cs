@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
@@ -13,6 +14,7 @@ using Symphony.Harmony.Core;
 using Symphony.Harmony.Enumerations;
 using Symphony.Harmony.Security;
 using Symphony.Harmony.Server;
+using _NS_SymphonyHarmony;
 
 namespace Symphony.Harmony
 {
@@ -24,7 +26,7 @@ namespace Symphony.Harmony
 		#region Private Members
 
 		DBConnector mConnector;
-		Execution mRemoteComms;
+		Client.Execution mRemoteComms;
 		commandParser mCoreParser;
 		string mLastErrorType;
 
@@ -118,7 +120,7 @@ namespace Symphony.Harmony
 					}
 					mCoreParser.ArgumentTypes.Add(sqlArg);
 
-					if (sqlArg.Name.IndexOf(Literals.AlphaLiteral110) != -1 && mConnector.DBIsLocal == true)
+					if (sqlArg.Name.IndexOf((string)Literals.AlphaLiteral110) != -1 && mConnector.DBIsLocal == true)
 					{
 						IContractResolver resolver = new ContractResolver();
 						string json = JsonConvert.SerializeObject(bindVars[i], new JsonSerializerSettings { ContractResolver = resolver });
@@ -245,7 +247,7 @@ namespace Symphony.Harmony
 			{
 				try
 				{
-					mRemoteComms = new Execution(mConnector);
+					mRemoteComms = new Client.Execution(mConnector);
 
 
 					mCoreParser.parseCommand(executeCommand, false);
@@ -400,6 +402,93 @@ namespace Symphony.Harmony
 				Tracing.TraceInstance.WriteException(ex);
 				throw new DataException("HARMONY-EXCEPTION", ex.Message);
 			}
+		}
+
+		/// <summary>
+		/// Runs the procedure: remote through the server, local by invoking the method the command names,
+		/// which must be marked MethodSecurity(true), with converted arguments; wraps what it returns
+		/// </summary>
+		async Task executeInternal()
+		{
+			Tracing.TraceInstance.Write("HARMONY-DataExecute::executeInternal");
+			if (!mConnector.DBIsLocal)
+			{
+				mCoreParser.CallMatrix.Method_name = "EXEC";
+				RemoteResponse response = await mCoreParser.remoteCall(mRemoteComms);
+				if (!String.IsNullOrEmpty(response.ClientGUID))
+				{
+					mCoreParser.ClientGUID = response.ClientGUID;
+					mConnector.ClientGUID = response.ClientGUID;
+				}
+				if (response.ExceptionOccured)
+				{
+					mLastErrorType = response.ExceptionName;
+					throw new DataException("HARMONY-EXCEPTION", response.ExceptionDetails.Message);
+				}
+				if (response.CollectionObject != null)
+					AddRange(response.CollectionObject);
+				return;
+			}
+
+			Assembly assembly = String.IsNullOrEmpty(mCoreParser.ClassLibraryLogical)
+				? Assembly.Load(mCoreParser.ClassBasedProcedure ? mCoreParser.ClassAssemblyName : mConnector.DBDefaultAssembly)
+				: Assembly.LoadFrom(Environment.GetEnvironmentVariable(mCoreParser.ClassLibraryLogical));
+			MethodInfo method = (mCoreParser.ClassBasedProcedure ? new[] { assembly.GetType(mCoreParser.ClassSpecification, true) } : assembly.GetTypes())
+				.SelectMany(type => type.GetMethods()).FirstOrDefault(MatchesStoredProcedure);
+			MethodSecurityAttribute security = method == null ? null : method.GetCustomAttribute<MethodSecurityAttribute>();
+			if (security == null || !security.AllowAccess)
+				throw new DataException("HARMONY-METHNOEXEC", "Method cannot be executed, must be marked {MethodSecurity(true)} : " + mCoreParser.StoredProcedureName);
+
+			ParameterInfo[] parameters = method.GetParameters();
+			object[] arguments = new object[parameters.Length];
+			for (int i = 0; i < parameters.Length && i < mCoreParser.ArgumentObjects.Count; i++)
+				arguments[i] = convertArgument(mCoreParser.ArgumentObjects[i], parameters[i].ParameterType.IsByRef ? parameters[i].ParameterType.GetElementType() : parameters[i].ParameterType);
+			try
+			{
+				addResult(method.Invoke(method.IsStatic ? null : Activator.CreateInstance(method.DeclaringType), arguments), false);
+			}
+			catch (TargetInvocationException ex)
+			{
+				mLastErrorType = ex.InnerException.GetType().ToString();
+				throw new DataException("HARMONY-EXCEPTION", ex.InnerException.Message);
+			}
+			for (int i = 0; i < parameters.Length; i++)
+				if (parameters[i].ParameterType.IsByRef)
+					addResult(arguments[i], true);
+		}
+
+		/// <summary>
+		/// Converts an argument to the parameter's type; a local data object argument arrives as its JSON
+		/// </summary>
+		static object convertArgument(object argument, Type parameterType)
+		{
+			if (argument == null || parameterType.IsInstanceOfType(argument))
+				return argument;
+			JsonSerializer serializer = JsonSerializer.Create(new JsonSerializerSettings { ContractResolver = new ContractResolver() });
+			JToken token = argument is string && typeof(DataObjectBase).IsAssignableFrom(parameterType) ? JToken.Parse((string)argument) : JToken.FromObject(argument, serializer);
+			return token.ToObject(parameterType, serializer);
+		}
+
+		/// <summary>
+		/// Adds a returned value to the results: data objects as they are, other values in their response
+		/// objects; a returned list gives the rows, a ref/out list one ListArgument_Data
+		/// </summary>
+		void addResult(object result, bool isArgument)
+		{
+			if (result is DataObjectBase)
+				Add((DataObjectBase)result);
+			else if (result is IEnumerable<DataObjectBase> && isArgument)
+				Add(new Model.ListArgument_Data(((IEnumerable<DataObjectBase>)result).ToList()));
+			else if (result is IEnumerable<DataObjectBase>)
+				AddRange((IEnumerable<DataObjectBase>)result);
+			else if (result is string)
+				Add(new Model.StringResponse_Data((string)result));
+			else if (result is int || result is long)
+				Add(new Model.IntResponse_Data(Convert.ToInt64(result)));
+			else if (result is bool)
+				Add(new Model.BooleanResponse_Data((bool)result));
+			else if (result is byte[])
+				Add(new Model.ByteArrayResponse_Data((byte[])result));
 		}
 
 		bool MatchesStoredProcedure(MethodInfo methInfo)

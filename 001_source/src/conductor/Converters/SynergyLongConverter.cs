@@ -1,0 +1,88 @@
+namespace Symphony.Conductor.Converters
+{
+    using Symphony.Core;
+    using Synergex.SynergyDE;
+    using System;
+    using System.Runtime.InteropServices;
+    using System.Windows.Data;
+
+    /// <summary>Long (i8) Converter</summary>
+    public class SynergyLongConverter : IValueConverter
+    {
+        /// <summary>Convert the value</summary>
+        /// <param name="value">The user value</param>
+        /// <param name="targetType">The target type to convert to</param>
+        /// <param name="parameter">The converter parameter (not used)</param>
+        /// <param name="culture">The culture (not used)</param>
+        /// <returns>The converted value</returns>
+        public object Convert(
+            [In] object value,
+            [In] Type targetType,
+            [In] object parameter,
+            [In] System.Globalization.CultureInfo culture)
+        {
+            if (value == null)
+            {
+                return null;
+            }
+
+            if (value != null) DebugView.Write("Long Convert Value : " + value.ToString());
+            if (targetType != null) DebugView.Write("Long Convert Target type : " + targetType.ToString());
+            if (parameter != null) DebugView.Write("Long Convert Parameter : " + parameter.ToString());
+
+            long result = 0;
+            try
+            {
+                result = System.Convert.ToInt64(value);
+            }
+            catch (Exception ee)
+            {
+                DebugView.Write("Value passed to converter (L) :" + value.ToString() + ": end value", true);
+                DebugView.WriteException(ee);
+            }
+
+            DebugView.Write("Long Convert return : " + result);
+
+            return (result);
+        }
+
+        /// <summary>Convert back</summary>
+        /// <param name="value">The user value</param>
+        /// <param name="targetType">The target type to convert to</param>
+        /// <param name="parameter">The converter parameter (not used)</param>
+        /// <param name="culture">The culture (not used)</param>
+        /// <returns>The converted value</returns>
+        public object ConvertBack(
+            [In] object value,
+            [In] Type targetType,
+            [In] object parameter,
+            [In] System.Globalization.CultureInfo culture)
+        {
+            try
+            {
+                if (value == null)
+                {
+                    return (IntegerDesc.Cnvrt(0));
+                }
+
+                if (value != null) DebugView.Write("Long ConvertBack Value : " + value.ToString());
+                if (targetType != null) DebugView.Write("Long ConvertBack Target type : " + targetType.ToString());
+                if (parameter != null) DebugView.Write("Long ConvertBack Parameter : " + parameter.ToString());
+
+                long result = 0;
+                if (value.ToString().Length > 0)
+                {
+                    result = System.Convert.ToInt64(value);
+                }
+
+                DebugView.Write(("RESULT : " + SysRoutines.f_string(result)).ToString());
+
+                return (IntegerDesc.Cnvrt(result));
+            }
+            catch (Exception)
+            {
+                return (IntegerDesc.Cnvrt(0));
+            }
+        }
+    }
+}

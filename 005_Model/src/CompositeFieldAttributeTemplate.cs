@@ -1,0 +1,17 @@
+using System.Runtime.InteropServices;
+
+namespace Symphony.Harmony.Security
+{
+	public sealed partial class CompositeFieldAttribute
+	{
+		private sealed partial class ParseDescriptors
+		{
+			[StructLayout(LayoutKind.Explicit, Size = 912)]
+			private struct jt
+			{
+			}
+
+			private static jt beb = RecordImage.Create<jt>("I912");
+		}
+	}
+}

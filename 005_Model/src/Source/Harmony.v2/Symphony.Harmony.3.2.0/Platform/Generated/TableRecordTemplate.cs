@@ -1,0 +1,14 @@
+using System.Runtime.InteropServices;
+
+namespace Symphony.Harmony.Model
+{
+  public sealed partial class TableRecord
+  {
+    [StructLayout(LayoutKind.Explicit, Size = 804)]
+    private struct TableBuffer
+    {
+    }
+
+    private static TableBuffer bdg = RecordImage.Create<TableBuffer>("A400 I4 A400");
+  }
+}
