@@ -1,5 +1,4 @@
 using Symphony.Conductor.Model;
-using Synergex.SynergyDE.Select.Collections.GenericClient;
 using System;
 using System.Collections.ObjectModel;
 using System.Runtime.InteropServices;
@@ -103,7 +102,7 @@ namespace SymphonyDataExplorer.AppLogic
                         dgtc = new DataGridTextColumn();
                         dgtc.Header = ((Synergex.SynergyDE.VariantDesc)(Synergex.SynergyDE.SysRoutines.f_atrim(context.Columns.fieldName) + "")).ValueCopy();
                         dgtc.Width = itemWidth;
-                        dgtc.Binding = new Binding(context.Columns.fieldName.ToString());
+                        dgtc.Binding = new Binding(Synergex.SynergyDE.SysRoutines.f_atrim(context.Columns.fieldName).ToString());
                         columnCollection.Add(dgtc);
                     }
                     break;

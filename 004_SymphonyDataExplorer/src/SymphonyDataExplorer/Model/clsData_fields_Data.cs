@@ -8,7 +8,6 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Symphony.Conductor;
 using Symphony.Conductor.Framework;
-using Symphony.Conductor.Enums;
 using Symphony.Conductor.Model;
 using Symphony.Conductor.Commands;
 using Symphony.Conductor.Converters;
@@ -17,7 +16,6 @@ using Synergex.SynergyDE.Select;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using System.IO;
-using Symphony.Conductor.SynergyRecordWrapper;
 using System.Resources;
 
 namespace SymphonyDataExplorer.Model

@@ -357,6 +357,7 @@ namespace Symphony.Harmony
         private void buildSelectCommand()
         {
             int status = 0;
+            int channel = 0;
 
             if (mConnector.DBIsLocal == false)
             {
@@ -375,13 +376,15 @@ namespace Symphony.Harmony
                 try
                 {
                     Core.Tracing.TraceInstance.Write("HARMONY-DataSelect::buildSelectCommand: Attempt open INDEX file");
-                    SysRoutines.ioopen(IntegerDesc.WrapDesc(ref mChannelNumber), Literals.AlphaLiteral120, AlphaDesc.Cnvrt(mCoreParser.TableName));
+                    SysRoutines.ioopen(IntegerDesc.WrapDesc(ref channel), Literals.AlphaLiteral120, AlphaDesc.Cnvrt(mCoreParser.TableName));
+                    mChannelNumber = channel;
                     Core.Tracing.TraceInstance.Write((Literals.AlphaLiteral121 + SysRoutines.f_isinfoa(((VariantDesc)mChannelNumber).ToNumericParam(), Literals.AlphaLiteral122, (NumericParam)VariantDesc.notPassedDecimal, (NumericParam)VariantDesc.notPassedDecimal)).ToString());
                 }
                 catch (Synergex.SynergyDE.FileIOException)
                 {
                     Core.Tracing.TraceInstance.Write("HARMONY-DataSelect::buildSelectCommand: Attempt open RELATIVE file");
-                    SysRoutines.ioopen(IntegerDesc.WrapDesc(ref mChannelNumber), Literals.AlphaLiteral123, AlphaDesc.Cnvrt(mCoreParser.TableName), new SysRoutines.SynIoQual().SetRecsiz(mStructureSize));
+                    SysRoutines.ioopen(IntegerDesc.WrapDesc(ref channel), Literals.AlphaLiteral123, AlphaDesc.Cnvrt(mCoreParser.TableName), new SysRoutines.SynIoQual().SetRecsiz(mStructureSize));
+                    mChannelNumber = channel;
 
                     //Get the full filename from the channel
                     AlphaDesc fName = new AlphaDesc(255);

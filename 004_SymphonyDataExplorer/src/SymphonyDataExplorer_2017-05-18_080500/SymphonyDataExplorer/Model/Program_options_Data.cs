@@ -10,9 +10,7 @@ using Synergex.SynergyDE;
 using Symphony.Conductor;
 using Symphony.Conductor.Converters;
 using Symphony.Conductor.Framework;
-using Symphony.Conductor.Controls;
 using Symphony.Conductor.Model;
-using Symphony.Harmony.Framework;
 using System.Windows;
 using Newtonsoft.Json;
 using SymphonyDataExplorer;
@@ -1258,6 +1256,33 @@ bool mTable_mapper_methodIsFocused;
 		{
 			MapperList = new ObservableCollection<string>();
 			base.ValidateData += new ValidateDataEventHandler(doValidateData);
+		}
+
+		//! Validate entered data: a data object assembly lists its table mapping methods
+		private void doValidateData(ref DataChangedMessage messageData)
+		{
+			if (messageData.ValidationState == DataValidationState.OK && messageData.FieldInformation.Name == "DATA_ASSEMBLY")
+			{
+				MapperList.Clear();
+				try
+				{
+					foreach (Type mapperType in Assembly.LoadFrom(Data_assembly.ToString()).GetExportedTypes())
+					{
+						foreach (MethodInfo mapperMethod in mapperType.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.DeclaredOnly))
+						{
+							if (mapperMethod.ReturnType == typeof(string) && mapperMethod.GetParameters().Length == 1)
+							{
+								MapperList.Add(mapperType.FullName + "." + mapperMethod.Name);
+							}
+						}
+					}
+				}
+				catch (Exception ex)
+				{
+					messageData.ValidationState = DataValidationState.Error;
+					messageData.FailReason = ex.Message;
+				}
+			}
 		}
 
 private ObservableCollection<string> _1MapperList;
