@@ -572,7 +572,29 @@ namespace Symphony.Harmony
             SysRoutines.ioclose(RecordAccess.Record.mChannelNumber);
             RecordAccess.Record.mChannelNumber.Store(0);
 
-            mCoreParser.traceSelectLog("UPDATE");
+            traceSelectLog("UPDATE");
+        }
+
+        //
+        // ECHO THE SELECT TRACE FILE TO THE TRACE LOG AND DELETE IT; THE TRACE NEVER FAILS THE COMMAND
+        //
+        private void traceSelectLog(string operation)
+        {
+            string logFile = mCoreParser.CallMatrix.Select_logging_file_spec;
+            try
+            {
+                if (System.IO.File.Exists(logFile))
+                {
+                    Core.Tracing.TraceInstance.Write("******** " + operation + " trace start **********");
+                    foreach (string line in System.IO.File.ReadAllLines(logFile))
+                        Core.Tracing.TraceInstance.Write(line.TrimEnd());
+                    Core.Tracing.TraceInstance.Write("******** " + operation + " trace end  ***********");
+                    System.IO.File.Delete(logFile);
+                }
+            }
+            catch (Exception)
+            {
+            }
         }
 
         public void Dispose()

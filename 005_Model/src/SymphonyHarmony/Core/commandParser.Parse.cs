@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
-using System.Threading.Tasks;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Bson;
 using Synergex.SynergyDE;
 using Synergex.SynergyDE.Select;
 using Symphony.Harmony.Types;
@@ -436,47 +432,5 @@ namespace Symphony.Harmony.Core
             SysRoutines.disposeHandles(memHandles);
         }
 
-        //
-        // ECHO THE SELECT TRACE FILE TO THE TRACE LOG AND DELETE IT; THE TRACE NEVER FAILS THE COMMAND
-        //
-        internal void traceSelectLog(string operation)
-        {
-            string logFile = CallMatrix.Select_logging_file_spec;
-            try
-            {
-                if (File.Exists(logFile))
-                {
-                    Tracing.TraceInstance.Write("******** " + operation + " trace start **********");
-                    foreach (string line in File.ReadAllLines(logFile))
-                        Tracing.TraceInstance.Write(line.TrimEnd());
-                    Tracing.TraceInstance.Write("******** " + operation + " trace end  ***********");
-                    File.Delete(logFile);
-                }
-            }
-            catch (Exception)
-            {
-            }
-        }
-
-        //
-        // SEND THIS COMMAND TO THE SERVER (JSON WHEN ForceJSON, ELSE BSON) AND READ ITS RESPONSE
-        //
-        internal async Task<Server.RemoteResponse> remoteCall(Client.Execution remoteComms)
-        {
-            JsonSerializerSettings settings = new JsonSerializerSettings() { ContractResolver = new ContractResolver() };
-            if (CoreInitializer.ForceJSON)
-                return JsonConvert.DeserializeObject<Server.RemoteResponse>(await remoteComms.Call(CoreInitializer.ClientGUID, JsonConvert.SerializeObject(this, settings)), settings);
-
-            JsonSerializer serializer = JsonSerializer.Create(settings);
-            string reply;
-            using (MemoryStream request = new MemoryStream())
-            using (BsonDataWriter writer = new BsonDataWriter(request))
-            {
-                serializer.Serialize(writer, this);
-                reply = await remoteComms.Call(CoreInitializer.ClientGUID, request);
-            }
-            using (BsonDataReader reader = new BsonDataReader(new MemoryStream(Convert.FromBase64String(reply))))
-                return serializer.Deserialize<Server.RemoteResponse>(reader);
-        }
 	}
 }

@@ -414,7 +414,7 @@ namespace Symphony.Harmony
 			if (!mConnector.DBIsLocal)
 			{
 				mCoreParser.CallMatrix.Method_name = "EXEC";
-				RemoteResponse response = await mCoreParser.remoteCall(mRemoteComms);
+				RemoteResponse response = await remoteCall();
 				if (!String.IsNullOrEmpty(response.ClientGUID))
 				{
 					mCoreParser.ClientGUID = response.ClientGUID;
@@ -489,6 +489,27 @@ namespace Symphony.Harmony
 				Add(new Model.BooleanResponse_Data((bool)result));
 			else if (result is byte[])
 				Add(new Model.ByteArrayResponse_Data((byte[])result));
+		}
+
+		/// <summary>
+		/// Sends the command to the server (JSON when ForceJSON, else BSON) and reads its response
+		/// </summary>
+		async Task<RemoteResponse> remoteCall()
+		{
+			JsonSerializerSettings settings = new JsonSerializerSettings() { ContractResolver = new ContractResolver() };
+			if (mConnector.ForceJSON)
+				return JsonConvert.DeserializeObject<RemoteResponse>(await mRemoteComms.Call(mConnector.ClientGUID, JsonConvert.SerializeObject(mCoreParser, settings)), settings);
+
+			JsonSerializer serializer = JsonSerializer.Create(settings);
+			string reply;
+			using (System.IO.MemoryStream request = new System.IO.MemoryStream())
+			using (BsonDataWriter writer = new BsonDataWriter(request))
+			{
+				serializer.Serialize(writer, mCoreParser);
+				reply = await mRemoteComms.Call(mConnector.ClientGUID, request);
+			}
+			using (BsonDataReader reader = new BsonDataReader(new System.IO.MemoryStream(Convert.FromBase64String(reply))))
+				return serializer.Deserialize<RemoteResponse>(reader);
 		}
 
 		bool MatchesStoredProcedure(MethodInfo methInfo)
