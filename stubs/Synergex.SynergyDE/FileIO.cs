@@ -84,6 +84,7 @@ namespace Synergex.SynergyDE
 			internal int[] Keys;			// offset, length pairs
 			internal int Current;			// RFA of the last record read or stored
 			internal int Found;				// RFA iofind positioned on: the next ioreads returns it
+			internal int Deleted;			// RFA deleted while nothing is current: the next ioreads goes on from its place
 			internal int KeyNum;			// key of reference
 			internal string LockedKey;
 
@@ -113,8 +114,8 @@ namespace Synergex.SynergyDE
 
 			internal string Key(byte[] record, int key) => VariantDesc.Latin1(record).PadRight(RecSize).Substring(Keys[2 * key], Keys[2 * key + 1]);
 
-			/// <summary>Live records with their RFAs: relative in record order, indexed in the order of key.</summary>
-			internal List<KeyValuePair<int, byte[]>> Records(int key = 0)
+			/// <summary>Live records (and the one at keep) with their RFAs: relative in record order, indexed in the order of key.</summary>
+			internal List<KeyValuePair<int, byte[]>> Records(int key = 0, int keep = 0)
 			{
 				if (Type == 'S')
 					throw new FileIOException(BADMODE);
@@ -122,7 +123,7 @@ namespace Synergex.SynergyDE
 				for (int rfa = 1; rfa <= Count; rfa++)
 				{
 					byte[] record = ReadSlot(rfa, out bool live);
-					if (live)
+					if (live || rfa == keep)
 						list.Add(new KeyValuePair<int, byte[]>(rfa, record));
 				}
 				return Type == 'R' ? list : list.OrderBy(r => Key(r.Value, key), StringComparer.Ordinal).ToList();
@@ -161,6 +162,7 @@ namespace Synergex.SynergyDE
 				if (!Lock(rfa, qual.Lock))
 					throw new FileIOException(LOCKED);
 				Current = rfa;
+				Found = 0;
 				record.Put(b);
 				qual.GetRfa?.Store(rfa);
 			}
@@ -194,6 +196,7 @@ namespace Synergex.SynergyDE
 				Write(rfa, (byte)'D', ReadSlot(rfa, out bool live));
 				Unlock();
 				Current = 0;
+				Deleted = rfa;
 			}
 		}
 
@@ -257,7 +260,7 @@ namespace Synergex.SynergyDE
 					throw new FileIOException(BADMODE);
 				c.Fs = c.Access == 'O' ? new FileStream(c.Name, FileMode.Create, FileAccess.Write, FileShare.ReadWrite)
 					: c.Access == 'A' ? new FileStream(c.Name, FileMode.Append, FileAccess.Write, FileShare.ReadWrite)
-					: new FileStream(c.Name, FileMode.Open, c.Access == 'U' ? FileAccess.ReadWrite : FileAccess.Read, FileShare.ReadWrite);
+					: new FileStream(c.Name, FileMode.Open, c.Access == 'U' ? FileAccess.ReadWrite : FileAccess.Read, FileShare.ReadWrite, c.Type == 'S' ? 4096 : 1);
 				if (c.Type == 'R')
 					c.RecSize = qual?.Recsiz ?? 0;
 				if (c.Type == 'I')
@@ -349,10 +352,10 @@ namespace Synergex.SynergyDE
 					buffer.Put(VariantDesc.Latin1(line));
 					return;
 				}
-				var records = c.Records(c.KeyNum);
-				int at = records.FindIndex(r => r.Key == (c.Found != 0 ? c.Found : c.Current));
+				int from = c.Found != 0 ? c.Found : c.Current != 0 ? c.Current : c.Deleted;
+				var records = c.Records(c.KeyNum, from);
+				int at = records.FindIndex(r => r.Key == from);
 				int next = c.Found != 0 ? at : qual.Reverse == 1 ? (at < 0 ? records.Count : at) - 1 : at + 1;
-				c.Found = 0;
 				if (next < 0 || next >= records.Count)
 					throw new FileIOException(EOF);
 				c.Read(records[next].Key, buffer, qual);

@@ -1,3 +1,4 @@
+using System.Windows.Data;
 using Symphony.Conductor.Commands;
 using Symphony.Conductor.Model;
 using Symphony.Conductor.Utility;
@@ -11,12 +12,14 @@ namespace Symphony.Conductor.ViewModel
 	public class BackgroundLoadedSearchViewModel : SearchViewModel
 	{
 		private BackgroundDispatcher mDispatcher;
+		private readonly object mResultsLock = new object();
 
 		public BackgroundLoadedSearchViewModel(DataObjectBase criteria, DataObjectBase result)
 			: base(criteria, result)
 		{
 			this.mDispatcher = BackgroundDispatcher.AllocateDispatcher();
 			this.Search = new SearchRequestCommand(this);
+			BindingOperations.EnableCollectionSynchronization(this.ResultsTable, this.mResultsLock);
 		}
 
 		private ThreadStatusIndicator mSearchStatus;
@@ -37,7 +40,7 @@ namespace Symphony.Conductor.ViewModel
 		{
 			DebugView.Write("BackgroundLoadedSearchViewModel: Search request on the background dispatcher");
 			this.SearchStatus = ThreadStatusIndicator.Active;
-			this.mDispatcher.Dispatch(() => base.ProcessSearchRequest())
+			this.mDispatcher.Dispatch(() => { lock (this.mResultsLock) base.ProcessSearchRequest(); })
 				.ContinueWith(task => this.SearchStatus = ThreadStatusIndicator.Completed);
 		}
 	}

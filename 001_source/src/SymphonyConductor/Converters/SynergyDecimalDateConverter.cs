@@ -152,7 +152,6 @@ namespace Symphony.Conductor.Converters
                         {
                             ((VariantDesc)records.locals.julDate).Store(jDate);
                             _NS_SymphonyConductor._CL.ConvertJulianDateValue(records.dateLayout.dateLayout, records.locals.julDate, _NS_SymphonyConductor._lits.qq, -8);
-                            records.dateLayout.dateLayouta.Store((NumericParam)records.dateLayout.dateLayout, "D8");
                             structvar.convertflags.gotDate = true;
                         }
                     }

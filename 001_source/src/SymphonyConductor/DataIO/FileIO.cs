@@ -531,8 +531,6 @@ namespace Symphony.Conductor.DataIO
             mDispatcher.Dispatch(doCloseChanel).Wait();
             BackgroundDispatcher.DeallocateDispatcher(mDispatcher);
 
-            mDispatcher.Dispose();
-
             return FileAccessResults.Success;
         }
 
