@@ -230,7 +230,7 @@ namespace Symphony.Core.Diagnostics
 			catch (Exception exp)
 			{
 				DebugView.WriteException(exp);
-				throw exp;
+				throw;
 			}
 
 			finally
@@ -281,6 +281,7 @@ namespace Symphony.Core.Diagnostics
 			catch (Exception exp)
 			{
 				DebugView.WriteException(exp);
+				throw;
 			}
 
 			finally

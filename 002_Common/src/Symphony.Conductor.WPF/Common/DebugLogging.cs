@@ -40,8 +40,15 @@ namespace Symphony.ConductorWPF
             string sLog = "Application";               //Your local NT Event Log.
             string sEvent = "Interactive Dashboard Exception";
 
-            if (!EventLog.SourceExists(sSource))
-                EventLog.CreateEventSource(sSource, sLog);
+            try
+            {
+                if (!EventLog.SourceExists(sSource))
+                    EventLog.CreateEventSource(sSource, sLog);
+            }
+            catch (System.Security.SecurityException)
+            {
+                return; // not allowed to check or create the source: skip the event log
+            }
 
             EventLog.WriteEntry(sSource, exceptionObject.Message, EventLogEntryType.Error);
 
@@ -56,8 +63,15 @@ namespace Symphony.ConductorWPF
             string sLog = "Application";               //Your local NT Event Log.
             string sEvent = "Interactive Dashboard Exception";
 
-            if (!EventLog.SourceExists(sSource))
-                EventLog.CreateEventSource(sSource, sLog);
+            try
+            {
+                if (!EventLog.SourceExists(sSource))
+                    EventLog.CreateEventSource(sSource, sLog);
+            }
+            catch (System.Security.SecurityException)
+            {
+                return; // not allowed to check or create the source: skip the event log
+            }
 
             int iIndex;
             int iMax = outputString.Length;

@@ -156,7 +156,7 @@ namespace SymphonyDataExplorer.ViewModel
             {
                 System.Type objectType = SelectedDataObject.FullType;
                 Results = null;
-                switch (CommandText.Trim().Split(' ')[0].ToUpper())
+                switch (CommandText.Trim().Split()[0].ToUpper())
                 {
                     case "SELECT":
                         mExecution.BuildResultLayout(CommandText, objectType, mResultColumns, mOutputWidth());
