@@ -360,7 +360,8 @@ namespace Symphony.Harmony.Server
                     Tracing.TraceInstance.Write("HARMONY-Execution: Call(jsonString) Create instance of our data object, type : DATA OBJECT IS NULL!");
                     throw new DataException("HARMONY-NULLDATAOBJECT", "Host data object can not be null");
                 }
-                DataObjectBase dObj = (DataObjectBase)Activator.CreateInstance(mCoreParser.DataObject);
+                // Only a data object type is created: the type name comes from the client
+                DataObjectBase dObj = typeof(DataObjectBase).IsAssignableFrom(mCoreParser.DataObject) ? (DataObjectBase)Activator.CreateInstance(mCoreParser.DataObject) : null;
                 if (dObj == null)
                 {
                     Tracing.TraceInstance.Write("HARMONY-Execution: Call(jsonString) invalid data object encountered, rasining an exception");
@@ -377,16 +378,18 @@ namespace Symphony.Harmony.Server
                                 Tracing.TraceInstance.Write("HARMONY-Execution: Call(jsonString) found type INSERT command");
                                 mResponse.MethodCallType = "INSERT";
                                 Tracing.TraceInstance.Write("HARMONY-Execution: Call(jsonString) perform the DataInsert()");
-                                var inserter = new DataInsert(mCoreParser.CoreInitializer, mCoreParser, mCoreParser.DoingInsertWithResponse);
-                                if (mCoreParser.DoingInsertWithResponse == true)
+                                using (var inserter = new DataInsert(mCoreParser.CoreInitializer, mCoreParser, mCoreParser.DoingInsertWithResponse))
                                 {
-                                    mResponse.CollectionObject.Add(new StringResponse_Data(inserter.KeyValue));
-                                    Tracing.TraceInstance.Write("HARMONY-Execution: Call(jsonString) Adding INSERT data object to response collection (count) : " + inserter.KeyValue);
-                                }
-                                else
-                                {
-                                    mResponse.CollectionObject.Add(new IntResponse_Data(inserter.InsertCount));
-                                    Tracing.TraceInstance.Write(((VariantDesc)(Literals.AlphaLiteral139 + SysRoutines.f_string(inserter.InsertCount))).ToString());
+                                    if (mCoreParser.DoingInsertWithResponse == true)
+                                    {
+                                        mResponse.CollectionObject.Add(new StringResponse_Data(inserter.KeyValue));
+                                        Tracing.TraceInstance.Write("HARMONY-Execution: Call(jsonString) Adding INSERT data object to response collection (count) : " + inserter.KeyValue);
+                                    }
+                                    else
+                                    {
+                                        mResponse.CollectionObject.Add(new IntResponse_Data(inserter.InsertCount));
+                                        Tracing.TraceInstance.Write(((VariantDesc)(Literals.AlphaLiteral139 + SysRoutines.f_string(inserter.InsertCount))).ToString());
+                                    }
                                 }
                                 break;
                             case Enumerations.TypeOfCommand.Modification:
@@ -394,7 +397,7 @@ namespace Symphony.Harmony.Server
                                     Tracing.TraceInstance.Write("HARMONY-Execution: Call(jsonString) found type UPDATE command");
                                     mResponse.MethodCallType = "UPDATE";
                                     Tracing.TraceInstance.Write("HARMONY-Execution: Call(jsonString) perform the DataUpdate()");
-                                    var updater = new DataUpdate(mCoreParser.CoreInitializer, mCoreParser);
+                                    using var updater = new DataUpdate(mCoreParser.CoreInitializer, mCoreParser);
                                     mResponse.CollectionObject.Add(new IntResponse_Data(updater.UpdateCount));
                                     Tracing.TraceInstance.Write(((VariantDesc)(Literals.AlphaLiteral140 + SysRoutines.f_string(updater.UpdateCount))).ToString());
                                     break;
@@ -417,7 +420,7 @@ namespace Symphony.Harmony.Server
                                     Tracing.TraceInstance.Write("HARMONY-Execution: Call(jsonString) found type DELETE command");
                                     mResponse.MethodCallType = "DELETE";
                                     Tracing.TraceInstance.Write("HARMONY-Execution: Call(jsonString) perform the DataDelete()");
-                                    var deleter = new DataDelete(mCoreParser.CoreInitializer, mCoreParser);
+                                    using var deleter = new DataDelete(mCoreParser.CoreInitializer, mCoreParser);
                                     mResponse.CollectionObject.Add(new IntResponse_Data(deleter.DeleteCount));
                                     Tracing.TraceInstance.Write(((VariantDesc)(Literals.AlphaLiteral142 + SysRoutines.f_string(deleter.DeleteCount))).ToString());
                                     break;

@@ -42,7 +42,7 @@ namespace Symphony.Harmony
 
 			try
 			{
-				DataInsert di = new DataInsert(connector,insertCommand,dataObject,false);
+				using DataInsert di = new DataInsert(connector,insertCommand,dataObject,false);
 
 				if(di.isRunningRemote)
 					await di.objectInitializer(connector, insertCommand, false);
@@ -74,7 +74,7 @@ namespace Symphony.Harmony
 
 			try
 			{
-				DataInsert di = new DataInsert(connector,insertCommand,dataObject,true);
+				using DataInsert di = new DataInsert(connector,insertCommand,dataObject,true);
 
 				if(di.isRunningRemote)
 					await di.objectInitializer(connector, insertCommand, true);
@@ -149,6 +149,7 @@ namespace Symphony.Harmony
 			}
 			catch(AggregateException varException)
 			{
+				Dispose();
 				throw new DataException("HARMONY-EXCEPTION", varException.InnerException.Message);
 			}
 			catch(DataException varException)
@@ -192,7 +193,10 @@ namespace Symphony.Harmony
 					_errMsg = oAuth.AuthenticateConnection(ref connector.DBUserName, ref connector.DBPassword, ref connector.DBAuthToken, result);
 
 					if(!String.IsNullOrEmpty(_errMsg))
+					{
+						Dispose();
 						throw new DataException("HARMONY-AUTHFAIL", _errMsg);
+					}
 				}
 				try
 				{
@@ -200,6 +204,7 @@ namespace Symphony.Harmony
 				}
 				catch(AggregateException varException)
 				{
+					Dispose();
 					Core.Tracing.TraceInstance.Write($"HARMONY-DataInsert: Exceution is : {varException.InnerException.Message}", true);
 					Core.Tracing.TraceInstance.WriteException(varException.InnerException);
 					throw new DataException("HARMONY-EXCEPTION", varException.InnerException.Message);
@@ -371,6 +376,7 @@ namespace Symphony.Harmony
 					{
 						Core.Tracing.TraceInstance.Write($"HARMONY-DataInsert::executeInternal : {varException.Message}", true);
 						Core.Tracing.TraceInstance.WriteException(varException);
+						throw;
 					}
 				}
 			}

@@ -47,7 +47,7 @@ namespace Symphony.Harmony
             try 
             {
                 int updateCount;
-                DataUpdate dupdate = new DataUpdate(connector, updateCommand, dataObject, whereVars);
+                using DataUpdate dupdate = new DataUpdate(connector, updateCommand, dataObject, whereVars);
                 if (dupdate.isRunningRemote)
                 {
                     await dupdate.objectInitializer(connector,updateCommand);
@@ -122,6 +122,7 @@ namespace Symphony.Harmony
             }
             catch (AggregateException ex)
             {
+                Dispose();
                 throw new DataException("HARMONY-EXCEPTION", ex.InnerException.Message);
             }
             catch(DataException dataException)
@@ -188,6 +189,7 @@ namespace Symphony.Harmony
                         ref connector.DBAuthToken, guid);
                     if(!string.IsNullOrEmpty(error))
                     {
+                        Dispose();
                         throw new DataException("HARMONY-AUTHFAIL", error);
                     }
                 }
@@ -199,6 +201,7 @@ namespace Symphony.Harmony
                 }
                 catch (AggregateException ex)
                 {
+                Dispose();
                 Core.Tracing.TraceInstance.Write("HARMONY-DataUpdate: Exceution is : "+ex.InnerException.Message, true);
                 Core.Tracing.TraceInstance.WriteException(ex.InnerException);
                     throw new DataException("HARMONY-EXCEPTION", ex.InnerException.Message);
@@ -391,7 +394,7 @@ namespace Symphony.Harmony
         
         void buildUpdateCommand()
         {
-            if(!mConnector.DBIsLocal)
+            if(mConnector.DBIsLocal)
             {
                 int logStatus = 0;
                 Synergex.SynergyDE.SysRoutines.s_setlog(Literals.AlphaLiteral103, (Synergex.SynergyDE.VariantDesc)Literals.AlphaLiteral124, (Synergex.SynergyDE.NumericParam)IntegerDesc.WrapDesc(ref logStatus));

@@ -132,6 +132,7 @@ namespace Symphony.Harmony
             }
             catch (AggregateException ae)
             {
+                Dispose();
                 throw new DataException("HARMONY-EXCEPTION", ae.InnerException.Message);
             }
             catch (DataException de)
@@ -181,7 +182,10 @@ namespace Symphony.Harmony
                     string error = auth.AuthenticateConnection(ref connector.DBUserName, ref connector.DBPassword, ref connector.DBAuthToken, guid);
 
                     if (string.IsNullOrEmpty(error) == false)
+                    {
+                        Dispose();
                         throw new DataException("HARMONY-AUTHFAIL", error);
+                    }
                 }
 
                 try
@@ -190,6 +194,7 @@ namespace Symphony.Harmony
                 }
                 catch (AggregateException ae)
                 {
+                    Dispose();
                     Core.Tracing.TraceInstance.Write("HARMONY-DataSelect: Exceution is : " + ae.InnerException.Message, true);
                     Core.Tracing.TraceInstance.WriteException(ae.InnerException);
                     throw new DataException("HARMONY-EXCEPTION", ae.InnerException.Message);
@@ -359,7 +364,7 @@ namespace Symphony.Harmony
             int status = 0;
             int channel = 0;
 
-            if (mConnector.DBIsLocal == false)
+            if (mConnector.DBIsLocal == true)
             {
                 SysRoutines.s_setlog(Literals.AlphaLiteral103, (VariantDesc)Literals.AlphaLiteral104, (NumericParam)IntegerDesc.WrapDesc(ref status));
                 SysRoutines.s_setlog(Literals.AlphaLiteral105, (VariantDesc)AlphaDesc.Cnvrt(mCoreParser.CallMatrix.Select_logging_file_spec), (NumericParam)IntegerDesc.WrapDesc(ref status));
@@ -408,12 +413,12 @@ namespace Symphony.Harmony
                 mSelectObject = new Synergex.SynergyDE.Select.Select(mFromObject, mCoreParser.OrderObject);
 
 
-            // This is a sparse query
-            mLastQueryFieldList = null;
+            // This is a sparse query; its field list is built here and then published whole
+            System.Collections.Generic.List<string> queryFieldList = null;
 
             if (mCoreParser.DoingAllFields == false)
             {
-                mLastQueryFieldList = new System.Collections.Generic.List<string>();
+                queryFieldList = new System.Collections.Generic.List<string>();
                 Types.FieldDataDefinition field = null;
 
 
@@ -422,11 +427,12 @@ namespace Symphony.Harmony
                     field = typesField;
 
                     if (field.HiddenField == false)
-                        mLastQueryFieldList.Add(field.LanguageName);
+                        queryFieldList.Add(field.LanguageName);
                 }
 
                 mSelectObject.SparseRecord(mCoreParser.buildVarArgArray(mappedRecord(), mCoreParser.SelectFields));
             }
+            mLastQueryFieldList = queryFieldList;
         }
 
         private async System.Threading.Tasks.Task putResultsInObject()
@@ -585,13 +591,17 @@ namespace Symphony.Harmony
                     DecimalDesc channel = new DecimalDesc(4);
                     AlphaDesc inBuf = new AlphaDesc(2000);
                     SysRoutines.ioopen((NumericParam)channel, AlphaDesc.Cnvrt("i"), AlphaDesc.Cnvrt(mCoreParser.CallMatrix.Select_logging_file_spec));
-
-                    while (SysRoutines.ioreads(((VariantDesc)channel).ToInt(), inBuf, new SysRoutines.SynIoQual().SetIoErrorList(new short[] { 1 })) != 1)
+                    try
                     {
-                        Core.Tracing.TraceInstance.Write(((VariantDesc)SysRoutines.f_atrim(inBuf)).ToString());
+                        while (SysRoutines.ioreads(((VariantDesc)channel).ToInt(), inBuf, new SysRoutines.SynIoQual().SetIoErrorList(new short[] { 1 })) != 1)
+                        {
+                            Core.Tracing.TraceInstance.Write(((VariantDesc)SysRoutines.f_atrim(inBuf)).ToString());
+                        }
                     }
-
-                    SysRoutines.ioclose(((VariantDesc)channel).ToInt());
+                    finally
+                    {
+                        SysRoutines.ioclose(((VariantDesc)channel).ToInt());
+                    }
                     Core.Tracing.TraceInstance.Write("******** SELECT trace end  ***********");
                 }
             }

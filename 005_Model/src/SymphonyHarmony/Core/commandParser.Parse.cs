@@ -141,6 +141,10 @@ namespace Symphony.Harmony.Core
                     CommandType = TypeOfCommand.NoneSelected;
                     break;
             }
+            // A composite field has no data of its own, so it cannot take a value (INSERT column list, UPDATE SET)
+            FieldDataDefinition composite = SelectFields.Find(field => field.CompositeField);
+            if (composite != null && (CommandType == TypeOfCommand.Insertion || CommandType == TypeOfCommand.Modification))
+                throw new DataException("HARMONY-SELFLDNOTFND", String.Format("Field {0} is not found/valid.", composite.LanguageName));
         }
 
         //

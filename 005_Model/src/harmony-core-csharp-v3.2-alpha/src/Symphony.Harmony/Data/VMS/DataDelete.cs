@@ -45,7 +45,7 @@ namespace Symphony.Harmony
         {
             try
             {
-                var dataDelete = new DataDelete(connector, deleteCommand, dataObject, whereVars);
+                using var dataDelete = new DataDelete(connector, deleteCommand, dataObject, whereVars);
 
                 if (dataDelete.isRunningRemote)
                     await dataDelete.objectInitializer(connector, deleteCommand);
@@ -131,6 +131,7 @@ namespace Symphony.Harmony
             }
             catch (AggregateException all)
             {
+                Dispose();
                 var ex = (AggregateException)all;
                 throw new DataException("HARMONY-EXCEPTION", ex.InnerException.Message);
             }
@@ -215,7 +216,10 @@ namespace Symphony.Harmony
                                                                                             ref connector.DBAuthToken,
                                                                                             clientGUID);
                     if (!String.IsNullOrEmpty(authenticationResult))
+                    {
+                        Dispose();
                         throw new DataException("HARMONY-AUTHFAIL", authenticationResult);
+                    }
                 }
 
                 try
@@ -224,6 +228,7 @@ namespace Symphony.Harmony
                 }
                 catch (AggregateException all)
                 {
+                    Dispose();
                     var ex = (AggregateException)all;
 
                     Core.Tracing.TraceInstance.Write("HARMONY-DataDelete: Exceution is : " + ex.InnerException.Message, true);
@@ -466,7 +471,7 @@ namespace Symphony.Harmony
             int logOption = 0;
 
             int SwitchValue0 = 1;
-            if (mConnector.DBIsLocal)
+            if (!mConnector.DBIsLocal)
                 SwitchValue0 = 0;
 
             if (SwitchValue0 != 0)
@@ -716,14 +721,19 @@ namespace Symphony.Harmony
 
                             SysRoutines.ioopen((NumericParam)traceChannel, AlphaDesc.Cnvrt("i"), 
                                                 AlphaDesc.Cnvrt(mCoreParser.CallMatrix.Select_logging_file_spec));                                
-                            while (SysRoutines.ioreads(((VariantDesc)traceChannel).ToInt()
-                                                                    ,traceBuffer
-                                                                    , new SysRoutines.SynIoQual().SetIoErrorList(new short[] { (short)SysRoutines.SynIo.EOF })) == SysRoutines.SynIo.NORMAL)
+                            try
                             {
-                                Core.Tracing.TraceInstance.Write(((VariantDesc)SysRoutines.f_atrim(traceBuffer)).ToString());
+                                while (SysRoutines.ioreads(((VariantDesc)traceChannel).ToInt()
+                                                                        ,traceBuffer
+                                                                        , new SysRoutines.SynIoQual().SetIoErrorList(new short[] { (short)SysRoutines.SynIo.EOF })) == SysRoutines.SynIo.NORMAL)
+                                {
+                                    Core.Tracing.TraceInstance.Write(((VariantDesc)SysRoutines.f_atrim(traceBuffer)).ToString());
+                                }
                             }
-                        
-                            SysRoutines.ioclose(((VariantDesc)traceChannel).ToInt());
+                            finally
+                            {
+                                SysRoutines.ioclose(((VariantDesc)traceChannel).ToInt());
+                            }
                             Core.Tracing.TraceInstance.Write("******** UPDATE trace end  ***********");
                         }
             }

@@ -112,7 +112,7 @@ namespace Symphony.Harmony
 
 				for (int i = 0; i <= bindVars.Length - 1; i++)
 				{
-					Type sqlArg = bindVars[i].GetType();
+					Type sqlArg = bindVars[i] == null ? typeof(string) : bindVars[i].GetType();
 					if (sqlArg.FullName == null)
 					{
 						string NULLString = "";
@@ -159,7 +159,7 @@ namespace Symphony.Harmony
 				catch (DataException ex)
 				{
 					Tracing.TraceInstance.Write("HARMONY-DataExecute: Exceution is : " + ex.Message, true);
-					Tracing.TraceInstance.WriteException(ex.InnerException);
+					Tracing.TraceInstance.WriteException(ex);
 					throw ex;
 				}
 				catch (Exception ex)
@@ -212,7 +212,7 @@ namespace Symphony.Harmony
 			catch (DataException ex)
 			{
 				Tracing.TraceInstance.Write("HARMONY-DataExecute::RunDataExecute, command is : " + parser.CommandToExecute, true);
-				Tracing.TraceInstance.WriteException(ex.InnerException);
+				Tracing.TraceInstance.WriteException(ex);
 				throw ex;
 			}
 			catch (Exception ex)
@@ -271,7 +271,7 @@ namespace Symphony.Harmony
 				catch (DataException ex)
 				{
 					Tracing.TraceInstance.Write("HARMONY-DataExecute::objectInitializer, command is : " + executeCommand, true);
-					Tracing.TraceInstance.WriteException(ex.InnerException);
+					Tracing.TraceInstance.WriteException(ex);
 					throw ex;
 				}
 				catch (Exception ex)
@@ -471,7 +471,8 @@ namespace Symphony.Harmony
 
 		/// <summary>
 		/// Adds a returned value to the results: data objects as they are, other values in their response
-		/// objects; a returned list gives the rows, a ref/out list one ListArgument_Data
+		/// objects (a value with none of its own, such as a decimal or date, as its text in a StringResponse_Data);
+		/// a returned list gives the rows, a ref/out list one ListArgument_Data
 		/// </summary>
 		void addResult(object result, bool isArgument)
 		{
@@ -489,6 +490,8 @@ namespace Symphony.Harmony
 				Add(new Model.BooleanResponse_Data((bool)result));
 			else if (result is byte[])
 				Add(new Model.ByteArrayResponse_Data((byte[])result));
+			else if (result is IConvertible)
+				Add(new Model.StringResponse_Data(Convert.ToString(result, System.Globalization.CultureInfo.InvariantCulture)));
 		}
 
 		/// <summary>
