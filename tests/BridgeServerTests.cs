@@ -1,7 +1,12 @@
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
+using System.Net.NetworkInformation;
 using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using Symphony.Harmony;
@@ -54,6 +59,68 @@ namespace Symphony.Tests
 			Assert.True((bool)response["ExceptionOccured"]);
 			Assert.Equal("client-1", (string)response["ClientGUID"]);
 			Assert.Equal("Newtonsoft.Json.JsonReaderException", (string)response["ExceptionName"]);
+		}
+
+		[Fact]
+		public async Task AServerThatCannotBeReachedRaisesNoServer()
+		{
+			foreach (HostServiceType transport in new[] { HostServiceType.ConsoleServerWeb, HostServiceType.ConsoleServerTcp })
+			{
+				var connector = new DBConnector("SymRemote:alice/secret@127.0.0.1:" + freePort() + "!MapAsm.Mapping.TableMapper.MapTable", transport);
+				DataException error = await Assert.ThrowsAsync<DataException>(() => new Symphony.Harmony.Client.Execution(connector).Call("", "{}"));
+				Assert.Equal("HARMONY-NOTSERVER", error.Mnemonic);
+			}
+		}
+
+		static int connectionsTo(int port) =>
+			IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpConnections().Count(c => c.RemoteEndPoint.Port == port && c.State == TcpState.Established);
+
+		[Fact]
+		public async Task TcpAndRelayCallsCloseTheirConnections()
+		{
+			int httpPort = freePort(), tcpPort = freePort();
+			using (new BridgeServer("127.0.0.1:" + httpPort, "127.0.0.1:" + tcpPort))
+			{
+				foreach (HostServiceType transport in new[] { HostServiceType.ConsoleServerTcp, HostServiceType.RelayServer })
+				{
+					var connector = new DBConnector("SymRemote:alice/secret@127.0.0.1:" + tcpPort + "!MapAsm.Mapping.TableMapper.MapTable", transport, "key");
+					for (int call = 0; call < 3; call++)
+						await new Symphony.Harmony.Client.Execution(connector).Call("", "{}");
+					Assert.Equal(0, connectionsTo(tcpPort));
+				}
+			}
+		}
+
+		[Fact]
+		public async Task AClientThatHangsUpMidRequestLeavesTheServerServing()
+		{
+			// the server program itself: an exception on a request thread ends its process
+			int httpPort = freePort(), tcpPort = freePort();
+			string program = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "SymphonyBridgeServer.exe"), addresses = "127.0.0.1:" + httpPort + " 127.0.0.1:" + tcpPort;
+			bool onMono = System.Type.GetType("Mono.Runtime") != null;
+			var start = new ProcessStartInfo(onMono ? "mono" : program, onMono ? "\"" + program + "\" " + addresses : addresses) { UseShellExecute = false, RedirectStandardOutput = true };
+			using (Process server = Process.Start(start))
+			{
+				try
+				{
+					server.StandardOutput.ReadLine();
+					using (var client = new TcpClient("127.0.0.1", httpPort))
+					{
+						byte[] request = Encoding.ASCII.GetBytes("POST /SymphonyBridgeServer/ExecuteCommand HTTP/1.1\r\nHost: 127.0.0.1\r\nContent-Length: 1000\r\n\r\n{\"Calling");
+						client.GetStream().Write(request, 0, request.Length);
+						Thread.Sleep(500);
+						client.LingerState = new LingerOption(true, 0);
+					}
+					Thread.Sleep(1000);
+					var connector = new DBConnector("SymRemote:alice/secret@127.0.0.1:" + httpPort + "!MapAsm.Mapping.TableMapper.MapTable", HostServiceType.ConsoleServerWeb);
+					Assert.Contains("Matrix_Data", await new Symphony.Harmony.Client.Execution(connector).Call("", "{}"));
+				}
+				finally
+				{
+					if (!server.HasExited)
+						server.Kill();
+				}
+			}
 		}
 	}
 }

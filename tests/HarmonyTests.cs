@@ -243,5 +243,33 @@ namespace Symphony.Tests
 			Assert.Equal("HTTP Status reposnse from client", ExceptionCollection.GetErrorText("HARMONY-HTTPRESPONSE"));
 			Assert.Equal("**Exception not found**", ExceptionCollection.GetErrorText("HARMONY-UNKNOWN"));
 		}
+
+		[Fact]
+		public void Authentication_ClassThatCannotBeLoadedFailsInsteadOfAcceptingEveryone()
+		{
+			setLogical("SYMPHONY_AUTHENTICATION_CLASS", "Symphony.Tests.NoSuchAuthentication, Symphony.Tests");
+			Assert.Equal("HARMONY-AUTHFAIL", Assert.Throws<DataException>(() => new Authentication()).Mnemonic);
+		}
+
+		[Fact]
+		public void Tracing_KeepsEveryLineWrittenFromSeveralThreads()
+		{
+			var trace = new Tracing();
+			System.Threading.Tasks.Parallel.For(0, 8, thread =>
+			{
+				for (int line = 0; line < 5000; line++)
+					trace.Write("request " + thread);
+			});
+			Assert.Equal(8 * 5000, trace.TraceList.Count);
+			Assert.DoesNotContain(null, trace.TraceList);
+		}
+
+		[Fact]
+		public void RESTParameterObjectConverter_RoundTripsEveryParameter()
+		{
+			var parameters = new SymphonyBridgeServerCore.Controller.RESTParameterContainer { ParameterCollection = new List<object> { 42, "customer", 7 } };
+			string json = Newtonsoft.Json.JsonConvert.SerializeObject(parameters);
+			Assert.Equal(new List<object> { 42, "customer", 7 }, Newtonsoft.Json.JsonConvert.DeserializeObject<SymphonyBridgeServerCore.Controller.RESTParameterContainer>(json).ParameterCollection);
+		}
 	}
 }

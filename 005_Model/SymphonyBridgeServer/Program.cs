@@ -101,10 +101,18 @@ namespace SymphonyBridgeServerCore
                 }
                 ThreadPool.QueueUserWorkItem(_ =>
                 {
-                    using (HttpListenerResponse response = context.Response)
+                    try
                     {
-                        byte[] reply = SymphonyBridgeService.Reply(new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd());
-                        response.OutputStream.Write(reply, 0, reply.Length);
+                        using (HttpListenerResponse response = context.Response)
+                        {
+                            byte[] reply = SymphonyBridgeService.Reply(new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd());
+                            response.OutputStream.Write(reply, 0, reply.Length);
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        // the client went away before or while its request was read or the reply written
+                        DebugView.WriteException(ex);
                     }
                 });
             }

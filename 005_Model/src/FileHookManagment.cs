@@ -37,6 +37,7 @@ namespace Symphony.Harmony.Core
 					if (lclIOhookTypeInfo != null)
 					{
 						System.Reflection.ConstructorInfo lclConstInfo = (from i in lclIOhookTypeInfo.DeclaredConstructors
+																		  where !i.IsStatic && i.GetParameters().Length == 1 && i.GetParameters()[0].ParameterType == typeof(int)
 																		  select i).First();
 						object lclInst = lclConstInfo.Invoke(new object[] { channel });
 						mHookClassAssigned = true;

@@ -72,8 +72,11 @@ namespace Symphony.Harmony.Core
                     reader.Read();
                     if (!String.IsNullOrEmpty(className))
                     {
+                        var itemType = Type.GetType(className);
+                        if (!typeof(DataObjectBase).IsAssignableFrom(itemType))
+                            throw new JsonSerializationException("Not a data object class: " + className);
                         var type = Type.GetType("System.Collections.Generic.List`1")
-                                       .MakeGenericType(Type.GetType(className));
+                                       .MakeGenericType(itemType);
                         instance = Activator.CreateInstance(type);
                         serializer.Populate(reader, instance);
                     }
@@ -132,6 +135,8 @@ namespace Symphony.Harmony.Core
                 {
                     reader.Read();
                     var type = Type.GetType(className);
+                    if (!typeof(DataObjectBase).IsAssignableFrom(type))
+                        throw new JsonSerializationException("Not a data object class: " + className);
                     instance = Activator.CreateInstance(type); 
                     serializer.Populate(reader, instance);
                 }

@@ -13,18 +13,20 @@ namespace Symphony.Harmony.Core
             var listValues = value as List<object>;
             if (listValues != null && listValues.Count > 0)
             {
-                writer.WriteStartObject();
+                writer.WriteStartArray();
                 object currentItem = null;
                 foreach (var curListItem in listValues)
                 {
                     currentItem = curListItem;
                     var targetType = currentItem.GetType();
+                    writer.WriteStartObject();
                     writer.WritePropertyName("ParameterClass");
                     writer.WriteValue(targetType.AssemblyQualifiedName);
                     writer.WritePropertyName("ParametertData");
                     writer.WriteValue(Newtonsoft.Json.JsonConvert.SerializeObject(currentItem));
+                    writer.WriteEndObject();
                 }
-                writer.WriteEndObject();
+                writer.WriteEndArray();
             }
             else
             {
@@ -41,14 +43,16 @@ namespace Symphony.Harmony.Core
         {
             if (reader.TokenType == JsonToken.Null)
                 return null;
-            object instance = null;
+            List<object> instance = new List<object>();
             string className = "";
+            int depth = reader.Depth;
 
             reader.Read();
 
-            while (reader.TokenType != JsonToken.EndObject)
+            // a list is an array of {ParameterClass, ParametertData} objects, an empty one a single object with no class
+            while (reader.Depth > depth)
             {
-                var propertyName = reader.Value.ToString();
+                var propertyName = reader.Value?.ToString();
                 if (propertyName == "ParameterClass")
                 {
                     reader.Read();
@@ -59,10 +63,10 @@ namespace Symphony.Harmony.Core
                     reader.Read();
                     if (!String.IsNullOrEmpty(className))
                     {
-                        var type = Type.GetType("System.Collections.Generic.List`1")
-                                       .MakeGenericType(Type.GetType(className));
-                        instance = Activator.CreateInstance(type);
-                        serializer.Populate(reader, instance);
+                        var type = Type.GetType(className);
+                        if (type == null || !(type.IsValueType || type == typeof(string) || typeof(DataObjectBase).IsAssignableFrom(type)))
+                            throw new JsonSerializationException("Not a parameter class: " + className);
+                        instance.Add(Newtonsoft.Json.JsonConvert.DeserializeObject(reader.Value.ToString(), type));
                     }
                 }
                 reader.Read();
@@ -72,7 +76,7 @@ namespace Symphony.Harmony.Core
             {
                 return null;
             }
-            return new List<object>((IEnumerable<object>)instance);
+            return instance;
         }
 
         public override bool CanConvert([In] Type objectType)

@@ -29,7 +29,7 @@ namespace Symphony.Harmony.Core
             {
                 if (mTraceInstance == null)
                 {
-                    mTraceInstance = new Tracing();
+                    Interlocked.CompareExchange(ref mTraceInstance, new Tracing(), null);
                 }
 
                 return mTraceInstance;
@@ -139,7 +139,8 @@ namespace Symphony.Harmony.Core
         /// <param name="message">String message to append to the end of the trace list.</param>
         public void ConfigureTraceLine(List<String> traceCollection, String message)
         {
-            traceCollection.Add(FormatDateTimeNoID + " Message=\"" + message + "\"");
+            lock (traceCollection)
+                traceCollection.Add(FormatDateTimeNoID + " Message=\"" + message + "\"");
             mTraceList = traceCollection;
         }
 

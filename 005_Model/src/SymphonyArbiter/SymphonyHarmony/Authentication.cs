@@ -40,12 +40,13 @@ namespace Symphony.Harmony.Server
                 try
                 {
                     mClassTypeInfo = myType.GetTypeInfo();
-                    ConstructorInfo classConstructor = mClassTypeInfo.DeclaredConstructors.First();
+                    ConstructorInfo classConstructor = mClassTypeInfo.DeclaredConstructors.First(constructor => !constructor.IsStatic && constructor.GetParameters().Length == 0);
                     mClassInstance = classConstructor.Invoke(new object[] { });
                     mAuthenticationEnabled = true;
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    throw new DataException("HARMONY-AUTHFAIL", "Unable to assign authentication class: " + ex.Message);
                 }                        
             }
         }

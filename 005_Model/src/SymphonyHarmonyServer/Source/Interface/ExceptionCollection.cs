@@ -11,14 +11,18 @@ namespace Symphony.Harmony.Exps
         #region member data
 
         static Dictionary<String, String> mErrorDictionary;
+        static readonly Object mDictionaryLock = new Object();
 
         #endregion
         #region Public routines
 
         public static String GetErrorText([In] String errorMnemonic)
         {
-            if (mErrorDictionary == null)
-                createDictionary();
+            lock (mDictionaryLock)
+            {
+                if (mErrorDictionary == null)
+                    createDictionary();
+            }
 
             String lResultString;
 

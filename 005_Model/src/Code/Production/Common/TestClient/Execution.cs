@@ -87,7 +87,7 @@ namespace Symphony.Harmony.Client {
                         result = await makeRemoteWebCall(mConnector, toServer, jsonCommand, mConnector.WaitTimeInSeconds);
 						break;
 				}
-			} catch (AggregateException aggEx) {
+			} catch (Exception ex) when (!(ex is DataException)) {
 				throw new DataException("HARMONY-NOTSERVER", "No Symphony Bridge Server can be located");
 			}
 			mConnector.DBUserName = string.Empty;
@@ -102,6 +102,8 @@ namespace Symphony.Harmony.Client {
 
                 ByteArrayContent buffer = new ByteArrayContent(UTF8Encoding.UTF8.GetBytes(jsonCommand));
                 HttpResponseMessage response = await httpClient.PostAsync(toServer, buffer);
+                if (!response.IsSuccessStatusCode)
+                    throw new DataException(response.StatusCode, response.ReasonPhrase);
                 String responseHTML = await response.Content.ReadAsStringAsync();
                 return responseHTML;
 			}
@@ -111,13 +113,13 @@ namespace Symphony.Harmony.Client {
 			try {
 				NetTcpBinding tcpBinding = new NetTcpBinding();
 				tcpBinding.MaxReceivedMessageSize = 65536000;
-				ChannelFactory<ISymphonyBridgeServiceChannel> channelFactory = new ChannelFactory<ISymphonyBridgeServiceChannel>(tcpBinding, toServer);
+				using ChannelFactory<ISymphonyBridgeServiceChannel> channelFactory = new ChannelFactory<ISymphonyBridgeServiceChannel>(tcpBinding, toServer);
 				channelFactory.Endpoint.Behaviors.Add(new UseDefaultDNSMachineNameBehavior());
 				ISymphonyBridgeServiceChannel exeCmdChannel = channelFactory.CreateChannel();
 				byte[] messageBytes = Encoding.UTF8.GetBytes(jsonCommand);
 				MemoryStream messageStream = new MemoryStream(messageBytes);
 				Stream responseStream = exeCmdChannel.ExecuteCommand(messageStream);
-				StreamReader reader = new StreamReader(responseStream, System.Text.Encoding.Unicode);
+				using StreamReader reader = new StreamReader(responseStream, System.Text.Encoding.Unicode);
                 String responseHTML = reader.ReadToEnd();
                 return responseHTML;
 			} catch (AggregateException aggEx) {
@@ -129,7 +131,7 @@ namespace Symphony.Harmony.Client {
 			try {
 				NetTcpRelayBinding tcpBinding = new NetTcpRelayBinding();
 				tcpBinding.MaxReceivedMessageSize = 65536000;
-				ChannelFactory<SymphonyBridgeServerCore.Interface.ISymphonyBridgeService> channelFactory = new ChannelFactory<SymphonyBridgeServerCore.Interface.ISymphonyBridgeService>(tcpBinding, new EndpointAddress(Microsoft.ServiceBus.ServiceBusEnvironment.CreateServiceUri("sb", toServer, "SymphonyBridgeService")));
+				using ChannelFactory<SymphonyBridgeServerCore.Interface.ISymphonyBridgeService> channelFactory = new ChannelFactory<SymphonyBridgeServerCore.Interface.ISymphonyBridgeService>(tcpBinding, new EndpointAddress(Microsoft.ServiceBus.ServiceBusEnvironment.CreateServiceUri("sb", toServer, "SymphonyBridgeService")));
                 TransportClientEndpointBehavior transportClientEndpointBehavior = new TransportClientEndpointBehavior();
                 transportClientEndpointBehavior.TokenProvider = Microsoft.ServiceBus.TokenProvider.CreateSharedAccessSignatureTokenProvider("RootManageSharedAccessKey", serverKey);
 				channelFactory.Endpoint.Behaviors.Add(transportClientEndpointBehavior);
@@ -137,7 +139,7 @@ namespace Symphony.Harmony.Client {
 				byte[] messageBytes = Encoding.UTF8.GetBytes(jsonCommand);
 				MemoryStream messageStream = new MemoryStream(messageBytes);
 				Stream responseStream = exeCmdChannel.ExecuteCommand(messageStream);
-				StreamReader reader = new StreamReader(responseStream);
+				using StreamReader reader = new StreamReader(responseStream);
                 String responseHTML = reader.ReadToEnd();
                 return responseHTML;
 			} catch (AggregateException aggEx) {

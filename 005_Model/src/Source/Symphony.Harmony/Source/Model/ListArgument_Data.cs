@@ -44,7 +44,7 @@ namespace Symphony.Harmony.Model
         /// </summary>
         public override String SynergyRecord
         {
-            get { return mListValue.ToString(); }
+            get { return ListValue.ToString(); }
             set { }
         }
 

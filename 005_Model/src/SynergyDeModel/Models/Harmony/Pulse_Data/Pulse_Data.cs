@@ -39,6 +39,7 @@ namespace Symphony.Harmony.Model
 		private SynergyDecimalConverter mDecimalConveter;
 		private SynergyImpliedDecimalConverter mImpliedDecimalConveter;
 		private SynergyIntConverter mIntegerConveter;
+		private SynergyLongConverter mLongConveter;
 		private SynergyAlphaYNConverter mAlphaYNConveter;
 		public IntPtr RecordPointer;
 		public PulseRecordHandle RecordHandle;
@@ -131,6 +132,7 @@ namespace Symphony.Harmony.Model
 			mDecimalConveter = new SynergyDecimalConverter();
 			mImpliedDecimalConveter = new SynergyImpliedDecimalConverter();
 			mIntegerConveter = new SynergyIntConverter();
+			mLongConveter = new SynergyLongConverter();
 			mAlphaYNConveter = new SynergyAlphaYNConverter();
 		}
 
@@ -2816,18 +2818,18 @@ namespace Symphony.Harmony.Model
 				tmpSTRUCT.csMax_active_domains = (int)mIntegerConveter.Convert((IntegerDesc)RecordHandle.Record.pulse_main.str_max_active_domains.ValueCopy(), null, null, null);
 				tmpSTRUCT.csLog_file_expire_days = (int)mIntegerConveter.Convert((IntegerDesc)RecordHandle.Record.pulse_main.str_log_file_expire_days.ValueCopy(), null, null, null);
 				tmpSTRUCT.csNumber_of_log_files = (int)mIntegerConveter.Convert((IntegerDesc)RecordHandle.Record.pulse_main.str_number_of_log_files.ValueCopy(), null, null, null);
-				tmpSTRUCT.csNumber_exec_calls = (int)mIntegerConveter.Convert((IntegerDesc)RecordHandle.Record.pulse_main.str_number_exec_calls.ValueCopy(), null, null, null);
-				tmpSTRUCT.csNumber_select_calls = (int)mIntegerConveter.Convert((IntegerDesc)RecordHandle.Record.pulse_main.str_number_select_calls.ValueCopy(), null, null, null);
-				tmpSTRUCT.csNumber_delete_calls = (int)mIntegerConveter.Convert((IntegerDesc)RecordHandle.Record.pulse_main.str_number_delete_calls.ValueCopy(), null, null, null);
-				tmpSTRUCT.csNumber_insert_calls = (int)mIntegerConveter.Convert((IntegerDesc)RecordHandle.Record.pulse_main.str_number_insert_calls.ValueCopy(), null, null, null);
-				tmpSTRUCT.csNumber_update_calls = (int)mIntegerConveter.Convert((IntegerDesc)RecordHandle.Record.pulse_main.str_number_update_calls.ValueCopy(), null, null, null);
-				tmpSTRUCT.csTotal_calls = (int)mIntegerConveter.Convert((IntegerDesc)RecordHandle.Record.pulse_main.str_total_calls.ValueCopy(), null, null, null);
+				tmpSTRUCT.csNumber_exec_calls = (long)mLongConveter.Convert((IntegerDesc)RecordHandle.Record.pulse_main.str_number_exec_calls.ValueCopy(), null, null, null);
+				tmpSTRUCT.csNumber_select_calls = (long)mLongConveter.Convert((IntegerDesc)RecordHandle.Record.pulse_main.str_number_select_calls.ValueCopy(), null, null, null);
+				tmpSTRUCT.csNumber_delete_calls = (long)mLongConveter.Convert((IntegerDesc)RecordHandle.Record.pulse_main.str_number_delete_calls.ValueCopy(), null, null, null);
+				tmpSTRUCT.csNumber_insert_calls = (long)mLongConveter.Convert((IntegerDesc)RecordHandle.Record.pulse_main.str_number_insert_calls.ValueCopy(), null, null, null);
+				tmpSTRUCT.csNumber_update_calls = (long)mLongConveter.Convert((IntegerDesc)RecordHandle.Record.pulse_main.str_number_update_calls.ValueCopy(), null, null, null);
+				tmpSTRUCT.csTotal_calls = (long)mLongConveter.Convert((IntegerDesc)RecordHandle.Record.pulse_main.str_total_calls.ValueCopy(), null, null, null);
 				tmpSTRUCT.csMin_response_time = (decimal)mImpliedDecimalConveter.Convert((ImpliedDecimalDesc)RecordHandle.Record.pulse_main.str_min_response_time.ValueCopy(), null, null, null);
 				tmpSTRUCT.csMax_response_time = (decimal)mImpliedDecimalConveter.Convert((ImpliedDecimalDesc)RecordHandle.Record.pulse_main.str_max_response_time.ValueCopy(), null, null, null);
 				tmpSTRUCT.csAgv_response_time = (decimal)mImpliedDecimalConveter.Convert((ImpliedDecimalDesc)RecordHandle.Record.pulse_main.str_agv_response_time.ValueCopy(), null, null, null);
 				tmpSTRUCT.csClient_server_timeouts = (int)mIntegerConveter.Convert((IntegerDesc)RecordHandle.Record.pulse_main.str_client_server_timeouts.ValueCopy(), null, null, null);
-				tmpSTRUCT.csBytes_recieved = (int)mIntegerConveter.Convert((IntegerDesc)RecordHandle.Record.pulse_main.str_bytes_recieved.ValueCopy(), null, null, null);
-				tmpSTRUCT.csBytes_sent = (int)mIntegerConveter.Convert((IntegerDesc)RecordHandle.Record.pulse_main.str_bytes_sent.ValueCopy(), null, null, null);
+				tmpSTRUCT.csBytes_recieved = (long)mLongConveter.Convert((IntegerDesc)RecordHandle.Record.pulse_main.str_bytes_recieved.ValueCopy(), null, null, null);
+				tmpSTRUCT.csBytes_sent = (long)mLongConveter.Convert((IntegerDesc)RecordHandle.Record.pulse_main.str_bytes_sent.ValueCopy(), null, null, null);
 				return structureToByteArray(tmpSTRUCT);
 			}
 			[param: In]
@@ -2842,18 +2844,18 @@ namespace Symphony.Harmony.Model
 				RecordHandle.Record.pulse_main.str_max_active_domains.Store((IntegerDesc)mIntegerConveter.ConvertBack(tmpSTRUCT.csMax_active_domains, null, null, null));
 				RecordHandle.Record.pulse_main.str_log_file_expire_days.Store((IntegerDesc)mIntegerConveter.ConvertBack(tmpSTRUCT.csLog_file_expire_days, null, null, null));
 				RecordHandle.Record.pulse_main.str_number_of_log_files.Store((IntegerDesc)mIntegerConveter.ConvertBack(tmpSTRUCT.csNumber_of_log_files, null, null, null));
-				RecordHandle.Record.pulse_main.str_number_exec_calls.Store((IntegerDesc)mIntegerConveter.ConvertBack(tmpSTRUCT.csNumber_exec_calls, null, null, null));
-				RecordHandle.Record.pulse_main.str_number_select_calls.Store((IntegerDesc)mIntegerConveter.ConvertBack(tmpSTRUCT.csNumber_select_calls, null, null, null));
-				RecordHandle.Record.pulse_main.str_number_delete_calls.Store((IntegerDesc)mIntegerConveter.ConvertBack(tmpSTRUCT.csNumber_delete_calls, null, null, null));
-				RecordHandle.Record.pulse_main.str_number_insert_calls.Store((IntegerDesc)mIntegerConveter.ConvertBack(tmpSTRUCT.csNumber_insert_calls, null, null, null));
-				RecordHandle.Record.pulse_main.str_number_update_calls.Store((IntegerDesc)mIntegerConveter.ConvertBack(tmpSTRUCT.csNumber_update_calls, null, null, null));
-				RecordHandle.Record.pulse_main.str_total_calls.Store((IntegerDesc)mIntegerConveter.ConvertBack(tmpSTRUCT.csTotal_calls, null, null, null));
+				RecordHandle.Record.pulse_main.str_number_exec_calls.Store((IntegerDesc)mLongConveter.ConvertBack(tmpSTRUCT.csNumber_exec_calls, null, null, null));
+				RecordHandle.Record.pulse_main.str_number_select_calls.Store((IntegerDesc)mLongConveter.ConvertBack(tmpSTRUCT.csNumber_select_calls, null, null, null));
+				RecordHandle.Record.pulse_main.str_number_delete_calls.Store((IntegerDesc)mLongConveter.ConvertBack(tmpSTRUCT.csNumber_delete_calls, null, null, null));
+				RecordHandle.Record.pulse_main.str_number_insert_calls.Store((IntegerDesc)mLongConveter.ConvertBack(tmpSTRUCT.csNumber_insert_calls, null, null, null));
+				RecordHandle.Record.pulse_main.str_number_update_calls.Store((IntegerDesc)mLongConveter.ConvertBack(tmpSTRUCT.csNumber_update_calls, null, null, null));
+				RecordHandle.Record.pulse_main.str_total_calls.Store((IntegerDesc)mLongConveter.ConvertBack(tmpSTRUCT.csTotal_calls, null, null, null));
 				RecordHandle.Record.pulse_main.str_min_response_time.Store((ImpliedDecimalDesc)mImpliedDecimalConveter.ConvertBack(tmpSTRUCT.csMin_response_time, null, null, null));
 				RecordHandle.Record.pulse_main.str_max_response_time.Store((ImpliedDecimalDesc)mImpliedDecimalConveter.ConvertBack(tmpSTRUCT.csMax_response_time, null, null, null));
 				RecordHandle.Record.pulse_main.str_agv_response_time.Store((ImpliedDecimalDesc)mImpliedDecimalConveter.ConvertBack(tmpSTRUCT.csAgv_response_time, null, null, null));
 				RecordHandle.Record.pulse_main.str_client_server_timeouts.Store((IntegerDesc)mIntegerConveter.ConvertBack(tmpSTRUCT.csClient_server_timeouts, null, null, null));
-				RecordHandle.Record.pulse_main.str_bytes_recieved.Store((IntegerDesc)mIntegerConveter.ConvertBack(tmpSTRUCT.csBytes_recieved, null, null, null));
-				RecordHandle.Record.pulse_main.str_bytes_sent.Store((IntegerDesc)mIntegerConveter.ConvertBack(tmpSTRUCT.csBytes_sent, null, null, null));
+				RecordHandle.Record.pulse_main.str_bytes_recieved.Store((IntegerDesc)mLongConveter.ConvertBack(tmpSTRUCT.csBytes_recieved, null, null, null));
+				RecordHandle.Record.pulse_main.str_bytes_sent.Store((IntegerDesc)mLongConveter.ConvertBack(tmpSTRUCT.csBytes_sent, null, null, null));
 			}
 		}
 	
@@ -2865,7 +2867,7 @@ namespace Symphony.Harmony.Model
 			{
 				if ((tmpSTRUCT.csLog_date.Ticks >= DateTime.MinValue.Ticks) && (tmpSTRUCT.csLog_date.Ticks <= DateTime.MaxValue.Ticks))
 				{
-					binWrite.Write(tmpSTRUCT.csLog_date.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss'.'fff'Z'"));
+					binWrite.Write(tmpSTRUCT.csLog_date.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss'.'fff"));
 				}
 				else
 				{
