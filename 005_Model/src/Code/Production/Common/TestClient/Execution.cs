@@ -87,7 +87,7 @@ namespace Symphony.Harmony.Client {
                         result = await makeRemoteWebCall(mConnector, toServer, jsonCommand, mConnector.WaitTimeInSeconds);
 						break;
 				}
-			} catch (Exception ex) when (!(ex is DataException)) {
+			} catch (Exception) {
 				throw new DataException("HARMONY-NOTSERVER", "No Symphony Bridge Server can be located");
 			}
 			mConnector.DBUserName = string.Empty;
@@ -102,8 +102,6 @@ namespace Symphony.Harmony.Client {
 
                 ByteArrayContent buffer = new ByteArrayContent(UTF8Encoding.UTF8.GetBytes(jsonCommand));
                 HttpResponseMessage response = await httpClient.PostAsync(toServer, buffer);
-                if (!response.IsSuccessStatusCode)
-                    throw new DataException(response.StatusCode, response.ReasonPhrase);
                 String responseHTML = await response.Content.ReadAsStringAsync();
                 return responseHTML;
 			}
