@@ -133,5 +133,23 @@ namespace Symphony.Tests
 
 			Assert.Equal(0, navigate.CurrentItem);
 		}
+
+		[Fact]
+		public void NavigateCollection_SetCollectionWithoutCurrentItem()
+		{
+			var navigate = new NavigateCollection(records());
+			var arrived = new List<DataObjectBase>();
+			navigate.AfterNavigate += message => arrived.Add(message.DataObject);
+
+			navigate.SetCollection(new ObservableCollection<DataObjectBase>(), -1);
+			bool nextWhenEmpty = navigate.NextItem.IsExecutable;
+			var items = records();
+			navigate.SetCollection(items, -1);
+			navigate.NextItem.Execute(null);
+
+			Assert.False(nextWhenEmpty);
+			Assert.Equal(new[] { items[0] }, arrived);
+			Assert.Equal(0, navigate.CurrentItem);
+		}
 	}
 }

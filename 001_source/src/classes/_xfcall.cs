@@ -31,6 +31,7 @@ namespace _NS_SymphonyConductor
                         {
                             DecimalDesc century = (DecimalDesc)((VariantDesc)ms.data.dat.year).AbsRange(1, 2);
                             century++;
+                            ((DecimalDesc)((VariantDesc)ms.data.dat.year).AbsRange(1, 2)).Store(century);
                         }
                     }
 

@@ -83,7 +83,7 @@ namespace Symphony.Conductor.ViewModel
 				foreach (DataObjectBase item in this.mResultsTable)
 				{
 					// find one that matches unique synergy key  
-					if (item.SynergyRecord == this.mCurrentResultItem.SynergyRecord)
+					if (this.mCurrentResultItem != null && item.SynergyRecord == this.mCurrentResultItem.SynergyRecord)
 					{
 						return this.mResultsTable.IndexOf(item);
 					}
@@ -159,6 +159,7 @@ namespace Symphony.Conductor.ViewModel
 			if (this.mResultsTable.Count == 0)
 			{
 				this.mCriteriaData.SetInvalidState("No mathcing results");
+				this.RaisePropertyChanged("HaveResults");
 			}
 
 		}

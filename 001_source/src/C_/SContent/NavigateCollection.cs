@@ -130,13 +130,17 @@ namespace Symphony.Conductor.Components
 			// update navcontrol
 			if (this.mCollection != null)
 			{
-				NavigateCollectionChangeMessage _args = null;
-				_args = new NavigateCollectionChangeMessage(this.mCollection[this.CurrentItem]);
+				// an empty collection, or index -1, has no current item to announce
+				if (this.CurrentItem >= 0 && this.CurrentItem < this.mCollection.Count)
+				{
+					NavigateCollectionChangeMessage _args = null;
+					_args = new NavigateCollectionChangeMessage(this.mCollection[this.CurrentItem]);
 
-				// fire off after event
-				AfterNavigateEventHander _handler = this.AfterNavigate;
-				if (null != _handler)
-					_handler(_args);
+					// fire off after event
+					AfterNavigateEventHander _handler = this.AfterNavigate;
+					if (null != _handler)
+						_handler(_args);
+				}
 
 				this.configureCommandStates();
 			}
@@ -223,7 +227,7 @@ namespace Symphony.Conductor.Components
 			{
 				// raise before event
 				NavigateCollectionChangeMessage _args = null;
-				_args = new NavigateCollectionChangeMessage(this.mCollection[this.CurrentItem]);
+				_args = new NavigateCollectionChangeMessage(this.CurrentItem >= 0 ? this.mCollection[this.CurrentItem] : null);
 				BeforeNavigateEventHander _handler = this.BeforeNavigate;
 				if (null != _handler)
 					_handler(_args);
@@ -257,7 +261,7 @@ namespace Symphony.Conductor.Components
 			{
 				// raise before event
 				NavigateCollectionChangeMessage _args = null;
-				_args = new NavigateCollectionChangeMessage(this.mCollection[this.CurrentItem]);
+				_args = new NavigateCollectionChangeMessage(this.CurrentItem >= 0 ? this.mCollection[this.CurrentItem] : null);
 				BeforeNavigateEventHander _handler = this.BeforeNavigate;
 				if (null != _handler)
 					_handler(_args);

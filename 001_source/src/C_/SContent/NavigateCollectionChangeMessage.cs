@@ -17,7 +17,7 @@ namespace Symphony.Conductor.Components
 		}
 
 		/// <summary>
-		/// The current item of the collection
+		/// The current item of the collection (null when there is none yet)
 		/// </summary>
 		public DataObjectBase DataObject
 		{

@@ -285,7 +285,7 @@ namespace Symphony.Conductor.Converters
                         }
                     }
 
-                    if ((SysRoutines.f_instr(1, textVal, "D6RS") != 0) && (structvar.convertflags.gotDate == false))
+                    if (SysRoutines.f_instr(1, textVal, "D6S") != 0)
                     {
                         DebugView.Write("Date Convert doing none-reverse D6 US date processing");
 
@@ -302,7 +302,10 @@ namespace Symphony.Conductor.Converters
 
                         if (records.locals.usD6Date)
                         {
-                            records.dateLayout.year.Store((DecimalDesc)records.locals.usD6Date.RelRange(5, 2) + 2000);
+                            if ((DecimalDesc)records.locals.usD6Date.RelRange(5, 2) <= 50)
+                                records.dateLayout.year.Store((DecimalDesc)records.locals.usD6Date.RelRange(5, 2) + 2000);
+                            else
+                                records.dateLayout.year.Store((DecimalDesc)records.locals.usD6Date.RelRange(5, 2) + 1900);
                             records.dateLayout.mon.Store((DecimalDesc)records.locals.usD6Date.RelRange(1, 2));
                             records.dateLayout.day.Store((DecimalDesc)records.locals.usD6Date.RelRange(3, 2));
                             structvar.convertflags.gotDate = true;
@@ -330,6 +333,8 @@ namespace Symphony.Conductor.Converters
                     {
                         DebugView.Write("Value passed to converter (Date) :" + value.ToString() + ": end value", true);
                         DebugView.WriteException(ex);
+                        records.dateLayout.dateLayout.Clear();
+                        structvar.convert.tmpDate = DateTime.Today;
                     }
                 }
                 else
@@ -387,7 +392,7 @@ namespace Symphony.Conductor.Converters
                     return (DecimalDesc)records.locals.julDate.ValueCopy();
                 }
 
-                if (SysRoutines.f_instr(1, textVal, "D6") != 0 && SysRoutines.f_instr(1, textVal, "D6R") == 0 && SysRoutines.f_instr(1, textVal, "D6S") == 0)
+                if (SysRoutines.f_instr(1, textVal, "D6R") != 0)
                 {
                     DebugView.Write("Date ConvertBack doing YYMMDD date processing");
 
@@ -398,7 +403,7 @@ namespace Symphony.Conductor.Converters
                     return (DecimalDesc)records.locals.reverseD6Date.ValueCopy();
                 }
 
-                if (SysRoutines.f_instr(1, textVal, "D6R") != 0)
+                if (SysRoutines.f_instr(1, textVal, "D6") != 0 && SysRoutines.f_instr(1, textVal, "D6S") == 0)
                 {
                     DebugView.Write("Date ConvertBack doing DDMMYY date processing");
 
@@ -409,7 +414,7 @@ namespace Symphony.Conductor.Converters
                     return (DecimalDesc)records.locals.d6Date.ValueCopy();
                 }
 
-                if (SysRoutines.f_instr(1, textVal, "D8") != 0 && SysRoutines.f_instr(1, textVal, "D8S") == 0)
+                if (SysRoutines.f_instr(1, textVal, "D8") != 0 && SysRoutines.f_instr(1, textVal, "D8R") == 0 && SysRoutines.f_instr(1, textVal, "D8S") == 0)
                 {
                     DebugView.Write("Date ConvertBack doing DDMMYYYY date processing");
 

@@ -93,6 +93,10 @@ namespace Symphony.Conductor.DataIO
 
         public void Dispose()
         {
+            // The finalizer must not close and release a second time
+            GC.SuppressFinalize(this);
+            if (mDispatcher == null)
+                return;
             try
             {
                 var disposableDispatcher = mDispatcher;
@@ -107,6 +111,8 @@ namespace Symphony.Conductor.DataIO
 
         ~FileIO()
         {
+            if (mDispatcher == null)
+                return;
             try
             {
                 var disposableDispatcher = mDispatcher;
@@ -508,7 +514,7 @@ namespace Symphony.Conductor.DataIO
         public virtual FileAccessResults UnlockChannel()
         {
             bool openForWrite = true;
-            if (mOpenMode != FileOpenMode.Update)
+            if (mOpenMode != FileOpenMode.Update && mOpenMode != FileOpenMode.UpdateIndexed && mOpenMode != FileOpenMode.UpdateRelative)
             {
                 openForWrite = false;
             }
@@ -530,6 +536,8 @@ namespace Symphony.Conductor.DataIO
             // Closes the file
             mDispatcher.Dispatch(doCloseChanel).Wait();
             BackgroundDispatcher.DeallocateDispatcher(mDispatcher);
+            // released: Dispose and the finalizer have nothing left to close
+            mDispatcher = null;
 
             return FileAccessResults.Success;
         }
@@ -545,6 +553,9 @@ namespace Symphony.Conductor.DataIO
             mHookType = null;
             mHookInstance = null;
             mHookIsSet = false;
+            // A channel closed by CloseChannel released its dispatcher
+            if (mDispatcher == null)
+                mDispatcher = BackgroundDispatcher.AllocateDispatcher();
             // Should only get callers on Synergy thread
             return mDispatcher.Dispatch<bool>(doOpenTheFile).Result;
         }
@@ -561,6 +572,9 @@ namespace Symphony.Conductor.DataIO
             mHookType = ioHookType;
             mHookInstance = null;
             mHookIsSet = false;
+            // A channel closed by CloseChannel released its dispatcher
+            if (mDispatcher == null)
+                mDispatcher = BackgroundDispatcher.AllocateDispatcher();
             // Should only get callers on Synergy thread
             bool tokenReturnValue = mDispatcher.Dispatch<bool>(doOpenTheFile).Result;
             return tokenReturnValue;

@@ -4,6 +4,7 @@ namespace Symphony.Conductor.Converters
     using Synergex.SynergyDE;
     using System;
     using System.Runtime.InteropServices;
+    using System.Windows;
     using System.Windows.Data;
 
     /// <summary>Long (i8) Converter</summary>
@@ -79,9 +80,11 @@ namespace Symphony.Conductor.Converters
 
                 return (IntegerDesc.Cnvrt(result));
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                return (IntegerDesc.Cnvrt(0));
+                // text that is no whole number is a conversion error: the source keeps its value
+                DebugView.WriteException(ex);
+                return DependencyProperty.UnsetValue;
             }
         }
     }

@@ -275,6 +275,8 @@ namespace Symphony.Conductor.ViewModel
         {
             mParentControl = control;
             defineBaseStates();
+            if (mQuitState == null)
+                defineBaseCommands();
         }
 
         #region Base States
@@ -299,7 +301,8 @@ namespace Symphony.Conductor.ViewModel
                     mBaseState = (VisualState)vStates[0];
 
                     // add handlers...
-                    mBaseState.Storyboard.Completed += new EventHandler(storyboardCompleted_event);
+                    if (mBaseState.Storyboard != null)
+                        mBaseState.Storyboard.Completed += new EventHandler(storyboardCompleted_event);
 
                     // now define all state transitions
                     mStateStack = new UIStateStack();
@@ -314,8 +317,9 @@ namespace Symphony.Conductor.ViewModel
                     foreach (VisualState state in vStates)
                     {
                         mStates.Add(state);
-                        // add event handler to each state
-                        state.Storyboard.Completed += new EventHandler(storyboardCompleted_event);
+                        // add event handler to each other state that has a storyboard (the base state has its handler)
+                        if (state != mBaseState && state.Storyboard != null)
+                            state.Storyboard.Completed += new EventHandler(storyboardCompleted_event);
                     }
 
                     mStateStack.BackToBase();

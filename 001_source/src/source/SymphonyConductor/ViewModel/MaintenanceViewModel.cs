@@ -63,7 +63,7 @@ namespace Symphony.Conductor.ViewModel
         public void ProcessMasterData(string toState)
         {
             MaintenanceViewModel maintenanceViewModel = this;
-            DataCompleteMessage dataCompleteMsg = new DataCompleteMessage();
+            DataCompleteMessage dataCompleteMsg = new DataCompleteMessage(mMasterData);
 
             //by default the DataCompleteMessage has a valid state, meaning no issues
             if (MasterComplete != null)MasterComplete(ref dataCompleteMsg);

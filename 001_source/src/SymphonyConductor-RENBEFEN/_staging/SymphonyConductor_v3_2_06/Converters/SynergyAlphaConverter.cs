@@ -273,6 +273,14 @@ namespace Symphony.Conductor.Converters
 
                         toIndex = strLen;
                         fromIndex = csetSize - 1;
+                        if (csetSize > strLen)
+                        {
+                            // the padded value is csetSize wide: move it to a buffer of that size
+                            cstr = SysRoutines.f_atrim((AlphaDesc)SysRoutines.hatm1(((VariantDesc)TmpAlpha.Data.CopyDesc()).RelRangeNC(1, strLen), IntegerDesc.WrapDesc(ref lastChar))).ToString();
+                            lastChar = SysRoutines.memproc(memHandles, _lits.om, IntegerDesc.WrapDesc(ref csetSize), VariantDesc.notPassedDecimal);
+                            strLen = csetSize;
+                            ((AlphaDesc)SysRoutines.hatm1(((VariantDesc)TmpAlpha.Data.CopyDesc()).RelRangeNC(1, strLen), IntegerDesc.WrapDesc(ref lastChar))).Store(AlphaDesc.Cnvrt(cstr));
+                        }
                         for (i = toIndex; i <= fromIndex; i = i + 1)
                         {
                             ((AlphaDesc)SysRoutines.hatm1(((VariantDesc)TmpAlpha.Data.CopyDesc()).RelRangeNC(1, strLen), IntegerDesc.WrapDesc(ref lastChar))).Store(_lits.qz + SysRoutines.f_atrim((AlphaDesc)SysRoutines.hatm1(((VariantDesc)TmpAlpha.Data.CopyDesc()).RelRangeNC(1, strLen), IntegerDesc.WrapDesc(ref lastChar))));

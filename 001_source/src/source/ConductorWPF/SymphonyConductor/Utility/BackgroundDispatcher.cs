@@ -89,6 +89,10 @@ namespace Symphony.Conductor.Utility
 						item.referenceCount = 1;
 						mActiveDispatcherList.Add(item);
 					}
+					else
+					{
+						mActiveDispatcherList[0].referenceCount++;
+					}
 					result = mActiveDispatcherList[0].BDitem;
 				}
 				catch (Exception ex)
@@ -224,7 +228,7 @@ namespace Symphony.Conductor.Utility
 				Monitor.Enter(mActiveDispatcherList);
 				foreach (DispatcherItem item in mActiveDispatcherList)
 				{
-					item.referenceCount--;
+					item.referenceCount = 0;
 					if ((item.referenceCount == 0)
 						&& (item.BDitem != null))
 					{
@@ -402,6 +406,7 @@ namespace Symphony.Conductor.Utility
 			catch (AggregateException aggregateException)
 			{
 				aggregateException.Handle(doAggregateExceptionReporting);
+				completionSource.SetException(aggregateException);
 			}
 			catch (Exception ex)
 			{
@@ -429,6 +434,7 @@ namespace Symphony.Conductor.Utility
 			catch (AggregateException aggregateException)
 			{
 				aggregateException.Handle(doAggregateExceptionReporting);
+				completionSource.SetException(aggregateException);
 			}
 			catch (Exception ex)
 			{
