@@ -12,7 +12,8 @@ namespace Symphony.Tests
 	{
 		static string connectionString()
 		{
-			return Environment.GetEnvironmentVariable("SYMPHONY_TEST_DATABASE") ?? "Host=127.0.0.1;Username=postgres;Password=symphony;Database=postgres";
+			// Mono's net.tcp client leaves a transaction scope on its thread: the event log must not enlist in it
+			return new NpgsqlConnectionStringBuilder(Environment.GetEnvironmentVariable("SYMPHONY_TEST_DATABASE") ?? "Host=127.0.0.1;Username=postgres;Password=symphony;Database=postgres") { Enlist = false }.ConnectionString;
 		}
 
 		static object scalar(NpgsqlConnection connection, string sql, long id)

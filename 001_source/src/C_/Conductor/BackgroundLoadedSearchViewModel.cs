@@ -41,7 +41,7 @@ namespace Symphony.Conductor.ViewModel
 			DebugView.Write("BackgroundLoadedSearchViewModel: Search request on the background dispatcher");
 			this.SearchStatus = ThreadStatusIndicator.Active;
 			this.mDispatcher.Dispatch(() => { lock (this.mResultsLock) base.ProcessSearchRequest(); })
-				.ContinueWith(task => this.SearchStatus = ThreadStatusIndicator.Completed);
+				.ContinueWith(task => this.SearchStatus = task.Exception == null ? ThreadStatusIndicator.Completed : ThreadStatusIndicator.Canceled);
 		}
 	}
 }
