@@ -22,6 +22,7 @@ namespace Symphony.Harmony.Model
         private SynergyDecimalConverter mDecimalConveter;
         private SynergyImpliedDecimalConverter mImpliedDecimalConveter;
         private SynergyIntConverter mIntegerConveter;
+        private SynergyLongConverter mLongConveter;
 
         public IntPtr RecordPointer;
         public RecordView Record;
@@ -46,6 +47,7 @@ namespace Symphony.Harmony.Model
             mDecimalConveter = new SynergyDecimalConverter();
             mImpliedDecimalConveter = new SynergyImpliedDecimalConverter();
             mIntegerConveter = new SynergyIntConverter();
+            mLongConveter = new SynergyLongConverter();
         }
 
         public Matrix_Data()
@@ -356,13 +358,13 @@ namespace Symphony.Harmony.Model
         {
             get
             {
-                return Convert.ToInt64(mIntegerConveter.Convert((IntegerDesc)((VariantDesc)Record.View.matrix_main.STRBYTES_RECEIVED).ValueCopy(), null, null, null));
+                return Convert.ToInt64(mLongConveter.Convert((IntegerDesc)((VariantDesc)Record.View.matrix_main.STRBYTES_RECEIVED).ValueCopy(), null, null, null));
             }
             set
             {
-                if ((VariantDesc)((VariantDesc)Record.View.matrix_main.STRBYTES_RECEIVED).ToNumericParam() != (VariantDesc)(IntegerDesc)mIntegerConveter.ConvertBack(value, null, null, null))
+                if ((VariantDesc)((VariantDesc)Record.View.matrix_main.STRBYTES_RECEIVED).ToNumericParam() != (VariantDesc)(IntegerDesc)mLongConveter.ConvertBack(value, null, null, null))
                 {
-                    ((VariantDesc)Record.View.matrix_main.STRBYTES_RECEIVED).Store((VariantDesc)(IntegerDesc)mIntegerConveter.ConvertBack(value, null, null, null));
+                    ((VariantDesc)Record.View.matrix_main.STRBYTES_RECEIVED).Store((VariantDesc)(IntegerDesc)mLongConveter.ConvertBack(value, null, null, null));
                     RaisePropertyChanged("Bytes_received");
                 }
             }
@@ -378,13 +380,13 @@ namespace Symphony.Harmony.Model
         {
             get
             {
-                return Convert.ToInt64(mIntegerConveter.Convert((IntegerDesc)((VariantDesc)Record.View.matrix_main.STRBYTES_SENT).ValueCopy(), null, null, null));
+                return Convert.ToInt64(mLongConveter.Convert((IntegerDesc)((VariantDesc)Record.View.matrix_main.STRBYTES_SENT).ValueCopy(), null, null, null));
             }
             set
             {
-                if ((VariantDesc)((VariantDesc)Record.View.matrix_main.STRBYTES_SENT).ToNumericParam() != (VariantDesc)(IntegerDesc)mIntegerConveter.ConvertBack(value, null, null, null))
+                if ((VariantDesc)((VariantDesc)Record.View.matrix_main.STRBYTES_SENT).ToNumericParam() != (VariantDesc)(IntegerDesc)mLongConveter.ConvertBack(value, null, null, null))
                 {
-                    ((VariantDesc)Record.View.matrix_main.STRBYTES_SENT).Store((VariantDesc)(IntegerDesc)mIntegerConveter.ConvertBack(value, null, null, null));
+                    ((VariantDesc)Record.View.matrix_main.STRBYTES_SENT).Store((VariantDesc)(IntegerDesc)mLongConveter.ConvertBack(value, null, null, null));
                     RaisePropertyChanged("Bytes_sent");
                 }
             }
