@@ -38,7 +38,6 @@ namespace Symphony.ConductorWPF
             // The next lines write the exception to the event log
             string sSource = "dbr";                    //Your local NT Event Viewer Source
             string sLog = "Application";               //Your local NT Event Log.
-            string sEvent = "Interactive Dashboard Exception";
 
             try
             {
@@ -61,7 +60,6 @@ namespace Symphony.ConductorWPF
             // The next lines write the output strings to the event log
             string sSource = "dbr";                    //Your local NT Event Viewer Source
             string sLog = "Application";               //Your local NT Event Log.
-            string sEvent = "Interactive Dashboard Exception";
 
             try
             {
