@@ -116,8 +116,8 @@ namespace Symphony.Core.Diagnostics
 		/// </summary>
 		public EventLog()
 		{
-		    const string in_selconnectionString = "SYMPHONY_EVENT_LOG_DATABASE";
-		    string connectionString = Environment.GetEnvironmentVariable(in_selconnectionString);
+		    const string connectionStringVariable = "SYMPHONY_EVENT_LOG_DATABASE";
+		    string connectionString = Environment.GetEnvironmentVariable(connectionStringVariable);
             
 			if (string.IsNullOrEmpty(connectionString))
 				throw new Exception("No SYMPHONY_EVENT_LOG_DATABASE defined");
