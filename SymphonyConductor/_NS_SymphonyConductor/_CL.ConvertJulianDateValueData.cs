@@ -7,19 +7,19 @@ namespace _NS_SymphonyConductor
 
     public partial class _CL
     {
-        private sealed class ms_ConvertJulianDateValue_NS
+        private sealed class ConvertJulianDateValueScope
         {
-            public _CL._data_NS data;
+            public _CL.ConvertJulianDateValueData data;
 
-            public ms_ConvertJulianDateValue_NS(ref _CL._frame_46 frame)
+            public ConvertJulianDateValueScope(ref _CL.ConvertJulianDateValueFrame frame)
             {
-                this.data = new _CL._data_NS(ref frame.stack);
+                this.data = new _CL.ConvertJulianDateValueData(ref frame.stack);
             }
         }
 
-        private sealed partial class _data_NS
+        private sealed partial class ConvertJulianDateValueData
         {
-            public _CL._data_NS.SynBasedDef5 dat;
+            public _CL.ConvertJulianDateValueData.DateGroup dat;
             private IntPtr ptr;
 
             [SpecialName]
@@ -27,21 +27,21 @@ namespace _NS_SymphonyConductor
             {
             }
 
-            public _data_NS(ref _CL._stackframe_46 ptr_)
+            public ConvertJulianDateValueData(ref _CL.ConvertJulianDateValueStack ptr_)
             {
-                IntPtr s = SysUtil2.MakePtr<_CL._stackframe_46>(ref ptr_);
-                this.dat = new _CL._data_NS.SynBasedDef5(ref ptr_.dat);
+                IntPtr s = SysUtil2.MakePtr<_CL.ConvertJulianDateValueStack>(ref ptr_);
+                this.dat = new _CL.ConvertJulianDateValueData.DateGroup(ref ptr_.dat);
                 this.ptr = s;
                 this.Init(0, 41, 3);
             }
 
             public unsafe void Init(int pos, int len, int flg)
             {
-                SysRoutines.init((IntPtr)((byte*)this.ptr + pos), SysUtil2.MakePtr<_CL._data_NS.gl>(ref _CL._data_NS.acp), pos, len);
+                SysRoutines.init((IntPtr)((byte*)this.ptr + pos), SysUtil2.MakePtr<_CL.ConvertJulianDateValueData.StackFrameImage>(ref _CL.ConvertJulianDateValueData.InitialStackFrame), pos, len);
             }
 
             [SynGroup(md = 64, sz = 8, of = 32, df = 2097152, nm = "ConvertJulianDateValue.#1.dat", tp = 9)]
-            public sealed partial class SynBasedDef5
+            public sealed partial class DateGroup
             {
                 public DecimalDesc value;
                 public static DecimalDesc rel_value;
@@ -65,13 +65,13 @@ namespace _NS_SymphonyConductor
                 {
                 }
 
-                public SynBasedDef5()
+                public DateGroup()
                 {
                 }
 
-                public SynBasedDef5(ref _CL._stackframe_46.gk ptr_)
+                public DateGroup(ref _CL.ConvertJulianDateValueStack.DateGroupData ptr_)
                 {
-                    IntPtr s = SysUtil2.MakePtr<_CL._stackframe_46.gk>(ref ptr_);
+                    IntPtr s = SysUtil2.MakePtr<_CL.ConvertJulianDateValueStack.DateGroupData>(ref ptr_);
                     this.InitDescr(s, 0);
                 }
 
@@ -89,7 +89,7 @@ namespace _NS_SymphonyConductor
                     this.Init(0, 8, 3);
                 }
 
-                static SynBasedDef5()
+                static DateGroup()
                 {
                     rel_value = DecimalDesc.CreateRelative(0, 8);
                     rel_day = DecimalDesc.CreateRelative(32, 2);
@@ -97,21 +97,21 @@ namespace _NS_SymphonyConductor
                     rel_year = DecimalDesc.CreateRelative(36, 4);
                 }
 
-                public _CL._data_NS.SynBasedDef5 Assign(_CL._data_NS.SynBasedDef5 rhs)
+                public _CL.ConvertJulianDateValueData.DateGroup Assign(_CL.ConvertJulianDateValueData.DateGroup rhs)
                 {
-                    SysUtil2.MakeRef<_CL._stackframe_46.gk>(this._base) = SysUtil2.MakeRef<_CL._stackframe_46.gk>(rhs._base);
+                    SysUtil2.MakeRef<_CL.ConvertJulianDateValueStack.DateGroupData>(this._base) = SysUtil2.MakeRef<_CL.ConvertJulianDateValueStack.DateGroupData>(rhs._base);
                     return this;
                 }
 
                 public unsafe void Init(int pos, int len, int flg)
                 {
-                    SysRoutines.init((IntPtr)((byte*)this._base + pos), SysUtil2.MakePtr<_CL._data_NS.SynBasedDef5.gm>(ref _CL._data_NS.SynBasedDef5.acy), pos, len);
+                    SysRoutines.init((IntPtr)((byte*)this._base + pos), SysUtil2.MakePtr<_CL.ConvertJulianDateValueData.DateGroup.DateGroupImage>(ref _CL.ConvertJulianDateValueData.DateGroup.InitialDateGroup), pos, len);
                 }
             }
         }
 
         [StructLayout(LayoutKind.Explicit, Size = 41)]
-        private partial struct _stackframe_46
+        private partial struct ConvertJulianDateValueStack
         {
             [FieldOffset(40)]
             public sbyte size;
@@ -138,17 +138,17 @@ namespace _NS_SymphonyConductor
             public int i_month;
 
             [FieldOffset(32)]
-            public _CL._stackframe_46.gk dat;
+            public _CL.ConvertJulianDateValueStack.DateGroupData dat;
 
             [FieldOffset(28)]
             public int i_year;
         }
 
         [StructLayout(LayoutKind.Explicit, Size = 48)]
-        private struct _frame_46
+        private struct ConvertJulianDateValueFrame
         {
             [FieldOffset(0)]
-            public _CL._stackframe_46 stack;
+            public _CL.ConvertJulianDateValueStack stack;
         }
     }
 }

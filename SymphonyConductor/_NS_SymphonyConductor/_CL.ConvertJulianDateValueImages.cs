@@ -4,37 +4,37 @@ namespace _NS_SymphonyConductor
 
     public partial class _CL
     {
-        private partial struct _stackframe_46
+        private partial struct ConvertJulianDateValueStack
         {
             // The dat group: d8 value overlaid by day (d2), month (d2) and year (d4)
             [StructLayout(LayoutKind.Sequential, Size = 8)]
-            public unsafe struct gk
+            public unsafe struct DateGroupData
             {
                 public fixed byte data[8];
             }
         }
 
-        private sealed partial class _data_NS
+        private sealed partial class ConvertJulianDateValueData
         {
             // Initial image of the stack frame: integers zero, dat "00000000"
             [StructLayout(LayoutKind.Sequential, Size = 41)]
-            public unsafe struct gl
+            public unsafe struct StackFrameImage
             {
                 public fixed byte data[41];
             }
 
-            public static _CL._data_NS.gl acp = image<gl>(32, 8);
+            public static _CL.ConvertJulianDateValueData.StackFrameImage InitialStackFrame = image<StackFrameImage>(32, 8);
 
             // Initial image of the dat group
-            public sealed partial class SynBasedDef5
+            public sealed partial class DateGroup
             {
                 [StructLayout(LayoutKind.Sequential, Size = 8)]
-                public unsafe struct gm
+                public unsafe struct DateGroupImage
                 {
                     public fixed byte data[8];
                 }
 
-                public static _CL._data_NS.SynBasedDef5.gm acy = image<gm>(0, 8);
+                public static _CL.ConvertJulianDateValueData.DateGroup.DateGroupImage InitialDateGroup = image<DateGroupImage>(0, 8);
             }
 
             // An image of T with zero digits from pos for len bytes

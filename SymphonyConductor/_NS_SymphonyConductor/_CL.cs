@@ -10,8 +10,8 @@ namespace _NS_SymphonyConductor
         public static void ConvertJulianDateValue([global::System.Runtime.InteropServices.Optional][global::Synergex.SynergyDE.SynLoad(tp = 9)] global::Synergex.SynergyDE.DecimalDesc io_d8, [global::System.Runtime.InteropServices.Optional][global::Synergex.SynergyDE.SynLoad(tp = 9)] global::Synergex.SynergyDE.DecimalDesc io_jd, [global::System.Runtime.InteropServices.Optional][global::Synergex.SynergyDE.SynLoad(tp = 9)] global::Synergex.SynergyDE.DecimalDesc i_type, [global::System.Runtime.InteropServices.Optional][global::Synergex.SynergyDE.SynLoad(tp = 9)] global::Synergex.SynergyDE.DecimalDesc i_size)
         {
             int work;
-            _frame_46 frame = default(_frame_46);
-            ms_ConvertJulianDateValue_NS ms = new ms_ConvertJulianDateValue_NS(ref frame);
+            ConvertJulianDateValueFrame frame = default(ConvertJulianDateValueFrame);
+            ConvertJulianDateValueScope ms = new ConvertJulianDateValueScope(ref frame);
 
             ((VariantDesc)i_type).CheckReadorZero();
             if (i_type == _lits.qm)
