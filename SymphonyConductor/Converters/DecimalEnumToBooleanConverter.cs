@@ -68,7 +68,7 @@ namespace Symphony.Conductor.Converters {
             else
             {
                 DebugView.Write("DecimalEnumToBooleanConverter ConvertBack Result : '' ");
-                return (DecimalDesc)((VariantDesc)_NS_SymphonyConductor._lits.oc).ValueCopy();
+                return (DecimalDesc)((VariantDesc)_NS_SymphonyConductor.Literals.DecimalZero).ValueCopy();
             }
         }
     }
@@ -133,7 +133,7 @@ namespace Symphony.Conductor.Converters {
 
             if ((value == null) || (parameter == null))
             {
-                return (IntegerDesc)((VariantDesc)_NS_SymphonyConductor._lits.od).ValueCopy();
+                return (IntegerDesc)((VariantDesc)_NS_SymphonyConductor.Literals.IntegerZero).ValueCopy();
             }
             if (value != null)
             {
@@ -283,7 +283,7 @@ namespace Symphony.Conductor.Converters {
             if (parameter != null)
             {
                 string all_fields = parameter.ToString();
-                if (SysRoutines.f_instr(1, AlphaDesc.Cnvrt(all_fields.ToUpper()), _NS_SymphonyConductor._lits.oe) != 0)
+                if (SysRoutines.f_instr(1, AlphaDesc.Cnvrt(all_fields.ToUpper()), _NS_SymphonyConductor.Literals.NoDefaultToToday) != 0)
                 {
                     defaultToToday = false;
                 }
@@ -321,7 +321,7 @@ namespace Symphony.Conductor.Converters {
 
             if (value == null)
             {
-                return (DecimalDesc)((VariantDesc)_NS_SymphonyConductor._lits.oc).ValueCopy();
+                return (DecimalDesc)((VariantDesc)_NS_SymphonyConductor.Literals.DecimalZero).ValueCopy();
             }
             DateLayoutBuffer buffer = default(DateLayoutBuffer);
             DateLayout layout = new DateLayout(ref buffer);
@@ -345,7 +345,7 @@ namespace Symphony.Conductor.Converters {
             ((VariantDesc)layout.min).Store(tmpDate.Minute);
             ((VariantDesc)layout.sec).Store(tmpDate.Second);
             ((VariantDesc)layout.milisec).Store(tmpDate.Millisecond);
-            DebugView.Write(((VariantDesc)(_NS_SymphonyConductor._lits.of + layout.dateLayouta)).ToString());
+            DebugView.Write(((VariantDesc)(_NS_SymphonyConductor.Literals.DateTimeConvertBackResultText + layout.dateLayouta)).ToString());
             return (DecimalDesc)((VariantDesc)layout.dateLayout).ValueCopy();
         }
     }

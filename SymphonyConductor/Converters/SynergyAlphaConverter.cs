@@ -73,7 +73,7 @@ namespace Symphony.Conductor.Converters
                 #region Convert Src Value
                 if (KeepCase)
                 {
-                    lastChar = SysRoutines.memproc(memHandles, _lits.om, IntegerDesc.Cnvrt(value.ToString().Length), VariantDesc.notPassedDecimal);
+                    lastChar = SysRoutines.memproc(memHandles, Literals.AllocateMemory, IntegerDesc.Cnvrt(value.ToString().Length), VariantDesc.notPassedDecimal);
 
                     ((AlphaDesc)SysRoutines.hatm1(((VariantDesc)MemStr.Data.CopyDesc()).RelRangeNC(1, value.ToString().Length), IntegerDesc.WrapDesc(ref lastChar))).Store((AlphaDesc)value);
                     tmp = (Byte[])(AlphaDesc)SysRoutines.hatm1(((VariantDesc)MemStr.Data.CopyDesc()).RelRangeNC(1, value.ToString().Length), IntegerDesc.WrapDesc(ref lastChar));
@@ -148,7 +148,7 @@ namespace Symphony.Conductor.Converters
                     strLen = 1;
                 }
 
-                lastChar = SysRoutines.memproc(memHandles, _lits.om, IntegerDesc.WrapDesc(ref strLen), VariantDesc.notPassedDecimal);
+                lastChar = SysRoutines.memproc(memHandles, Literals.AllocateMemory, IntegerDesc.WrapDesc(ref strLen), VariantDesc.notPassedDecimal);
                 #endregion
 
                 #region No Value
@@ -187,12 +187,12 @@ namespace Symphony.Conductor.Converters
                         }
                         else
                         {
-                            return _lits.ob.ValueCopy();
+                            return Literals.BlankAlpha.ValueCopy();
                         }
                     }
                     else
                     {
-                        return _lits.ob.ValueCopy();
+                        return Literals.BlankAlpha.ValueCopy();
                     }
                 }
                 #endregion
@@ -277,18 +277,18 @@ namespace Symphony.Conductor.Converters
                         {
                             // the padded value is csetSize wide: move it to a buffer of that size
                             cstr = SysRoutines.f_atrim((AlphaDesc)SysRoutines.hatm1(((VariantDesc)TmpAlpha.Data.CopyDesc()).RelRangeNC(1, strLen), IntegerDesc.WrapDesc(ref lastChar))).ToString();
-                            lastChar = SysRoutines.memproc(memHandles, _lits.om, IntegerDesc.WrapDesc(ref csetSize), VariantDesc.notPassedDecimal);
+                            lastChar = SysRoutines.memproc(memHandles, Literals.AllocateMemory, IntegerDesc.WrapDesc(ref csetSize), VariantDesc.notPassedDecimal);
                             strLen = csetSize;
                             ((AlphaDesc)SysRoutines.hatm1(((VariantDesc)TmpAlpha.Data.CopyDesc()).RelRangeNC(1, strLen), IntegerDesc.WrapDesc(ref lastChar))).Store(AlphaDesc.Cnvrt(cstr));
                         }
                         for (i = toIndex; i <= fromIndex; i = i + 1)
                         {
-                            ((AlphaDesc)SysRoutines.hatm1(((VariantDesc)TmpAlpha.Data.CopyDesc()).RelRangeNC(1, strLen), IntegerDesc.WrapDesc(ref lastChar))).Store(_lits.qz + SysRoutines.f_atrim((AlphaDesc)SysRoutines.hatm1(((VariantDesc)TmpAlpha.Data.CopyDesc()).RelRangeNC(1, strLen), IntegerDesc.WrapDesc(ref lastChar))));
+                            ((AlphaDesc)SysRoutines.hatm1(((VariantDesc)TmpAlpha.Data.CopyDesc()).RelRangeNC(1, strLen), IntegerDesc.WrapDesc(ref lastChar))).Store(Literals.PadSpace + SysRoutines.f_atrim((AlphaDesc)SysRoutines.hatm1(((VariantDesc)TmpAlpha.Data.CopyDesc()).RelRangeNC(1, strLen), IntegerDesc.WrapDesc(ref lastChar))));
                         }
                     }
                 }
 
-                DebugView.Write((_lits.ra + SysRoutines.f_atrim((AlphaDesc)SysRoutines.hatm1(((VariantDesc)TmpAlpha.Data.CopyDesc()).RelRangeNC(1, strLen), IntegerDesc.WrapDesc(ref lastChar)))).ToString());
+                DebugView.Write((Literals.AlphaConvertBackResultText + SysRoutines.f_atrim((AlphaDesc)SysRoutines.hatm1(((VariantDesc)TmpAlpha.Data.CopyDesc()).RelRangeNC(1, strLen), IntegerDesc.WrapDesc(ref lastChar)))).ToString());
                 return SysRoutines.f_atrim((AlphaDesc)SysRoutines.hatm1(((VariantDesc)TmpAlpha.Data.CopyDesc()).RelRangeNC(1, strLen), IntegerDesc.WrapDesc(ref lastChar))).ValueCopy();
                 #endregion
             }

@@ -43,7 +43,7 @@ namespace Symphony.Conductor.Converters
             aVal.Store(AlphaDesc.Cnvrt(System.Convert.ToString(value)));
             AlphaDesc.ToUpper(aVal);
 
-            if (aVal == _lits.rb)
+            if (aVal == Literals.YesText)
             {
                 returnValue = true;
 
@@ -72,7 +72,7 @@ namespace Symphony.Conductor.Converters
             AlphaDesc aVal = new AlphaDesc(" ");
             if (value == null)
             {
-                return _lits.ob.ValueCopy();
+                return Literals.BlankAlpha.ValueCopy();
             }
 
             #region Convert Value
@@ -90,15 +90,15 @@ namespace Symphony.Conductor.Converters
             #region determine return value
             if (System.Convert.ToBoolean(value))
             {
-                aVal.Store(_lits.rb);
+                aVal.Store(Literals.YesText);
             }
             else
             {
-                aVal.Store(_lits.rc);
+                aVal.Store(Literals.NoText);
             }
 
             #endregion
-            DebugView.Write((_lits.rd + aVal).ToString());
+            DebugView.Write((Literals.AlphaYNConvertBackResultText + aVal).ToString());
             return aVal.ValueCopy();
         }
 

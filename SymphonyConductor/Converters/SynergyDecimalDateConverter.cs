@@ -151,7 +151,7 @@ namespace Symphony.Conductor.Converters
                         if (jDate != 0)
                         {
                             ((VariantDesc)records.locals.julDate).Store(jDate);
-                            _NS_SymphonyConductor._CL.ConvertJulianDateValue(records.dateLayout.dateLayout, records.locals.julDate, _NS_SymphonyConductor._lits.qq, -8);
+                            _NS_SymphonyConductor._CL.ConvertJulianDateValue(records.dateLayout.dateLayout, records.locals.julDate, _NS_SymphonyConductor.Literals.JulianToDate, -8);
                             structvar.convertflags.gotDate = true;
                         }
                     }
@@ -388,7 +388,7 @@ namespace Symphony.Conductor.Converters
                     records.dateLayout.nrMon.Store(records.dateLayout.mon);
                     records.dateLayout.nrYear.Store(records.dateLayout.year);
 
-                    _NS_SymphonyConductor._CL.ConvertJulianDateValue(records.dateLayout.nonRevDate, records.locals.julDate, _NS_SymphonyConductor._lits.qm, VariantDesc.notPassedDecimal);
+                    _NS_SymphonyConductor._CL.ConvertJulianDateValue(records.dateLayout.nonRevDate, records.locals.julDate, _NS_SymphonyConductor.Literals.DateToJulian, VariantDesc.notPassedDecimal);
                     return (DecimalDesc)records.locals.julDate.ValueCopy();
                 }
 

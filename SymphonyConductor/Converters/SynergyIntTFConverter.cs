@@ -10,34 +10,34 @@ namespace _NS_SymphonyConductor
     using global::System;
     using global::Synergex.SynergyDE;
     // Normal Literal declarations
-    internal sealed class _lits
+    internal sealed class Literals
     {
         public static DecimalDesc NullValueResult = 0;
 
         public static AlphaDesc ConvertBackResultText = "IntegerTF ConvertBack result : ";
 
-        public static DecimalDesc oc = 0;
-        public static IntegerDesc od = IntegerDesc.Cnvrt(0);
-        public static AlphaDesc oe = "NTD";
-        public static AlphaDesc of = "DateTime ConvertBack result : ";
-        public static AlphaDesc ob = " ";
-        public static DecimalDesc om = 1;
-        public static AlphaDesc qz = " ";
-        public static AlphaDesc ra = "Alpha ConvertBack result : ";
-        public static AlphaDesc rb = "Y";
-        public static AlphaDesc rc = "N";
-        public static AlphaDesc rd = "AlphaYN ConvertBack result : ";
-        public static DecimalDesc sa = 100;
+        public static DecimalDesc DecimalZero = 0;
+        public static IntegerDesc IntegerZero = IntegerDesc.Cnvrt(0);
+        public static AlphaDesc NoDefaultToToday = "NTD";
+        public static AlphaDesc DateTimeConvertBackResultText = "DateTime ConvertBack result : ";
+        public static AlphaDesc BlankAlpha = " ";
+        public static DecimalDesc AllocateMemory = 1;
+        public static AlphaDesc PadSpace = " ";
+        public static AlphaDesc AlphaConvertBackResultText = "Alpha ConvertBack result : ";
+        public static AlphaDesc YesText = "Y";
+        public static AlphaDesc NoText = "N";
+        public static AlphaDesc AlphaYNConvertBackResultText = "AlphaYN ConvertBack result : ";
+        public static DecimalDesc MaxParseItems = 100;
 
-        // ConvertJulianDateValue: type codes date to julian (qm) and julian to date (qq), then its constants
-        public static DecimalDesc qm = 1;
-        public static DecimalDesc qq = 2;
-        public static DecimalDesc qn = 100;
-        public static DecimalDesc qo = 1900;
-        public static DecimalDesc qp = 50;
-        public static DecimalDesc qt = 10000;
-        public static DecimalDesc qs = 2415019;
-        public static DecimalDesc qr = 2958466;
+        // ConvertJulianDateValue: type codes date to julian and julian to date, then its constants
+        public static DecimalDesc DateToJulian = 1;
+        public static DecimalDesc JulianToDate = 2;
+        public static DecimalDesc Hundred = 100;
+        public static DecimalDesc Year1900 = 1900;
+        public static DecimalDesc CenturyCutoff = 50;
+        public static DecimalDesc TenThousand = 10000;
+        public static DecimalDesc JulianDayOffset = 2415019;
+        public static DecimalDesc JulianDayLimit = 2958466;
     }
 }
 #pragma warning restore 0436, 0162
@@ -80,7 +80,7 @@ namespace Symphony.Conductor.Converters
         public object ConvertBack(object value, Type targetType, object parameter,
             System.Globalization.CultureInfo culture)
         {
-            if (value == null) { return (DecimalDesc)((VariantDesc)_NS_SymphonyConductor._lits.NullValueResult).ValueCopy(); }
+            if (value == null) { return (DecimalDesc)((VariantDesc)_NS_SymphonyConductor.Literals.NullValueResult).ValueCopy(); }
             if (value != null) { DebugView.Write("IntegerTF ConvertBack Value : " + value.ToString()); }
             if (targetType != null) { DebugView.Write("IntegerTF ConvertBack Target type : " + targetType.ToString()); }
             if (parameter != null) { DebugView.Write("DecimalTF ConvertBack Parameter : " + parameter.ToString()); }
@@ -92,7 +92,7 @@ namespace Symphony.Conductor.Converters
             else
                 retVal = 0;
 
-            DebugView.Write(((VariantDesc)(_NS_SymphonyConductor._lits.ConvertBackResultText + SysRoutines.f_string(retVal))).ToString());
+            DebugView.Write(((VariantDesc)(_NS_SymphonyConductor.Literals.ConvertBackResultText + SysRoutines.f_string(retVal))).ToString());
 
             return (IntegerDesc)((VariantDesc)IntegerDesc.Cnvrt(System.Convert.ToInt32(retVal))).ValueCopy();
         }

@@ -563,7 +563,7 @@ namespace Symphony.Conductor.Model
 			/// <param name="text">String to parse</param>
 			public void Parse(string text)
 			{
-				SysRoutines.s_s_parse(AlphaDesc.Cnvrt(text), (NumericParam)mEndPosition, (NumericParam)_NS_SymphonyConductor._lits.sa,
+				SysRoutines.s_s_parse(AlphaDesc.Cnvrt(text), (NumericParam)mEndPosition, (NumericParam)_NS_SymphonyConductor.Literals.MaxParseItems,
 				                      ((VariantDesc)element(mItemPositions, 1)).ToNumericParam(), ((VariantDesc)element(mItemLengths, 1)).ToNumericParam(),
 				                      ((VariantDesc)element(mItemTypes, 1)).ToNumericParam(), (NumericParam)mItemCount, (NumericParam)mEndPosition,
 				                      (NumericParam)VariantDesc.notPassedDecimal);

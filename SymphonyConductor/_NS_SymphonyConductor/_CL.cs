@@ -14,20 +14,20 @@ namespace _NS_SymphonyConductor
             ConvertJulianDateValueScope ms = new ConvertJulianDateValueScope(ref frame);
 
             ((VariantDesc)i_type).CheckReadorZero();
-            if (i_type == _lits.qm)
+            if (i_type == Literals.DateToJulian)
             {
                 ((VariantDesc)io_d8).CheckReadorZero();
-                if (io_d8 > _lits.oc)
+                if (io_d8 > Literals.DecimalZero)
                 {
                     ((VariantDesc)io_d8).CheckReadorZero();
                     ms.data.dat.value.Store(io_d8);
 
-                    if (ms.data.dat.day == _lits.oc)
+                    if (ms.data.dat.day == Literals.DecimalZero)
                     {
-                        DecimalDesc.op_MultiplicationAssignment(ms.data.dat.value, _lits.qn);
+                        DecimalDesc.op_MultiplicationAssignment(ms.data.dat.value, Literals.Hundred);
                         ms.data.dat.year.Store((DecimalDesc)((VariantDesc)ms.data.dat.year).AbsRange(1, 2)
-                            + _lits.qo);
-                        if ((DecimalDesc)((VariantDesc)ms.data.dat.year).AbsRange(3, 4) < _lits.qp)
+                            + Literals.Year1900);
+                        if ((DecimalDesc)((VariantDesc)ms.data.dat.year).AbsRange(3, 4) < Literals.CenturyCutoff)
                         {
                             DecimalDesc century = (DecimalDesc)((VariantDesc)ms.data.dat.year).AbsRange(1, 2);
                             century++;
@@ -48,20 +48,20 @@ namespace _NS_SymphonyConductor
                 else
                 {
                     ((VariantDesc)io_jd).CheckWrite();
-                    io_jd.Store(_lits.oc);
+                    io_jd.Store(Literals.DecimalZero);
                 }
             }
             else
             {
                 ((VariantDesc)i_type).CheckReadorZero();
-                if (i_type == _lits.qq)
+                if (i_type == Literals.JulianToDate)
                 {
                     ((VariantDesc)io_jd).CheckReadorZero();
-                    bool inRange = io_jd > _lits.oc;
+                    bool inRange = io_jd > Literals.DecimalZero;
                     if (inRange)
                     {
                         ((VariantDesc)io_jd).CheckReadorZero();
-                        inRange = inRange & io_jd < _lits.qr;
+                        inRange = inRange & io_jd < Literals.JulianDayLimit;
                     }
 
                     if (inRange)
@@ -75,7 +75,7 @@ namespace _NS_SymphonyConductor
                             frame.stack.size = 6;
 
                         ((VariantDesc)io_jd).CheckReadorZero();
-                        frame.stack.short_jd = (int)(io_jd + _lits.qs);
+                        frame.stack.short_jd = (int)(io_jd + Literals.JulianDayOffset);
 
                         frame.stack.temp1 = frame.stack.short_jd + 68569;
                         frame.stack.temp2 = 4 * frame.stack.temp1 / 146097;
@@ -97,7 +97,7 @@ namespace _NS_SymphonyConductor
                             case 6:
                                 ((VariantDesc)io_d8).CheckWrite();
                                 ((DecimalDesc)((VariantDesc)io_d8).AbsRange(1, 6))
-                                    .Store((DecimalDesc)((VariantDesc)ms.data.dat.value).AbsRange(1, 4) * _lits.qn
+                                    .Store((DecimalDesc)((VariantDesc)ms.data.dat.value).AbsRange(1, 4) * Literals.Hundred
                                         + (DecimalDesc)((VariantDesc)ms.data.dat.value).AbsRange(7, 8));
                                 break;
                             case 8:
@@ -107,14 +107,14 @@ namespace _NS_SymphonyConductor
                             case -8:
                             case -6:
                                 ((VariantDesc)io_d8).CheckWrite();
-                                io_d8.Store(ms.data.dat.year * _lits.qt + ms.data.dat.month * _lits.qn + ms.data.dat.day);
+                                io_d8.Store(ms.data.dat.year * Literals.TenThousand + ms.data.dat.month * Literals.Hundred + ms.data.dat.day);
                                 break;
                         }
                     }
                     else
                     {
                         ((VariantDesc)io_d8).CheckWrite();
-                        io_d8.Store(_lits.oc);
+                        io_d8.Store(Literals.DecimalZero);
                     }
                 }
             }
