@@ -153,8 +153,6 @@ namespace Symphony.Conductor.Components
 		/// <param name="parameter"></param>
 		private void first_eventExecuted(object sender, string parameter)
 		{
-			bool _no = true;
-
 			if (this.mCollection != null)
 			{
 				// raise before event
@@ -164,7 +162,7 @@ namespace Symphony.Conductor.Components
 				if (null != _handler)
 					_handler(_args);
 
-				if (_args.CancelRequest != _no)
+				if (_args.CancelRequest != true)
 				{
 					// code update
 					this.CurrentItem = 0;
@@ -187,8 +185,6 @@ namespace Symphony.Conductor.Components
 		/// <param name="parameter"></param>
 		private void prev_eventExecuted(object sender, string parameter)
 		{
-			bool _no = true;
-
 			if ((this.mCollection != null) && (this.CurrentItem > 0))
 			{
 				// raise before event
@@ -198,7 +194,7 @@ namespace Symphony.Conductor.Components
 				if (null != _handler)
 					_handler(_args);
 
-				if (_args.CancelRequest != _no)
+				if (_args.CancelRequest != true)
 				{
 					// code update
 					this.CurrentItem--;
@@ -221,8 +217,6 @@ namespace Symphony.Conductor.Components
 		/// <param name="parameter"></param>
 		private void next_eventExecuted(object sender, string parameter)
 		{
-			bool _no = true;
-
 			if ((this.mCollection != null) && (this.CurrentItem < this.mCollection.Count - 1))
 			{
 				// raise before event
@@ -232,7 +226,7 @@ namespace Symphony.Conductor.Components
 				if (null != _handler)
 					_handler(_args);
 
-				if (_args.CancelRequest != _no)
+				if (_args.CancelRequest != true)
 				{
 					// code update
 					this.CurrentItem++;
@@ -255,8 +249,6 @@ namespace Symphony.Conductor.Components
 		/// <param name="parameter"></param>
 		private void last_eventExecuted(object sender, string parameter)
 		{
-			bool _no = true;
-
 			if (this.mCollection != null)
 			{
 				// raise before event
@@ -266,7 +258,7 @@ namespace Symphony.Conductor.Components
 				if (null != _handler)
 					_handler(_args);
 
-				if (_args.CancelRequest != _no)
+				if (_args.CancelRequest != true)
 				{
 					// code update
 					this.CurrentItem = this.mCollection.Count-1;

@@ -451,7 +451,6 @@ namespace Symphony.Conductor.Model
 		/// <param name="fieldIndex">Field identifer to validate</param>
 		protected void ValidateEnteredData([In] int fieldIndex)
 		{
-			bool fieldValue = true;
 			DataObjectBase thisClass = this;
 
 			DebugView.Write("Executing ValidateEnteredData using field index " + fieldIndex);
@@ -460,7 +459,7 @@ namespace Symphony.Conductor.Model
 				BaseFieldInformation fieldInfo = mfieldArray[fieldIndex - 1];
 				DebugView.Write("Executing ValidateEnteredData for field " + fieldInfo.Name);
 				DebugView.Write("Checking validaiton enabled : " + fieldInfo.CauseValidation);
-				if (fieldInfo.CauseValidation == fieldValue)
+				if (fieldInfo.CauseValidation == true)
 				{
 					DebugView.Write("Created the ValidationResults information");
 					mValidateResult.ReNew(fieldInfo, this.SynergyRecord);
@@ -816,9 +815,8 @@ namespace Symphony.Conductor.Model
 		/// <param name="validateOnHost">Raise the FieldHasFocus event</param>
 		public void RaiseFieldHasFocus([In] string fieldName, [In] bool validateOnHost)
 		{
-			bool fieldValue = true;
 			SetFieldFocusFlag(fieldName.ToUpper());
-			if (validateOnHost == fieldValue)
+			if (validateOnHost == true)
 				FieldHasFocus?.Invoke(fieldName.ToUpper());
 		}
 

@@ -222,7 +222,6 @@ namespace Symphony.Conductor.Utility
 		/// </summary>
 		public static void DeallocateAllDispatchers()
 		{
-			bool hadThreadOnce = true;
 			try
 			{
 				Monitor.Enter(mActiveDispatcherList);
@@ -245,7 +244,7 @@ namespace Symphony.Conductor.Utility
 			{
 				mActiveDispatcherList.Clear();
 				Monitor.Exit(mActiveDispatcherList);
-				if (ThreadSafe.ThreadHasRunOnce == hadThreadOnce)
+				if (ThreadSafe.ThreadHasRunOnce == true)
 				{
 					SysRoutines.s_server_thread_shutdown();
 					ThreadSafe.ThreadHasRunOnce = false;
@@ -280,7 +279,6 @@ namespace Symphony.Conductor.Utility
 			[In()]
 			object sender)
 		{
-			bool hadThreadOnce = true;
 			try
 			{
 				TaskCompletionSource<Dispatcher> dispatcherTaskSource = sender as TaskCompletionSource<Dispatcher>;
@@ -291,7 +289,7 @@ namespace Symphony.Conductor.Utility
 					ThreadSafe.ThreadHasRunOnce = true;
 				}
 				Dispatcher.Run();
-				if (ThreadSafe.ThreadHasRunOnce == hadThreadOnce)
+				if (ThreadSafe.ThreadHasRunOnce == true)
 				{
 					SysRoutines.s_server_thread_shutdown();
 					ThreadSafe.ThreadHasRunOnce = false;

@@ -300,7 +300,6 @@ namespace Symphony.Conductor.ViewModel
         /// <param name="param">Parameter to the command</param>
         private void command_event(object sender, string param)
         {
-            bool isTrue = true;
             DataCompleteMessage messageData;
 
             GenericCommand cmd = sender as GenericCommand;
@@ -376,7 +375,7 @@ namespace Symphony.Conductor.ViewModel
 
                     // if the user modified the data on the screen, save it first...
                     //
-                    if (MasterData.IsDataModified == isTrue)
+                    if (MasterData.IsDataModified == true)
                     {
                         // Save Product Data if there has been a modification...
                         //
@@ -567,10 +566,9 @@ namespace Symphony.Conductor.ViewModel
 
         private void saveRecord(DataCompleteMessage messageData)
         {
-            bool isTrue = true;
             // only flag datafile as updated if save succeeds....
             //
-            if (mIsModifyCommandAvailable == isTrue)
+            if (mIsModifyCommandAvailable == true)
             {
                 // call user supplied delegate...
                 //
@@ -585,10 +583,9 @@ namespace Symphony.Conductor.ViewModel
         }
         private void createRecord(ref DataCompleteMessage messageData)
         {
-            bool isTrue = true;
             // only flag datafile as updated if save succeeds....
             //
-            if (mIsAddCommandAvailable == isTrue)
+            if (mIsAddCommandAvailable == true)
             {
                 // call user supplied delegate...
                 //
@@ -603,11 +600,10 @@ namespace Symphony.Conductor.ViewModel
         }
         private void deleteRecord(ref DataCompleteMessage messageData)
         {
-            bool isTrue = true;
             //
             // only flag datafile as updated if save succeeds....
             //
-            if (mIsRemoveCommandAvailable == isTrue)
+            if (mIsRemoveCommandAvailable == true)
             {
                 // call user supplied delegate...
                 //
