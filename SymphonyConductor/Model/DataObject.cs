@@ -614,7 +614,6 @@ namespace Symphony.Conductor.Model
 			string storeFieldNameString;
 			int numItm;
 			int ii;
-			DataObjectBase thisClass = this;
 
 			DebugView.Write("SetValidationStatus executing, status = " + validateOn + " : " + fieldNameString);
 			storeFieldNameString = fieldNameString.ToUpper();
@@ -648,7 +647,7 @@ namespace Symphony.Conductor.Model
 									fieldInfo.CauseValidation = validateOn;
 									if (fieldInfo.CauseValidation == false)
 									{
-										thisClass.clearErrorDetails(fieldInfo.Name);
+										this.clearErrorDetails(fieldInfo.Name);
 									}
 								}
 							}
@@ -673,7 +672,6 @@ namespace Symphony.Conductor.Model
 			string storeFieldNameString;
 			int numItm;
 			int ii;
-			DataObjectBase thisClass = this;
 
 			DebugView.Write("SetFieldEnabledStatus executing, status = " + enabledOn + " : " + fieldNameString);
 			storeFieldNameString = fieldNameString.ToUpper();
@@ -703,7 +701,7 @@ namespace Symphony.Conductor.Model
 								if (subStr == fieldInfo.Name || subStr == fieldInfo.PropertyName || subStr == "*ALL*")
 								{
 									fieldInfo.IsEnabledState = enabledOn;
-									thisClass.RaisePropertyChanged(fieldInfo.PropertyName + "IsEnabled");
+									this.RaisePropertyChanged(fieldInfo.PropertyName + "IsEnabled");
 								}
 							}
 						}
@@ -727,7 +725,6 @@ namespace Symphony.Conductor.Model
 			string storeFieldNameString;
 			int numItm;
 			int ii;
-			DataObjectBase thisClass = this;
 
 			DebugView.Write("SetFieldReadOnlyStatus executing, status = " + readOnlyOn + " : " + fieldNameString);
 			storeFieldNameString = fieldNameString.ToUpper();
@@ -757,7 +754,7 @@ namespace Symphony.Conductor.Model
 								if (subStr == fieldInfo.Name || subStr == fieldInfo.PropertyName || subStr == "*ALL*")
 								{
 									fieldInfo.IsReadOnlyState = readOnlyOn;
-									thisClass.RaisePropertyChanged(fieldInfo.PropertyName + "IsReadOnly");
+									this.RaisePropertyChanged(fieldInfo.PropertyName + "IsReadOnly");
 								}
 							}
 						}
@@ -949,8 +946,7 @@ namespace Symphony.Conductor.Model
 		/// <param name="fldName">Name of the field</param>
 		protected void SetFieldValid([In] string fldName)
 		{
-			DataObjectBase thisObject = this;
-			thisObject.clearErrorDetails(fldName);
+			this.clearErrorDetails(fldName);
 		}
 
 		/// <summary>

@@ -26,15 +26,13 @@ namespace Symphony.Conductor.Triggers
         {
             get
             {
-                var me = this;
-                return ((IEnumerable)me.GetValue(ItemsSourceProperty));
+                return ((IEnumerable)this.GetValue(ItemsSourceProperty));
             }
 
             [param: In]
             set
             {
-                var me = this;
-                        me.SetValue(ItemsSourceProperty, value);
+                        this.SetValue(ItemsSourceProperty, value);
             }
         }
 
@@ -44,8 +42,6 @@ namespace Symphony.Conductor.Triggers
         protected override void Invoke(
             [In] object eArgs)
         {
-            var me = this;
-
             DataGridSortingEventArgs dgEventArgs = (DataGridSortingEventArgs)eArgs;
             DataGridColumn dgColumn = dgEventArgs.Column;
             SynergySortOrder sortOrder = default(SynergySortOrder);
@@ -85,7 +81,7 @@ namespace Symphony.Conductor.Triggers
                 aSort = new SynergyColumnSort(sortOrder, (DataGridBoundColumn)dgColumn);
             }
 
-            ListCollectionView lcv = (ListCollectionView)CollectionViewSource.GetDefaultView(me.ItemsSource);
+            ListCollectionView lcv = (ListCollectionView)CollectionViewSource.GetDefaultView(this.ItemsSource);
             lcv.CustomSort = aSort;
 
             dgEventArgs.Handled = true;

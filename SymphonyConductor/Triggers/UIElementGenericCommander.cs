@@ -37,15 +37,13 @@ namespace Symphony.Conductor.Triggers
         {
             get
             {
-                var me = this;
-                return ((GenericCommand)me.GetValue(CommandProperty));
+                return ((GenericCommand)this.GetValue(CommandProperty));
             }
 
             [param: In]
             set
             {
-                var me = this;
-                me.SetValue(CommandProperty, value);
+                this.SetValue(CommandProperty, value);
             }
         }
 
@@ -54,15 +52,13 @@ namespace Symphony.Conductor.Triggers
         {
             get 
             {
-                var me = this;
-                return ((string)me.GetValue(CommandParameterProperty));
+                return ((string)this.GetValue(CommandParameterProperty));
             }
 
             [param: In]
             set
             {
-                var me = this;
-                me.SetValue(CommandParameterProperty, value);
+                this.SetValue(CommandParameterProperty, value);
             }
         }
 
@@ -71,15 +67,13 @@ namespace Symphony.Conductor.Triggers
         {
             get 
             {
-                var me = this;
-                return (me.GetValue(HostDataContextProperty));
+                return (this.GetValue(HostDataContextProperty));
             }
 
             [param: In]
             set
             {
-                var me = this;
-                me.SetValue(HostDataContextProperty, value);
+                this.SetValue(HostDataContextProperty, value);
             }
         }
     }

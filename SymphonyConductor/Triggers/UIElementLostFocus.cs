@@ -37,15 +37,13 @@ namespace Symphony.Conductor.Triggers
         {
             get
             {
-                var me = this;
-                return ((DataObjectBase)me.GetValue(DataObjectProperty));
+                return ((DataObjectBase)this.GetValue(DataObjectProperty));
             }
 
             [param: In]
             set
             {
-                var me = this;
-                me.SetValue(DataObjectProperty, value);
+                this.SetValue(DataObjectProperty, value);
             }
         }
 
@@ -54,15 +52,13 @@ namespace Symphony.Conductor.Triggers
         {
             get
             {
-                var me = this;
-                return ((string)me.GetValue(FieldNameProperty));
+                return ((string)this.GetValue(FieldNameProperty));
             }
 
             [param: In]
             set
             {
-                var me = this;
-                me.SetValue(FieldNameProperty, value);
+                this.SetValue(FieldNameProperty, value);
             }
         }
 
@@ -71,15 +67,13 @@ namespace Symphony.Conductor.Triggers
         { 
             get 
             { 
-                var me = this;
-                return ((bool)me.GetValue(ValidateOnHostProperty)); 
+                return ((bool)this.GetValue(ValidateOnHostProperty)); 
             }
 
             [param: In]
             set
             { 
-                var me = this;
-                me.SetValue(ValidateOnHostProperty, value); 
+                this.SetValue(ValidateOnHostProperty, value); 
             }
         }
 

@@ -333,14 +333,12 @@ namespace Symphony.Conductor.Utility
 			[In()]
 			Action operation)
 		{
-			BackgroundDispatcher temp = this;
-
 			TaskCompletionSource<bool> completionSource = new TaskCompletionSource<bool>();
 
 			mDispatcher.Wait();
 			if (mDispatcher.Result.CheckAccess() == true)
 			{
-				temp.invokeHelper(operation, completionSource);
+				this.invokeHelper(operation, completionSource);
 			}
 			else
 			{
@@ -363,14 +361,12 @@ namespace Symphony.Conductor.Utility
 			[In()]
 			Func<T> operation)
 		{
-			BackgroundDispatcher temp = this;
-
 			TaskCompletionSource<T> completionSource = new TaskCompletionSource<T>();
 
 			mDispatcher.Wait();
 			if (mDispatcher.Result.CheckAccess() == true)
 			{
-				temp.invokeHelper<T>(operation, completionSource);
+				this.invokeHelper<T>(operation, completionSource);
 			}
 			else
 			{

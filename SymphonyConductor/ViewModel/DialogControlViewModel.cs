@@ -35,9 +35,8 @@ namespace Symphony.Conductor.ViewModel
 
             set
             {
-                DialogControlViewModel dialogControlViewModel = this;
                 mStyle = value;
-                dialogControlViewModel.RaisePropertyChanged("Style");
+                this.RaisePropertyChanged("Style");
             }
         }
 
@@ -50,9 +49,8 @@ namespace Symphony.Conductor.ViewModel
 
             set 
             {
-                DialogControlViewModel dialogControlViewModel = this;
                 mMessage = value;
-                dialogControlViewModel.RaisePropertyChanged("Message");
+                this.RaisePropertyChanged("Message");
             }
         }
 
@@ -65,9 +63,8 @@ namespace Symphony.Conductor.ViewModel
 
             set 
             {
-                DialogControlViewModel dialogControlViewModel = this;
                 mTitle = value;
-                dialogControlViewModel.RaisePropertyChanged("Title");
+                this.RaisePropertyChanged("Title");
             }
         }
 
@@ -80,9 +77,8 @@ namespace Symphony.Conductor.ViewModel
 
             set 
             {
-                DialogControlViewModel dialogControlViewModel = this;
                 mIcon = value;
-                dialogControlViewModel.RaisePropertyChanged("Icon");
+                this.RaisePropertyChanged("Icon");
             }
         }
 

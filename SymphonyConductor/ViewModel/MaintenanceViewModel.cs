@@ -44,14 +44,13 @@ namespace Symphony.Conductor.ViewModel
         {
             //pseudo event for the primary view, need to check and handle any external checking here (the command itself does check the data)
 
-            MaintenanceViewModel maintenanceViewModel = this;
             DataCompleteMessage dataCompleteMsg = new DataCompleteMessage(mPrimaryData);
 
             //by default the DataCompleteMessage has a valid state, meaning no issues
             if (PrimaryComplete != null) PrimaryComplete(ref dataCompleteMsg);
             if (dataCompleteMsg.ValidationState == DataValidationState.OK)
             {
-                maintenanceViewModel.MoveToState(toState);
+                this.MoveToState(toState);
             }
         }
 
@@ -62,14 +61,13 @@ namespace Symphony.Conductor.ViewModel
         #endregion
         public void ProcessMasterData(string toState)
         {
-            MaintenanceViewModel maintenanceViewModel = this;
             DataCompleteMessage dataCompleteMsg = new DataCompleteMessage(mMasterData);
 
             //by default the DataCompleteMessage has a valid state, meaning no issues
             if (MasterComplete != null)MasterComplete(ref dataCompleteMsg);
             if (dataCompleteMsg.ValidationState == DataValidationState.OK) 
             {
-                maintenanceViewModel.StateCompleted();
+                this.StateCompleted();
             }
         }
 
@@ -102,15 +100,13 @@ namespace Symphony.Conductor.ViewModel
         #region  Constructors
         public MaintenanceViewModel()
         {
-            MaintenanceViewModel maintenanceViewModel = this;
-            maintenanceViewModel.defineCommands();
+            this.defineCommands();
         }
 
         public MaintenanceViewModel(FrameworkElement control)
             : base(control)
         {
             //Store the passed in control as FrameworkElement. This is the control that will be the DataContext for the VM (state based).
-            MaintenanceViewModel maintenanceViewModel = this;
 
             //set the parent 
             mParentVM = (BaseViewModel)control.DataContext;
@@ -118,49 +114,46 @@ namespace Symphony.Conductor.ViewModel
             mPrimaryData = null;
             mMasterData = null;
             mAdditionalData = null;
-            maintenanceViewModel.defineCommands();
+            this.defineCommands();
         }
 
         public MaintenanceViewModel(FrameworkElement control, DataObjectBase primaryData)
             : base(control)
         {
             //Store the passed in control as FrameworkElement. This is the control that will be the DataContext for the VM (state based).
-            MaintenanceViewModel maintenanceViewModel = this;
 
             //set the parent 
             mParentVM = (BaseViewModel)control.DataContext;
             mPrimaryData = primaryData;
             mMasterData = null;
             mAdditionalData = null;
-            maintenanceViewModel.defineCommands();
+            this.defineCommands();
         }
 
         public MaintenanceViewModel(FrameworkElement control, DataObjectBase primaryData, DataObjectBase masterData)
             : base(control)
         {
             //Store the passed in control as FrameworkElement. This is the control that will be the DataContext for the VM (state based).
-            MaintenanceViewModel maintenanceViewModel = this;
 
             //set the parent 
             mParentVM = (BaseViewModel)control.DataContext;
             mPrimaryData = primaryData;
             mMasterData = masterData;
             mAdditionalData = null;
-            maintenanceViewModel.defineCommands();
+            this.defineCommands();
         }
 
         public MaintenanceViewModel(FrameworkElement control, DataObjectBase primaryData, DataObjectBase masterData, DataObjectBase additionalData)
             : base(control)
         {
             //Store the passed in control as FrameworkElement. This is the control that will be the DataContext for the VM (state based).
-            MaintenanceViewModel maintenanceViewModel = this;
 
             //set the parent 
             mParentVM = (BaseViewModel)control.DataContext;
             mPrimaryData = primaryData;
             mMasterData = masterData;
             mAdditionalData = additionalData;
-            maintenanceViewModel.defineCommands();
+            this.defineCommands();
         }
         #endregion
         #region Properties
@@ -266,10 +259,9 @@ namespace Symphony.Conductor.ViewModel
         {
             get
             {
-                MaintenanceViewModel maintenanceViewModel = this;
                 if (mDialogVM == null)
                 {
-                    mDialogVM = new DialogControlViewModel(maintenanceViewModel.ParentView);
+                    mDialogVM = new DialogControlViewModel(this.ParentView);
                 }
 
                 return mDialogVM;
