@@ -20,7 +20,6 @@ namespace Symphony.Conductor.Commands
         //CommandExecution
         public override void Execute(object sender)
         {
-            BaseViewModel baseViewModel = (BaseViewModel)mVM;
             mVM.StateAborted();
         }
     }

@@ -72,8 +72,7 @@ namespace Symphony.Conductor.Converters
                 if (parameter != null) DebugView.Write("Integer ConvertBack Parameter : " + parameter.ToString());
 
                 int result = 0;
-                string test = value.ToString();
-                if (test.Length > 0)
+                if (value.ToString().Length > 0)
                 {
                     result = (int)System.Convert.ToInt64(value);
                 }

@@ -491,8 +491,7 @@ namespace Symphony.Conductor.DataIO
         public virtual FileAccessResults ReadRecord(DataObjectBase dataObject, decimal recordNumber)
         {
             // Convert the decimal parameter to the int version of this call
-            int underlyingData = (int)recordNumber;
-            return ReadRecord(dataObject, underlyingData, false);
+            return ReadRecord(dataObject, (int)recordNumber, false);
         }
 
         /// <summary>
@@ -503,8 +502,7 @@ namespace Symphony.Conductor.DataIO
         public virtual FileAccessResults ReadRecord(DataObjectBase dataObject, decimal recordNumber, bool noLock)
         {
             // Convert the decimal parameter to the int version of this call
-            int underlyingData = (int)recordNumber;
-            return ReadRecord(dataObject, underlyingData, noLock);
+            return ReadRecord(dataObject, (int)recordNumber, noLock);
         }
 
         /// <summary>
@@ -576,8 +574,7 @@ namespace Symphony.Conductor.DataIO
             if (mDispatcher == null)
                 mDispatcher = BackgroundDispatcher.AllocateDispatcher();
             // Should only get callers on Synergy thread
-            bool tokenReturnValue = mDispatcher.Dispatch<bool>(doOpenTheFile).Result;
-            return tokenReturnValue;
+            return mDispatcher.Dispatch<bool>(doOpenTheFile).Result;
         }
 
         private FileAccessResults readTheRecord(DataObjectBase dataObject, fileAccessMode accessMode)
