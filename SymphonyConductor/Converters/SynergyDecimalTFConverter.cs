@@ -42,18 +42,18 @@ namespace Symphony.Conductor.Converters
                 DebugView.WriteException(ee);
             }
 
-            bool booleution;
+            bool retVal;
             if (flag != 0)
             {
-                booleution = true;
+                retVal = true;
             }
             else
             {
-                booleution = false;
+                retVal = false;
             }
 
-            DebugView.Write("DecimalTF Convert Parameter : " + booleution);
-            return (booleution);
+            DebugView.Write("DecimalTF Convert Parameter : " + retVal);
+            return (retVal);
         }
 
         /// <summary>Convert back</summary>

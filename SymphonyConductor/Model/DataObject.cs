@@ -62,7 +62,7 @@ namespace Symphony.Conductor.Model
 		private class SymphonyPropertyChangedEventArgs : PropertyChangedEventArgs
 		{
 			// Override the base class implementation of PropertyName   
-			public string _1PropertyName;
+			public string mPropertyName;
 			public SymphonyPropertyChangedEventArgs()
 				: base(null)
 			{
@@ -73,7 +73,7 @@ namespace Symphony.Conductor.Model
 			{
 				get       
 				{          
-					return _1PropertyName;
+					return mPropertyName;
 				}
 			}
 		}
@@ -872,7 +872,7 @@ namespace Symphony.Conductor.Model
 			{
 				mPropertyArgs = new SymphonyPropertyChangedEventArgs();
 			}
-			mPropertyArgs._1PropertyName = name;
+			mPropertyArgs.mPropertyName = name;
 			PropertyChanged?.Invoke(this, mPropertyArgs);
 		}
 
