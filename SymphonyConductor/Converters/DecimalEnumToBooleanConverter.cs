@@ -54,7 +54,7 @@ namespace Symphony.Conductor.Converters {
             DecimalDesc targetValue = new DecimalDesc(SysUtil2.MakePtr<TargetValueBuffer>(ref buffer), 0, 28);
             try
             {
-                ((VariantDesc)targetValue).Store((VariantDesc)AlphaDesc.Cnvrt(parameter.ToString()).CnvrtToDecimalDesc());
+                targetValue.Store((VariantDesc)AlphaDesc.Cnvrt(parameter.ToString()).CnvrtToDecimalDesc());
             }
             catch (Exception)
             {
@@ -68,7 +68,7 @@ namespace Symphony.Conductor.Converters {
             else
             {
                 DebugView.Write("DecimalEnumToBooleanConverter ConvertBack Result : '' ");
-                return (DecimalDesc)((VariantDesc)_NS_SymphonyConductor.Literals.DecimalZero).ValueCopy();
+                return (DecimalDesc)_NS_SymphonyConductor.Literals.DecimalZero.ValueCopy();
             }
         }
     }
@@ -85,7 +85,7 @@ namespace Symphony.Conductor.Converters {
             SysTimeBuffer buffer = default(SysTimeBuffer);
             AlphaDesc sysTime = new AlphaDesc(SysUtil2.MakePtr<SysTimeBuffer>(ref buffer), 20);
             sysTime.Store(SysRoutines.f_datetime((NumericParam)VariantDesc.notPassedDecimal));
-            return (DecimalDesc)((VariantDesc)SysRoutines.H_DCAST((AlphaDesc)((VariantDesc)sysTime).RelRange(1, 8))).ValueCopy();
+            return (DecimalDesc)((VariantDesc)SysRoutines.H_DCAST((AlphaDesc)sysTime.RelRange(1, 8))).ValueCopy();
         }
     }
 
@@ -133,7 +133,7 @@ namespace Symphony.Conductor.Converters {
 
             if ((value == null) || (parameter == null))
             {
-                return (IntegerDesc)((VariantDesc)_NS_SymphonyConductor.Literals.IntegerZero).ValueCopy();
+                return (IntegerDesc)_NS_SymphonyConductor.Literals.IntegerZero.ValueCopy();
             }
             if (value != null)
             {
@@ -279,7 +279,7 @@ namespace Symphony.Conductor.Converters {
                 DebugView.Write("DateTime Convert Parameter : " + parameter.ToString());
             }
 
-            ((VariantDesc)layout.dateLayout).Clear();
+            layout.dateLayout.Clear();
             if (parameter != null)
             {
                 string all_fields = parameter.ToString();
@@ -288,7 +288,7 @@ namespace Symphony.Conductor.Converters {
                     defaultToToday = false;
                 }
             }
-            ((VariantDesc)layout.dateLayouta).Store((VariantDesc)AlphaDesc.Cnvrt(System.Convert.ToString(value)));
+            layout.dateLayouta.Store((VariantDesc)AlphaDesc.Cnvrt(System.Convert.ToString(value)));
             if (layout.dateLayout)
             {
                 int iYear = (int)layout.year;
@@ -321,7 +321,7 @@ namespace Symphony.Conductor.Converters {
 
             if (value == null)
             {
-                return (DecimalDesc)((VariantDesc)_NS_SymphonyConductor.Literals.DecimalZero).ValueCopy();
+                return (DecimalDesc)_NS_SymphonyConductor.Literals.DecimalZero.ValueCopy();
             }
             DateLayoutBuffer buffer = default(DateLayoutBuffer);
             DateLayout layout = new DateLayout(ref buffer);
@@ -338,15 +338,15 @@ namespace Symphony.Conductor.Converters {
                 DebugView.Write("DateTime ConvertBack Parameter : " + parameter.ToString());
             }
             DateTime tmpDate = System.Convert.ToDateTime(value);
-            ((VariantDesc)layout.year).Store(tmpDate.Year);
-            ((VariantDesc)layout.mon).Store(tmpDate.Month);
-            ((VariantDesc)layout.day).Store(tmpDate.Day);
-            ((VariantDesc)layout.hour).Store(tmpDate.Hour);
-            ((VariantDesc)layout.min).Store(tmpDate.Minute);
-            ((VariantDesc)layout.sec).Store(tmpDate.Second);
-            ((VariantDesc)layout.milisec).Store(tmpDate.Millisecond);
+            layout.year.Store(tmpDate.Year);
+            layout.mon.Store(tmpDate.Month);
+            layout.day.Store(tmpDate.Day);
+            layout.hour.Store(tmpDate.Hour);
+            layout.min.Store(tmpDate.Minute);
+            layout.sec.Store(tmpDate.Second);
+            layout.milisec.Store(tmpDate.Millisecond);
             DebugView.Write(((VariantDesc)(_NS_SymphonyConductor.Literals.DateTimeConvertBackResultText + layout.dateLayouta)).ToString());
-            return (DecimalDesc)((VariantDesc)layout.dateLayout).ValueCopy();
+            return (DecimalDesc)layout.dateLayout.ValueCopy();
         }
     }
 }

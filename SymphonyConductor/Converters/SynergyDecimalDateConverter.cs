@@ -120,7 +120,7 @@ namespace Symphony.Conductor.Converters
                     if (convertIndex != 0)
                     {
                         DebugView.Write("Date Convert doing reverse D8 date processing");
-                        ((VariantDesc)records.locals.reverseD8Date).Store((VariantDesc)AlphaDesc.Cnvrt(System.Convert.ToString(value)).CnvrtToDecimalDesc());
+                        records.locals.reverseD8Date.Store((VariantDesc)AlphaDesc.Cnvrt(System.Convert.ToString(value)).CnvrtToDecimalDesc());
 
                         if (records.locals.reverseD8Date)
                         {
@@ -150,7 +150,7 @@ namespace Symphony.Conductor.Converters
 
                         if (jDate != 0)
                         {
-                            ((VariantDesc)records.locals.julDate).Store(jDate);
+                            records.locals.julDate.Store(jDate);
                             _NS_SymphonyConductor._CL.ConvertJulianDateValue(records.dateLayout.dateLayout, records.locals.julDate, _NS_SymphonyConductor.Literals.JulianToDate, -8);
                             structvar.convertflags.gotDate = true;
                         }
@@ -163,7 +163,7 @@ namespace Symphony.Conductor.Converters
 
                         try
                         {
-                            ((VariantDesc)records.locals.d6Date).Store((VariantDesc)AlphaDesc.Cnvrt(System.Convert.ToString(value)).CnvrtToDecimalDesc());
+                            records.locals.d6Date.Store((VariantDesc)AlphaDesc.Cnvrt(System.Convert.ToString(value)).CnvrtToDecimalDesc());
                         }
                         catch (Exception ex)
                         {
@@ -191,7 +191,7 @@ namespace Symphony.Conductor.Converters
 
                         try
                         {
-                            ((VariantDesc)records.locals.reverseD6Date).Store((VariantDesc)AlphaDesc.Cnvrt(System.Convert.ToString(value)).CnvrtToDecimalDesc());
+                            records.locals.reverseD6Date.Store((VariantDesc)AlphaDesc.Cnvrt(System.Convert.ToString(value)).CnvrtToDecimalDesc());
                         }
                         catch (Exception ex)
                         {
@@ -219,7 +219,7 @@ namespace Symphony.Conductor.Converters
 
                         try
                         {
-                            ((VariantDesc)records.locals.d8Date).Store((VariantDesc)AlphaDesc.Cnvrt(System.Convert.ToString(value)).CnvrtToDecimalDesc());
+                            records.locals.d8Date.Store((VariantDesc)AlphaDesc.Cnvrt(System.Convert.ToString(value)).CnvrtToDecimalDesc());
                         }
                         catch (Exception ex)
                         {
@@ -243,7 +243,7 @@ namespace Symphony.Conductor.Converters
 
                         try
                         {
-                            ((VariantDesc)records.locals.fallbackD6Date).Store((VariantDesc)AlphaDesc.Cnvrt(System.Convert.ToString(value)).CnvrtToDecimalDesc());
+                            records.locals.fallbackD6Date.Store((VariantDesc)AlphaDesc.Cnvrt(System.Convert.ToString(value)).CnvrtToDecimalDesc());
                         }
                         catch (Exception ex)
                         {
@@ -267,7 +267,7 @@ namespace Symphony.Conductor.Converters
 
                         try
                         {
-                            ((VariantDesc)records.locals.usD8Date).Store((VariantDesc)AlphaDesc.Cnvrt(System.Convert.ToString(value)).CnvrtToDecimalDesc());
+                            records.locals.usD8Date.Store((VariantDesc)AlphaDesc.Cnvrt(System.Convert.ToString(value)).CnvrtToDecimalDesc());
                         }
                         catch (Exception ex)
                         {
@@ -291,7 +291,7 @@ namespace Symphony.Conductor.Converters
 
                         try
                         {
-                            ((VariantDesc)records.locals.usD6Date).Store((VariantDesc)AlphaDesc.Cnvrt(System.Convert.ToString(value)).CnvrtToDecimalDesc());
+                            records.locals.usD6Date.Store((VariantDesc)AlphaDesc.Cnvrt(System.Convert.ToString(value)).CnvrtToDecimalDesc());
                         }
                         catch (Exception ex)
                         {
@@ -317,7 +317,7 @@ namespace Symphony.Conductor.Converters
                 }
 
                 if (structvar.convertflags.gotDate == false)
-                    ((VariantDesc)records.dateLayout.dateLayouta).Store((VariantDesc)AlphaDesc.Cnvrt(System.Convert.ToString(value)));
+                    records.dateLayout.dateLayouta.Store((VariantDesc)AlphaDesc.Cnvrt(System.Convert.ToString(value)));
 
                 if (records.dateLayout.dateLayout)
                 {
@@ -372,9 +372,9 @@ namespace Symphony.Conductor.Converters
                 DebugView.Write("Date ConvertBack Parameter : " + parameter.ToString());
 
             structvar.convertBack.tmpDate = System.Convert.ToDateTime(value);
-            ((VariantDesc)records.dateLayout.year).Store(structvar.convertBack.tmpDate.Year);
-            ((VariantDesc)records.dateLayout.mon).Store(structvar.convertBack.tmpDate.Month);
-            ((VariantDesc)records.dateLayout.day).Store(structvar.convertBack.tmpDate.Day);
+            records.dateLayout.year.Store(structvar.convertBack.tmpDate.Year);
+            records.dateLayout.mon.Store(structvar.convertBack.tmpDate.Month);
+            records.dateLayout.day.Store(structvar.convertBack.tmpDate.Day);
 
             if (parameter != null)
             {

@@ -80,7 +80,7 @@ namespace Symphony.Conductor.Converters
         public object ConvertBack(object value, Type targetType, object parameter,
             System.Globalization.CultureInfo culture)
         {
-            if (value == null) { return (DecimalDesc)((VariantDesc)_NS_SymphonyConductor.Literals.NullValueResult).ValueCopy(); }
+            if (value == null) { return (DecimalDesc)_NS_SymphonyConductor.Literals.NullValueResult.ValueCopy(); }
             if (value != null) { DebugView.Write("IntegerTF ConvertBack Value : " + value.ToString()); }
             if (targetType != null) { DebugView.Write("IntegerTF ConvertBack Target type : " + targetType.ToString()); }
             if (parameter != null) { DebugView.Write("DecimalTF ConvertBack Parameter : " + parameter.ToString()); }

@@ -13,33 +13,33 @@ namespace _NS_SymphonyConductor
             ConvertJulianDateValueFrame frame = default(ConvertJulianDateValueFrame);
             ConvertJulianDateValueScope ms = new ConvertJulianDateValueScope(ref frame);
 
-            ((VariantDesc)i_type).CheckReadorZero();
+            i_type.CheckReadorZero();
             if (i_type == Literals.DateToJulian)
             {
-                ((VariantDesc)io_d8).CheckReadorZero();
+                io_d8.CheckReadorZero();
                 if (io_d8 > Literals.DecimalZero)
                 {
-                    ((VariantDesc)io_d8).CheckReadorZero();
+                    io_d8.CheckReadorZero();
                     ms.data.dat.value.Store(io_d8);
 
                     if (ms.data.dat.day == Literals.DecimalZero)
                     {
                         DecimalDesc.op_MultiplicationAssignment(ms.data.dat.value, Literals.Hundred);
-                        ms.data.dat.year.Store((DecimalDesc)((VariantDesc)ms.data.dat.year).AbsRange(1, 2)
+                        ms.data.dat.year.Store((DecimalDesc)ms.data.dat.year.AbsRange(1, 2)
                             + Literals.Year1900);
-                        if ((DecimalDesc)((VariantDesc)ms.data.dat.year).AbsRange(3, 4) < Literals.CenturyCutoff)
+                        if ((DecimalDesc)ms.data.dat.year.AbsRange(3, 4) < Literals.CenturyCutoff)
                         {
-                            DecimalDesc century = (DecimalDesc)((VariantDesc)ms.data.dat.year).AbsRange(1, 2);
+                            DecimalDesc century = (DecimalDesc)ms.data.dat.year.AbsRange(1, 2);
                             century++;
-                            ((DecimalDesc)((VariantDesc)ms.data.dat.year).AbsRange(1, 2)).Store(century);
+                            ((DecimalDesc)ms.data.dat.year.AbsRange(1, 2)).Store(century);
                         }
                     }
 
                     frame.stack.i_day = (int)ms.data.dat.day;
                     frame.stack.i_month = (int)ms.data.dat.month;
                     frame.stack.i_year = (int)ms.data.dat.year;
-                    ((VariantDesc)io_jd).CheckWrite();
-                    ((VariantDesc)io_jd).Store(1461 * (frame.stack.i_year + (frame.stack.i_month - 14) / 12 + 4800) / 4
+                    io_jd.CheckWrite();
+                    io_jd.Store(1461 * (frame.stack.i_year + (frame.stack.i_month - 14) / 12 + 4800) / 4
                         + 367 * (frame.stack.i_month - 12 * ((frame.stack.i_month - 14) / 12) - 2) / 12
                         + frame.stack.i_day
                         - 3 * ((frame.stack.i_year + (frame.stack.i_month - 14) / 12 + 4900) / 100) / 4
@@ -47,20 +47,20 @@ namespace _NS_SymphonyConductor
                 }
                 else
                 {
-                    ((VariantDesc)io_jd).CheckWrite();
+                    io_jd.CheckWrite();
                     io_jd.Store(Literals.DecimalZero);
                 }
             }
             else
             {
-                ((VariantDesc)i_type).CheckReadorZero();
+                i_type.CheckReadorZero();
                 if (i_type == Literals.JulianToDate)
                 {
-                    ((VariantDesc)io_jd).CheckReadorZero();
+                    io_jd.CheckReadorZero();
                     bool inRange = io_jd > Literals.DecimalZero;
                     if (inRange)
                     {
-                        ((VariantDesc)io_jd).CheckReadorZero();
+                        io_jd.CheckReadorZero();
                         inRange = inRange & io_jd < Literals.JulianDayLimit;
                     }
 
@@ -68,13 +68,13 @@ namespace _NS_SymphonyConductor
                     {
                         if (VariantDesc.CheckPassedObj(i_size) != 0)
                         {
-                            ((VariantDesc)i_size).CheckReadorZero();
-                            frame.stack.size = ((VariantDesc)i_size).ToSByte();
+                            i_size.CheckReadorZero();
+                            frame.stack.size = i_size.ToSByte();
                         }
                         else
                             frame.stack.size = 6;
 
-                        ((VariantDesc)io_jd).CheckReadorZero();
+                        io_jd.CheckReadorZero();
                         frame.stack.short_jd = (int)(io_jd + Literals.JulianDayOffset);
 
                         frame.stack.temp1 = frame.stack.short_jd + 68569;
@@ -85,35 +85,35 @@ namespace _NS_SymphonyConductor
                         work = frame.stack.temp1 + (31 - 1461 * frame.stack.temp_year / 4);
                         frame.stack.temp1 = work;
                         frame.stack.temp_month = 80 * frame.stack.temp1 / 2447;
-                        ((VariantDesc)ms.data.dat.day).Store(frame.stack.temp1 - 2447 * frame.stack.temp_month / 80);
+                        ms.data.dat.day.Store(frame.stack.temp1 - 2447 * frame.stack.temp_month / 80);
                         frame.stack.temp1 = frame.stack.temp_month / 11;
-                        ((VariantDesc)ms.data.dat.month).Store(frame.stack.temp_month - 12 * frame.stack.temp1 + 2);
-                        ((VariantDesc)ms.data.dat.year).Store(100 * (frame.stack.temp2 - 49) + frame.stack.temp_year + frame.stack.temp1);
+                        ms.data.dat.month.Store(frame.stack.temp_month - 12 * frame.stack.temp1 + 2);
+                        ms.data.dat.year.Store(100 * (frame.stack.temp2 - 49) + frame.stack.temp_year + frame.stack.temp1);
 
-                        ((VariantDesc)io_d8).CheckWrite();
-                        ((VariantDesc)io_d8).Clear();
+                        io_d8.CheckWrite();
+                        io_d8.Clear();
                         switch (frame.stack.size)
                         {
                             case 6:
-                                ((VariantDesc)io_d8).CheckWrite();
-                                ((DecimalDesc)((VariantDesc)io_d8).AbsRange(1, 6))
-                                    .Store((DecimalDesc)((VariantDesc)ms.data.dat.value).AbsRange(1, 4) * Literals.Hundred
-                                        + (DecimalDesc)((VariantDesc)ms.data.dat.value).AbsRange(7, 8));
+                                io_d8.CheckWrite();
+                                ((DecimalDesc)io_d8.AbsRange(1, 6))
+                                    .Store((DecimalDesc)ms.data.dat.value.AbsRange(1, 4) * Literals.Hundred
+                                        + (DecimalDesc)ms.data.dat.value.AbsRange(7, 8));
                                 break;
                             case 8:
-                                ((VariantDesc)io_d8).CheckWrite();
+                                io_d8.CheckWrite();
                                 io_d8.Store(ms.data.dat.value);
                                 break;
                             case -8:
                             case -6:
-                                ((VariantDesc)io_d8).CheckWrite();
+                                io_d8.CheckWrite();
                                 io_d8.Store(ms.data.dat.year * Literals.TenThousand + ms.data.dat.month * Literals.Hundred + ms.data.dat.day);
                                 break;
                         }
                     }
                     else
                     {
-                        ((VariantDesc)io_d8).CheckWrite();
+                        io_d8.CheckWrite();
                         io_d8.Store(Literals.DecimalZero);
                     }
                 }
