@@ -85,7 +85,7 @@ namespace Symphony.Conductor.Converters {
             SysTimeBuffer buffer = default(SysTimeBuffer);
             AlphaDesc sysTime = new AlphaDesc(SysUtil2.MakePtr<SysTimeBuffer>(ref buffer), 20);
             sysTime.Store(SysRoutines.f_datetime((NumericParam)VariantDesc.notPassedDecimal));
-            return (DecimalDesc)((VariantDesc)SysRoutines.H_DCAST((AlphaDesc)sysTime.RelRange(1, 8))).ValueCopy();
+            return (DecimalDesc)SysRoutines.H_DCAST((AlphaDesc)sysTime.RelRange(1, 8)).ValueCopy();
         }
     }
 
@@ -155,7 +155,7 @@ namespace Symphony.Conductor.Converters {
             {
                 DebugView.Write("IntEnumToBooleanConverter ConvertBack Result : '' ");
             }
-            return (IntegerDesc)((VariantDesc)IntegerDesc.WrapDesc(ref val)).ValueCopy();
+            return (IntegerDesc)IntegerDesc.WrapDesc(ref val).ValueCopy();
         }
     }
     public class IsInValueListConverter : IValueConverter
@@ -345,7 +345,7 @@ namespace Symphony.Conductor.Converters {
             layout.min.Store(tmpDate.Minute);
             layout.sec.Store(tmpDate.Second);
             layout.milisec.Store(tmpDate.Millisecond);
-            DebugView.Write(((VariantDesc)(_NS_SymphonyConductor.Literals.DateTimeConvertBackResultText + layout.dateLayouta)).ToString());
+            DebugView.Write((_NS_SymphonyConductor.Literals.DateTimeConvertBackResultText + layout.dateLayouta).ToString());
             return (DecimalDesc)layout.dateLayout.ValueCopy();
         }
     }

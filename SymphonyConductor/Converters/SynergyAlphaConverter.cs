@@ -75,8 +75,8 @@ namespace Symphony.Conductor.Converters
                 {
                     lastChar = SysRoutines.memproc(memHandles, Literals.AllocateMemory, IntegerDesc.Cnvrt(value.ToString().Length), VariantDesc.notPassedDecimal);
 
-                    ((AlphaDesc)SysRoutines.hatm1(((VariantDesc)MemStr.Data.CopyDesc()).RelRangeNC(1, value.ToString().Length), IntegerDesc.WrapDesc(ref lastChar))).Store((AlphaDesc)value);
-                    tmp = (Byte[])(AlphaDesc)SysRoutines.hatm1(((VariantDesc)MemStr.Data.CopyDesc()).RelRangeNC(1, value.ToString().Length), IntegerDesc.WrapDesc(ref lastChar));
+                    ((AlphaDesc)SysRoutines.hatm1(MemStr.Data.CopyDesc().RelRangeNC(1, value.ToString().Length), IntegerDesc.WrapDesc(ref lastChar))).Store((AlphaDesc)value);
+                    tmp = (Byte[])(AlphaDesc)SysRoutines.hatm1(MemStr.Data.CopyDesc().RelRangeNC(1, value.ToString().Length), IntegerDesc.WrapDesc(ref lastChar));
 
                     retVal = winOneCodePage.GetString(tmp, 0, tmp.Length);
                 }
@@ -228,16 +228,16 @@ namespace Symphony.Conductor.Converters
                     {
                         if (KC)
                         {
-                            ((AlphaDesc)SysRoutines.hatm1(((VariantDesc)TmpAlpha.Data.CopyDesc()).RelRangeNC(1, strLen), IntegerDesc.WrapDesc(ref lastChar))).Store(AlphaDesc.Cnvrt(toBuffer));
+                            ((AlphaDesc)SysRoutines.hatm1(TmpAlpha.Data.CopyDesc().RelRangeNC(1, strLen), IntegerDesc.WrapDesc(ref lastChar))).Store(AlphaDesc.Cnvrt(toBuffer));
                         }
                         else
                         {
-                            ((AlphaDesc)SysRoutines.hatm1(((VariantDesc)TmpAlpha.Data.CopyDesc()).RelRangeNC(1, strLen), IntegerDesc.WrapDesc(ref lastChar))).Store(AlphaDesc.Cnvrt(params1));
+                            ((AlphaDesc)SysRoutines.hatm1(TmpAlpha.Data.CopyDesc().RelRangeNC(1, strLen), IntegerDesc.WrapDesc(ref lastChar))).Store(AlphaDesc.Cnvrt(params1));
                         }
                     }
                     catch (Exception)
                     {
-                        ((AlphaDesc)SysRoutines.hatm1(((VariantDesc)TmpAlpha.Data.CopyDesc()).RelRangeNC(1, strLen), IntegerDesc.WrapDesc(ref lastChar))).Clear();
+                        ((AlphaDesc)SysRoutines.hatm1(TmpAlpha.Data.CopyDesc().RelRangeNC(1, strLen), IntegerDesc.WrapDesc(ref lastChar))).Clear();
                     }
                 }
 
@@ -276,20 +276,20 @@ namespace Symphony.Conductor.Converters
                         if (csetSize > strLen)
                         {
                             // the padded value is csetSize wide: move it to a buffer of that size
-                            cstr = SysRoutines.f_atrim((AlphaDesc)SysRoutines.hatm1(((VariantDesc)TmpAlpha.Data.CopyDesc()).RelRangeNC(1, strLen), IntegerDesc.WrapDesc(ref lastChar))).ToString();
+                            cstr = SysRoutines.f_atrim((AlphaDesc)SysRoutines.hatm1(TmpAlpha.Data.CopyDesc().RelRangeNC(1, strLen), IntegerDesc.WrapDesc(ref lastChar))).ToString();
                             lastChar = SysRoutines.memproc(memHandles, Literals.AllocateMemory, IntegerDesc.WrapDesc(ref csetSize), VariantDesc.notPassedDecimal);
                             strLen = csetSize;
-                            ((AlphaDesc)SysRoutines.hatm1(((VariantDesc)TmpAlpha.Data.CopyDesc()).RelRangeNC(1, strLen), IntegerDesc.WrapDesc(ref lastChar))).Store(AlphaDesc.Cnvrt(cstr));
+                            ((AlphaDesc)SysRoutines.hatm1(TmpAlpha.Data.CopyDesc().RelRangeNC(1, strLen), IntegerDesc.WrapDesc(ref lastChar))).Store(AlphaDesc.Cnvrt(cstr));
                         }
                         for (i = toIndex; i <= fromIndex; i = i + 1)
                         {
-                            ((AlphaDesc)SysRoutines.hatm1(((VariantDesc)TmpAlpha.Data.CopyDesc()).RelRangeNC(1, strLen), IntegerDesc.WrapDesc(ref lastChar))).Store(Literals.PadSpace + SysRoutines.f_atrim((AlphaDesc)SysRoutines.hatm1(((VariantDesc)TmpAlpha.Data.CopyDesc()).RelRangeNC(1, strLen), IntegerDesc.WrapDesc(ref lastChar))));
+                            ((AlphaDesc)SysRoutines.hatm1(TmpAlpha.Data.CopyDesc().RelRangeNC(1, strLen), IntegerDesc.WrapDesc(ref lastChar))).Store(Literals.PadSpace + SysRoutines.f_atrim((AlphaDesc)SysRoutines.hatm1(TmpAlpha.Data.CopyDesc().RelRangeNC(1, strLen), IntegerDesc.WrapDesc(ref lastChar))));
                         }
                     }
                 }
 
-                DebugView.Write((Literals.AlphaConvertBackResultText + SysRoutines.f_atrim((AlphaDesc)SysRoutines.hatm1(((VariantDesc)TmpAlpha.Data.CopyDesc()).RelRangeNC(1, strLen), IntegerDesc.WrapDesc(ref lastChar)))).ToString());
-                return SysRoutines.f_atrim((AlphaDesc)SysRoutines.hatm1(((VariantDesc)TmpAlpha.Data.CopyDesc()).RelRangeNC(1, strLen), IntegerDesc.WrapDesc(ref lastChar))).ValueCopy();
+                DebugView.Write((Literals.AlphaConvertBackResultText + SysRoutines.f_atrim((AlphaDesc)SysRoutines.hatm1(TmpAlpha.Data.CopyDesc().RelRangeNC(1, strLen), IntegerDesc.WrapDesc(ref lastChar)))).ToString());
+                return SysRoutines.f_atrim((AlphaDesc)SysRoutines.hatm1(TmpAlpha.Data.CopyDesc().RelRangeNC(1, strLen), IntegerDesc.WrapDesc(ref lastChar))).ValueCopy();
                 #endregion
             }
             finally

@@ -92,9 +92,9 @@ namespace Symphony.Conductor.Converters
             else
                 retVal = 0;
 
-            DebugView.Write(((VariantDesc)(_NS_SymphonyConductor.Literals.ConvertBackResultText + SysRoutines.f_string(retVal))).ToString());
+            DebugView.Write((_NS_SymphonyConductor.Literals.ConvertBackResultText + SysRoutines.f_string(retVal)).ToString());
 
-            return (IntegerDesc)((VariantDesc)IntegerDesc.Cnvrt(System.Convert.ToInt32(retVal))).ValueCopy();
+            return (IntegerDesc)IntegerDesc.Cnvrt(System.Convert.ToInt32(retVal)).ValueCopy();
         }
     }
 }

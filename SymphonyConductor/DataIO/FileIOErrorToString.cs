@@ -26,23 +26,23 @@ namespace Symphony.Conductor.DataIO
 
 			if (status == FileAccessResults.RecordNotFound)
 			{
-				returnVal = (string)(Resources.FileIORecordNotFound);
+				returnVal = Resources.FileIORecordNotFound;
 			}
 			else if (status == FileAccessResults.DuplicateKeyEncountered)
 			{
-				returnVal = (string)(Resources.FileIODuplicateKey);
+				returnVal = Resources.FileIODuplicateKey;
 			}
 			else if (status == FileAccessResults.NoCurrentRecordLocked)
 			{
-				returnVal = (string)(Resources.FileIONoRecordLocked);
+				returnVal = Resources.FileIONoRecordLocked;
 			}
 			else if (status == FileAccessResults.EndOFDataFile)
 			{
-				returnVal = (string)(Resources.FileIOEndOfFile);
+				returnVal = Resources.FileIOEndOfFile;
 			}
 			else if (status == FileAccessResults.RecordIsLocked)
 			{
-				returnVal = (string)(Resources.FileIORecordLocked);
+				returnVal = Resources.FileIORecordLocked;
 			}
 			else
 			{

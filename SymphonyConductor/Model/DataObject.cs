@@ -563,8 +563,8 @@ namespace Symphony.Conductor.Model
 			public void Parse(string text)
 			{
 				SysRoutines.s_s_parse(AlphaDesc.Cnvrt(text), (NumericParam)mEndPosition, (NumericParam)_NS_SymphonyConductor.Literals.MaxParseItems,
-				                      ((VariantDesc)element(mItemPositions, 1)).ToNumericParam(), ((VariantDesc)element(mItemLengths, 1)).ToNumericParam(),
-				                      ((VariantDesc)element(mItemTypes, 1)).ToNumericParam(), (NumericParam)mItemCount, (NumericParam)mEndPosition,
+				                      element(mItemPositions, 1).ToNumericParam(), element(mItemLengths, 1).ToNumericParam(),
+				                      element(mItemTypes, 1).ToNumericParam(), (NumericParam)mItemCount, (NumericParam)mEndPosition,
 				                      (NumericParam)VariantDesc.notPassedDecimal);
 			}
 
