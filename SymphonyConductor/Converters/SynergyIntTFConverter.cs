@@ -57,17 +57,17 @@ namespace Symphony.Conductor.Converters
             if (parameter != null) { DebugView.Write("DecimalTF Convert Parameter : " + parameter.ToString()); }
             bool retVal;
 
-            short v1 = 0;
+            short flag = 0;
             try
             {
-                v1 = System.Convert.ToInt16(value);
+                flag = System.Convert.ToInt16(value);
             }
             catch (Exception ex)
             {
                 DebugView.Write("Value passed to converter (DTF) :" + value.ToString() + ": end value", true);
                 DebugView.WriteException(ex);
             }
-            if (v1 != 0)
+            if (flag != 0)
                 retVal = true;
             else
                 retVal = false;

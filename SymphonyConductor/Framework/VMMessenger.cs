@@ -135,19 +135,19 @@ namespace Symphony.Conductor.Framework
 				bool allCloseInProgress = true;
 				foreach (ValueType vObj in mViewModelList)
 				{
-					bool checked1 = true;
+					bool canClose = true;
 
-					KeyValuePair<object, viewModelInfo> kl = (KeyValuePair<object, viewModelInfo>)vObj;
-					if (kl.Value.CheckProcessingHandler != null)
+					KeyValuePair<object, viewModelInfo> entry = (KeyValuePair<object, viewModelInfo>)vObj;
+					if (entry.Value.CheckProcessingHandler != null)
 					{
-						kl = (KeyValuePair<object, viewModelInfo>)vObj;
-						checked1 = kl.Value.CheckProcessingHandler();
+						entry = (KeyValuePair<object, viewModelInfo>)vObj;
+						canClose = entry.Value.CheckProcessingHandler();
 					}
-					if (checked1 == false)
+					if (canClose == false)
 					{
 						allCloseInProgress = false;
-						kl = (KeyValuePair<object, viewModelInfo>)vObj;
-						mControllingHanlder(false, kl.Value.VisualStateName);
+						entry = (KeyValuePair<object, viewModelInfo>)vObj;
+						mControllingHanlder(false, entry.Value.VisualStateName);
 					}
 				}
 				if (allCloseInProgress == true)
@@ -197,11 +197,11 @@ namespace Symphony.Conductor.Framework
 		{
 			foreach (ValueType vObj in mViewModelList)
 			{
-				KeyValuePair<object, viewModelInfo> kl = (KeyValuePair<object, viewModelInfo>)vObj;
-				if (kl.Value.MessageListnerHandler != null)
+				KeyValuePair<object, viewModelInfo> entry = (KeyValuePair<object, viewModelInfo>)vObj;
+				if (entry.Value.MessageListnerHandler != null)
 				{
-					kl = (KeyValuePair<object, viewModelInfo>)vObj;
-					kl.Value.MessageListnerHandler(component, requestCode, requestData);
+					entry = (KeyValuePair<object, viewModelInfo>)vObj;
+					entry.Value.MessageListnerHandler(component, requestCode, requestData);
 				}
 			}
 		}
@@ -227,11 +227,11 @@ namespace Symphony.Conductor.Framework
 		{
 			foreach (ValueType vObj in mViewModelList)
 			{
-				KeyValuePair<object, viewModelInfo> kl = (KeyValuePair<object, viewModelInfo>)vObj;
-				if (kl.Value.CloseProcessingHandler != null)
+				KeyValuePair<object, viewModelInfo> entry = (KeyValuePair<object, viewModelInfo>)vObj;
+				if (entry.Value.CloseProcessingHandler != null)
 				{
-					kl = (KeyValuePair<object, viewModelInfo>)vObj;
-					kl.Value.CloseProcessingHandler();
+					entry = (KeyValuePair<object, viewModelInfo>)vObj;
+					entry.Value.CloseProcessingHandler();
 				}
 			}
 			mControllingHanlder(true, string.Empty);
