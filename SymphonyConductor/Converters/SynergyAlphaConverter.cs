@@ -112,7 +112,7 @@ namespace Symphony.Conductor.Converters
         {
             Byte[] toBuffer = null;
             Encoding winOneCodePage;
-            String src, params2, params1 = null;
+            String src, params2, valueText = null;
             Boolean KC;
             Int32 strLen, parmLen, i, endPos, startPos, csetSize;
             Int32 fromIndex, toIndex;
@@ -210,16 +210,16 @@ namespace Symphony.Conductor.Converters
                     }
                     else if (SysRoutines.f_instr(1, AlphaDesc.Cnvrt(src.ToUpper()), new AlphaDesc("UC")) != 0)
                     {
-                        params1 = System.Convert.ToString(value).ToUpper();
+                        valueText = System.Convert.ToString(value).ToUpper();
                     }
                     else
                     {
-                        params1 = System.Convert.ToString(value);
+                        valueText = System.Convert.ToString(value);
                     }
                 }
                 else
                 {
-                    params1 = System.Convert.ToString(value);
+                    valueText = System.Convert.ToString(value);
                 }
 
                 if (strLen != 0)
@@ -232,7 +232,7 @@ namespace Symphony.Conductor.Converters
                         }
                         else
                         {
-                            ((AlphaDesc)SysRoutines.hatm1(TmpAlpha.Data.CopyDesc().RelRangeNC(1, strLen), IntegerDesc.WrapDesc(ref lastChar))).Store(AlphaDesc.Cnvrt(params1));
+                            ((AlphaDesc)SysRoutines.hatm1(TmpAlpha.Data.CopyDesc().RelRangeNC(1, strLen), IntegerDesc.WrapDesc(ref lastChar))).Store(AlphaDesc.Cnvrt(valueText));
                         }
                     }
                     catch (Exception)
