@@ -5,7 +5,7 @@ namespace Symphony.Harmony.Core
 	public partial class FileHookManagment
 	{
 		[StructLayout(LayoutKind.Explicit, Size = 256)]
-		public struct bp
+		public struct LogBuffer
 		{
 		}
 

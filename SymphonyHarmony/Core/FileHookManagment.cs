@@ -21,15 +21,15 @@ namespace Symphony.Harmony.Core
 
 			mHookClassAssigned = false;
 
-			SysRoutines.s_getlog(Literals.AlphaLiteral89, (VariantDesc)logContext.Binding._lcldata_0_logValue, (NumericParam)IntegerDesc.WrapDesc(ref hlen));
+			SysRoutines.s_getlog(Literals.AlphaLiteral89, (VariantDesc)logContext.Binding.logValue, (NumericParam)IntegerDesc.WrapDesc(ref hlen));
 
 			// Harmony is using an IO Hook so let's try and load it
 			if (hlen != 0)
 			{
-				Type lclIohookObj = Type.GetType(((VariantDesc)logContext.Binding._lcldata_0_logValue).RelRange(1, hlen).ToString());
+				Type lclIohookObj = Type.GetType(((VariantDesc)logContext.Binding.logValue).RelRange(1, hlen).ToString());
 
 				if (lclIohookObj == null)
-					throw new DataException("HARMONY-NOIOHOOK", ((VariantDesc)(Literals.AlphaLiteral90 + SysRoutines.f_atrim(logContext.Binding._lcldata_0_logValue))).ToString());
+					throw new DataException("HARMONY-NOIOHOOK", ((VariantDesc)(Literals.AlphaLiteral90 + SysRoutines.f_atrim(logContext.Binding.logValue))).ToString());
 
 				try
 				{
@@ -64,7 +64,7 @@ namespace Symphony.Harmony.Core
 
 		public sealed partial class LogBinding
 		{
-			public AlphaDesc _lcldata_0_logValue;
+			public AlphaDesc logValue;
 			private nint basePointer;
 
 			[SpecialName]
@@ -72,10 +72,10 @@ namespace Symphony.Harmony.Core
 			{
 			}
 
-			public LogBinding(ref bp ptr)
+			public LogBinding(ref LogBuffer ptr)
 			{
-				nint bufferPointer = SysUtil2.MakePtr<bp>(ref ptr);
-				_lcldata_0_logValue = new AlphaDesc(bufferPointer, 0, 255);
+				nint bufferPointer = SysUtil2.MakePtr<LogBuffer>(ref ptr);
+				logValue = new AlphaDesc(bufferPointer, 0, 255);
 				basePointer = bufferPointer;
 				InitializeLogBuffer(0, 256, 3);
 			}
@@ -88,7 +88,7 @@ namespace Symphony.Harmony.Core
 		private struct LogBufferHolder
 		{
 			[FieldOffset(0)]
-			public bp Buffer;
+			public LogBuffer Buffer;
 		}
 	}
 }
