@@ -10,10 +10,10 @@ namespace Symphony.Harmony.Core
 		}
 
 		[StructLayout(LayoutKind.Explicit, Size = 256)]
-		private struct bq
+		private struct LogBufferTemplate
 		{
 		}
 
-		private static bq xs = RecordImage.Create<bq>("A255 I1");
+		private static LogBufferTemplate LogBufferDefaults = RecordImage.Create<LogBufferTemplate>("A255 I1");
 	}
 }

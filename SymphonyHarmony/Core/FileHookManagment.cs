@@ -81,7 +81,7 @@ namespace Symphony.Harmony.Core
 			}
 
 			public unsafe void InitializeLogBuffer(int pos, int len, int flg) =>
-				SysRoutines.init((nint)((byte*)basePointer + pos), SysUtil2.MakePtr<bq>(ref xs), pos, len);
+				SysRoutines.init((nint)((byte*)basePointer + pos), SysUtil2.MakePtr<LogBufferTemplate>(ref LogBufferDefaults), pos, len);
 		}
 
 		[StructLayout(LayoutKind.Explicit, Size = 256)]

@@ -23,8 +23,8 @@ namespace Symphony.Harmony.Core {
         private struct StatusLogBufferTemplate {
         }
 
-        private static LockRecordTemplate xz = RecordImage.Create<LockRecordTemplate>("I12");
-        private static LogBufferTemplate yi = RecordImage.Create<LogBufferTemplate>("A100 I8");
-        private static StatusLogBufferTemplate yo = RecordImage.Create<StatusLogBufferTemplate>("A100 I8");
+        private static LockRecordTemplate LockRecordDefaults = RecordImage.Create<LockRecordTemplate>("I12");
+        private static LogBufferTemplate LogBufferDefaults = RecordImage.Create<LogBufferTemplate>("A100 I8");
+        private static StatusLogBufferTemplate StatusLogBufferDefaults = RecordImage.Create<StatusLogBufferTemplate>("A100 I8");
     }
 }

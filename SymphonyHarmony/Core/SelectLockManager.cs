@@ -140,7 +140,7 @@ namespace Symphony.Harmony.Core {
                 recordPointer = address;
                 InitRange(0, 12, 3);
             }
-            public unsafe void InitRange(int pos, int len, int flg) => SysRoutines.init((nint)((byte*)recordPointer + pos), SysUtil2.MakePtr<LockRecordTemplate>(ref xz), pos, len);
+            public unsafe void InitRange(int pos, int len, int flg) => SysRoutines.init((nint)((byte*)recordPointer + pos), SysUtil2.MakePtr<LockRecordTemplate>(ref LockRecordDefaults), pos, len);
         }
 
         public sealed class LockRecordHolder {
@@ -171,7 +171,7 @@ namespace Symphony.Harmony.Core {
                 bufferPointer = address;
                 InitRange(0, 108, 3);
             }
-            public unsafe void InitRange(int pos, int len, int flg) => SysRoutines.init((nint)((byte*)bufferPointer + pos), SysUtil2.MakePtr<LogBufferTemplate>(ref yi), pos, len);
+            public unsafe void InitRange(int pos, int len, int flg) => SysRoutines.init((nint)((byte*)bufferPointer + pos), SysUtil2.MakePtr<LogBufferTemplate>(ref LogBufferDefaults), pos, len);
         }
 
         private sealed class StatusLogBufferHolder {
@@ -196,7 +196,7 @@ namespace Symphony.Harmony.Core {
                 bufferPointer = address;
                 InitRange(0, 108, 3);
             }
-            public unsafe void InitRange(int pos, int len, int flg) => SysRoutines.init((nint)((byte*)bufferPointer + pos), SysUtil2.MakePtr<StatusLogBufferTemplate>(ref yo), pos, len);
+            public unsafe void InitRange(int pos, int len, int flg) => SysRoutines.init((nint)((byte*)bufferPointer + pos), SysUtil2.MakePtr<StatusLogBufferTemplate>(ref StatusLogBufferDefaults), pos, len);
         }
 
         [global::System.Runtime.InteropServices.StructLayout(global::System.Runtime.InteropServices.LayoutKind.Explicit, Size=4)]

@@ -7,11 +7,11 @@ namespace Symphony.Harmony.Security
 		private sealed partial class ParseDescriptors
 		{
 			[StructLayout(LayoutKind.Explicit, Size = 912)]
-			private struct jt
+			private struct ParseStateTemplate
 			{
 			}
 
-			private static jt beb = RecordImage.Create<jt>("I912");
+			private static ParseStateTemplate ParseStateDefaults = RecordImage.Create<ParseStateTemplate>("I912");
 		}
 	}
 }

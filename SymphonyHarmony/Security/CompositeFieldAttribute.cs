@@ -101,7 +101,7 @@ namespace Symphony.Harmony.Security
 			}
 
 			public unsafe void InitializeParseBuffer(int pos, int len, int flg) =>
-				SysRoutines.init((nint)((byte*)basePointer + pos), SysUtil2.MakePtr<jt>(ref beb), pos, len);
+				SysRoutines.init((nint)((byte*)basePointer + pos), SysUtil2.MakePtr<ParseStateTemplate>(ref ParseStateDefaults), pos, len);
 		}
 
 		[StructLayout(LayoutKind.Explicit, Size = 912)]
