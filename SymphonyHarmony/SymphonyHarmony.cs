@@ -171,7 +171,7 @@ namespace Symphony.Harmony
             int posOfUsernamePasswordSepType = SysRoutines.f_instr(1, AlphaDesc.Cnvrt(tempString), Literals.AlphaLiteral131);
             int posOfServer = SysRoutines.f_instr(1, AlphaDesc.Cnvrt(tempString), Literals.AlphaLiteral23);
             int posOfDSNOrMapper = SysRoutines.f_instr(1, AlphaDesc.Cnvrt(tempString), Literals.AlphaLiteral37);
-            int posOfPasswordArgument = SysRoutines.f_instr(1, AlphaDesc.Cnvrt(tempString), Literals.AlphaLiteral30);
+            int posOfDSNArgument = SysRoutines.f_instr(1, AlphaDesc.Cnvrt(tempString), Literals.AlphaLiteral30);
             int posOfToken = SysRoutines.f_instr(1, AlphaDesc.Cnvrt(tempString), Literals.AlphaLiteral132);
             if (((posOfStandardUsernameType == 0) || (posOfUsernamePasswordSepType == 0)) && ((posOfToken == 0)))
             {
@@ -201,26 +201,26 @@ namespace Symphony.Harmony
             {
                 if ((posOfToken == 0) && ((DBPassword.Length == 0) && (posOfUsernamePasswordSepType + 1 < posOfDSNOrMapper - 1))) { DBPassword = SysUtil.AbsRange(connectString, posOfUsernamePasswordSepType + 1,posOfDSNOrMapper - 1); }
                 DBMapperClass = SysUtil.AbsRange(connectString, posOfDSNOrMapper + 1,connectString.Length);
-                if (posOfPasswordArgument == 0)
+                if (posOfDSNArgument == 0)
                 {
-                    int extraslashes = 0;
-                    int posOfLastSlash = 0;
-                    int i = 0;
-                    for (extraslashes = SysRoutines.f_instr(i + 1, AlphaDesc.Cnvrt(DBMapperClass), Literals.AlphaLiteral24); extraslashes != 0; extraslashes = SysRoutines.f_instr(i + 1, AlphaDesc.Cnvrt(DBMapperClass), Literals.AlphaLiteral24))
+                    int posOfDot = 0;
+                    int posOfFirstDot = 0;
+                    int posOfLastDot = 0;
+                    for (posOfDot = SysRoutines.f_instr(posOfLastDot + 1, AlphaDesc.Cnvrt(DBMapperClass), Literals.AlphaLiteral24); posOfDot != 0; posOfDot = SysRoutines.f_instr(posOfLastDot + 1, AlphaDesc.Cnvrt(DBMapperClass), Literals.AlphaLiteral24))
                     {
-                        if ((posOfLastSlash == 0)) { posOfLastSlash = extraslashes; }
-                        i = extraslashes;
+                        if ((posOfFirstDot == 0)) { posOfFirstDot = posOfDot; }
+                        posOfLastDot = posOfDot;
                     }
-                    if ((posOfLastSlash != 0) && (i != 0))
+                    if ((posOfFirstDot != 0) && (posOfLastDot != 0))
                     {
-                        DBMapperAssembly = SysUtil.AbsRange(DBMapperClass, 1, posOfLastSlash - 1);
-                        DBMapperMethod = SysUtil.AbsRange(DBMapperClass, i + 1,DBMapperClass.Length);
-                        DBMapperClass = SysUtil.AbsRange(DBMapperClass, 1,i - 1);
+                        DBMapperAssembly = SysUtil.AbsRange(DBMapperClass, 1, posOfFirstDot - 1);
+                        DBMapperMethod = SysUtil.AbsRange(DBMapperClass, posOfLastDot + 1,DBMapperClass.Length);
+                        DBMapperClass = SysUtil.AbsRange(DBMapperClass, 1,posOfLastDot - 1);
                     }
                 }
                 else
                 {
-                    if ((posOfPasswordArgument + 1) < connectString.Length) { DBDSNName = SysUtil.AbsRange(connectString, posOfPasswordArgument,connectString.Length); }
+                    if ((posOfDSNArgument + 1) < connectString.Length) { DBDSNName = SysUtil.AbsRange(connectString, posOfDSNArgument,connectString.Length); }
                 }
             }
             if ((((posOfToken == 0) && (posOfDSNOrMapper == 0)) && (posOfServer == 0)))

@@ -164,9 +164,9 @@ namespace Symphony.Harmony.Core
                     //
                     // IF WE ARE DOING A BETWEEN WE NEED TO GET THE END TO THE BETWEEN VALUE
                     //
-                    AlphaDesc _lcldata_2_endBetweenValue = new AlphaDesc(100);
+                    AlphaDesc endBetweenValue = new AlphaDesc(100);
                     if (WhereOperator[index1] == WhereClauseOperator.IsBetween ) { 
-                    _lcldata_2_endBetweenValue.Store(AlphaDesc.Cnvrt(WhereFieldsRight2[index2]));
+                    endBetweenValue.Store(AlphaDesc.Cnvrt(WhereFieldsRight2[index2]));
                     index2++;
                         
                     }
@@ -174,7 +174,7 @@ namespace Symphony.Harmony.Core
                     WhereClause = addWhereItem(WhereClause, (AlphaDesc)SysRoutines.hatm1((AlphaDesc)((VariantDesc)WhereMemMapper.MemPointerDesc.CopyDesc()).RelRangeNC(1, memSize), memPointer),
                         WhereConnectors[index1], (FieldDataDefinition)WhereFieldsLeft[index1],
                         WhereOperator[index1], AlphaDesc.Cnvrt(WhereFieldsRight[index1]),
-                        _lcldata_2_endBetweenValue);
+                        endBetweenValue);
                     iii = index1 + 1;
                     index1 = iii;
                 };
