@@ -51,8 +51,8 @@ namespace Symphony.Harmony.Client {
 
         private string callInProcess(string clientID, string request, bool doingBSON) {
             Symphony.Harmony.Server.Execution execution = new Symphony.Harmony.Server.Execution();
-            Symphony.Harmony.Model.Matrix_Data xsd_dat_ref = new Symphony.Harmony.Model.Matrix_Data();
-            return execution.Call(clientID, request, ref xsd_dat_ref, doingBSON, new List<string>());
+            Symphony.Harmony.Model.Matrix_Data methodData = new Symphony.Harmony.Model.Matrix_Data();
+            return execution.Call(clientID, request, ref methodData, doingBSON, new List<string>());
         }
 
         private async Task<string> doCall(string request) {
@@ -62,8 +62,7 @@ namespace Symphony.Harmony.Client {
 
             result = "";
             try {
-				HostServiceType serverType = mConnector.ServerType;
-				switch (serverType) {
+				switch (mConnector.ServerType) {
 					case HostServiceType.ConsoleServerWeb:
 					case HostServiceType.ServiceServerWeb:
                         Debug.WriteLine("(JSON)Server type call (WEB) : " + TraceInstance.FormatDateTime(mConnector));
@@ -102,8 +101,7 @@ namespace Symphony.Harmony.Client {
 
                 ByteArrayContent buffer = new ByteArrayContent(UTF8Encoding.UTF8.GetBytes(jsonCommand));
                 HttpResponseMessage response = await httpClient.PostAsync(toServer, buffer);
-                String responseHTML = await response.Content.ReadAsStringAsync();
-                return responseHTML;
+                return await response.Content.ReadAsStringAsync();
 			}
 		}
 
@@ -118,8 +116,7 @@ namespace Symphony.Harmony.Client {
 				MemoryStream messageStream = new MemoryStream(messageBytes);
 				Stream responseStream = exeCmdChannel.ExecuteCommand(messageStream);
 				using StreamReader reader = new StreamReader(responseStream, System.Text.Encoding.Unicode);
-                String responseHTML = reader.ReadToEnd();
-                return responseHTML;
+                return reader.ReadToEnd();
 			} catch (AggregateException aggEx) {
 				throw aggEx.InnerExceptions[0];
 			}
@@ -138,8 +135,7 @@ namespace Symphony.Harmony.Client {
 				MemoryStream messageStream = new MemoryStream(messageBytes);
 				Stream responseStream = exeCmdChannel.ExecuteCommand(messageStream);
 				using StreamReader reader = new StreamReader(responseStream);
-                String responseHTML = reader.ReadToEnd();
-                return responseHTML;
+                return reader.ReadToEnd();
 			} catch (AggregateException aggEx) {
 				throw aggEx.InnerExceptions[0];
 			}
