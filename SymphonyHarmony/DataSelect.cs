@@ -593,7 +593,7 @@ namespace Symphony.Harmony
                     SysRoutines.ioopen((NumericParam)channel, AlphaDesc.Cnvrt("i"), AlphaDesc.Cnvrt(mCoreParser.CallMatrix.Select_logging_file_spec));
                     try
                     {
-                        while (SysRoutines.ioreads(((VariantDesc)channel).ToInt(), inBuf, new SysRoutines.SynIoQual().SetIoErrorList(new short[] { 1 })) != 1)
+                        while (SysRoutines.ioreads(((VariantDesc)channel).ToInt(), inBuf, new SysRoutines.SynIoQual().SetIoErrorList(new short[] { (short)SysRoutines.SynIo.EOF })) != SysRoutines.SynIo.EOF)
                         {
                             Core.Tracing.TraceInstance.Write(((VariantDesc)SysRoutines.f_atrim(inBuf)).ToString());
                         }

@@ -99,7 +99,7 @@ namespace Symphony.Harmony.Server
 
                         authFileIsOpen = false;
                         returnIo = 0;
-                        if (SysRoutines.ioopen(IntegerDesc.WrapDesc(ref returnIo), AlphaDesc.Cnvrt("i:i"), Literals.AlphaLiteral138, ioqualExclIfNotExists) == 0)
+                        if (SysRoutines.ioopen(IntegerDesc.WrapDesc(ref returnIo), AlphaDesc.Cnvrt("i:i"), Literals.AlphaLiteral138, ioqualExclIfNotExists) == SysRoutines.SynIo.NORMAL)
                         {
                             authFileIsOpen = true;
                         }
@@ -110,7 +110,7 @@ namespace Symphony.Harmony.Server
                         }
                         authInfo.id.Store(AlphaDesc.Cnvrt(token.ToString()));
 
-                        if (SysRoutines.ioread(returnIo, authInfo.IoRecord, authInfo.id, ioqualLock) == 0)
+                        if (SysRoutines.ioread(returnIo, authInfo.IoRecord, authInfo.id, ioqualLock) == SysRoutines.SynIo.NORMAL)
                         {
                             securityResult = 0;
                         }
@@ -179,7 +179,7 @@ namespace Symphony.Harmony.Server
 
                     authFileIsOpen = false;
                     returnIo = 0;
-                    if (SysRoutines.ioopen(IntegerDesc.WrapDesc(ref returnIo), AlphaDesc.Cnvrt("u:i"), Literals.AlphaLiteral138, ioqualExclIfNotExists) == 0)
+                    if (SysRoutines.ioopen(IntegerDesc.WrapDesc(ref returnIo), AlphaDesc.Cnvrt("u:i"), Literals.AlphaLiteral138, ioqualExclIfNotExists) == SysRoutines.SynIo.NORMAL)
                     {
                         authFileIsOpen = true;
                     }
@@ -222,7 +222,7 @@ namespace Symphony.Harmony.Server
                     }
 
                     detailsSaved = false;
-                    if (SysRoutines.iostore(returnIo, authInfo.IoRecord, ioqualExclIfNotExists) == 0)
+                    if (SysRoutines.iostore(returnIo, authInfo.IoRecord, ioqualExclIfNotExists) == SysRoutines.SynIo.NORMAL)
                     {
                         detailsSaved = true;
                         if (Literals.IntegerLiteral91)
