@@ -52,10 +52,8 @@ namespace Symphony.Harmony
 
                 return dataDelete.mDeleteCount;
             }
-            catch (AggregateException all)
+            catch (AggregateException ex)
             {
-                var ex = (AggregateException)all;
-
                 Core.Tracing.TraceInstance.Write("HARMONY-DataDelete::RunDataUpdate, exception is : " + ex.InnerException.Message, true);
                 Core.Tracing.TraceInstance.WriteException(ex.InnerException);
 
@@ -129,10 +127,9 @@ namespace Symphony.Harmony
                 dataObjectInitializer(connector, typedObject);
                 objectInitializer(connector, mCoreParser.CommandToExecute).Wait();
             }
-            catch (AggregateException all)
+            catch (AggregateException ex)
             {
                 Dispose();
-                var ex = (AggregateException)all;
                 throw new DataException("HARMONY-EXCEPTION", ex.InnerException.Message);
             }
             catch (DataException dbex)
@@ -188,7 +185,7 @@ namespace Symphony.Harmony
             if (IfSwitch != 0)
             {
                 int SwitchValue0 = 1;
-                if (((System.Array)whereVars).Length <= 0)
+                if (whereVars.Length <= 0)
                     SwitchValue0 = 0;
 
                 IfSwitch = IfSwitch & SwitchValue0;
@@ -197,7 +194,7 @@ namespace Symphony.Harmony
             if (IfSwitch != 0)
             {
                 mCoreParser.InitBindVarialbes();
-                for (int idx = 0; idx <= ((System.Array)whereVars).Length - 1; idx += 1)
+                for (int idx = 0; idx <= whereVars.Length - 1; idx += 1)
                 {
                     mCoreParser.AddBindVariable(whereVars[idx].ToString());
                 }
@@ -226,11 +223,9 @@ namespace Symphony.Harmony
                 {
                     objectInitializer(connector, mCoreParser.CommandToExecute).Wait();
                 }
-                catch (AggregateException all)
+                catch (AggregateException ex)
                 {
                     Dispose();
-                    var ex = (AggregateException)all;
-
                     Core.Tracing.TraceInstance.Write("HARMONY-DataDelete: Exceution is : " + ex.InnerException.Message, true);
                     Core.Tracing.TraceInstance.WriteException(ex.InnerException);
 
@@ -393,10 +388,8 @@ namespace Symphony.Harmony
                 tresult.Wait();
             }
 
-            catch (AggregateException all)
+            catch (AggregateException ex)
             {
-                var ex = (AggregateException)all;
-
                 Core.Tracing.TraceInstance.Write("HARMONY-DataDelete::Execute : " + ex.InnerException.Message, true);
                 Core.Tracing.TraceInstance.WriteException(ex.InnerException);
 
@@ -421,10 +414,8 @@ namespace Symphony.Harmony
                 await executeInternal();
             }
 
-            catch (AggregateException all)
+            catch (AggregateException ex)
             {
-                var ex = (AggregateException)all;
-
                 Core.Tracing.TraceInstance.Write("HARMONY-DataDelete::ExecuteAsync exception" + ex.InnerException.Message, true);
                 Core.Tracing.TraceInstance.WriteException(ex.InnerException);
 
@@ -533,8 +524,7 @@ namespace Symphony.Harmony
                 if (mConnector.ForceJSON == true)
                 {
                     var resolver = new Symphony.Harmony.Core.ContractResolver();
-                    var remoteCommand = mCoreParser;
-                    var jsonRequest = Newtonsoft.Json.JsonConvert.SerializeObject(remoteCommand, new Newtonsoft.Json.JsonSerializerSettings { ContractResolver = resolver });
+                    var jsonRequest = Newtonsoft.Json.JsonConvert.SerializeObject(mCoreParser, new Newtonsoft.Json.JsonSerializerSettings { ContractResolver = resolver });
 
                     Debug.WriteLine("(JSON)Making the remote call : " + Symphony.Harmony.Core.Tracing.TraceInstance.FormatDateTime(mConnector));
 
