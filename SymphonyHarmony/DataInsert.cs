@@ -410,9 +410,9 @@ namespace Symphony.Harmony
 
 					IContractResolver _contractResolver = new Core.ContractResolver();
 					
-					var dataToEncrypt = JsonConvert.SerializeObject(mCoreParser, new JsonSerializerSettings(){ ContractResolver = _contractResolver });
+					var jsonCommand = JsonConvert.SerializeObject(mCoreParser, new JsonSerializerSettings(){ ContractResolver = _contractResolver });
 					Debug.WriteLine($"(JSON)Making the remote call : {Core.Tracing.TraceInstance.FormatDateTime(mConnector)}");
-					var jsonResponse = await mRemoteComms.Call(mConnector.ClientGUID, dataToEncrypt);
+					var jsonResponse = await mRemoteComms.Call(mConnector.ClientGUID, jsonCommand);
 					Debug.WriteLine($"(JSON)Returned from the remote call : {Core.Tracing.TraceInstance.FormatDateTime(mConnector)}");
 					Debug.WriteLine($"(JSON)Starting deserialisation : {Core.Tracing.TraceInstance.FormatDateTime(mConnector)}");
 					response = JsonConvert.DeserializeObject<RemoteResponse>(jsonResponse, new JsonSerializerSettings(){ ContractResolver = _contractResolver });

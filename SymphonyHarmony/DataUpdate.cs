@@ -115,8 +115,8 @@ namespace Symphony.Harmony
 
             try
             {
-                Symphony.Conductor.Model.DataObjectBase dll = (Symphony.Conductor.Model.DataObjectBase)Activator.CreateInstance(mCoreParser.DataObject);
-                dataObjectInitializer(connector, dll);
+                Symphony.Conductor.Model.DataObjectBase dataObjectRecord = (Symphony.Conductor.Model.DataObjectBase)Activator.CreateInstance(mCoreParser.DataObject);
+                dataObjectInitializer(connector, dataObjectRecord);
 
                 objectInitializer(connector, mCoreParser.CommandToExecute).Wait();
             }
