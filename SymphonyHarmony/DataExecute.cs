@@ -115,8 +115,7 @@ namespace Symphony.Harmony
 					Type sqlArg = bindVars[i] == null ? typeof(string) : bindVars[i].GetType();
 					if (sqlArg.FullName == null)
 					{
-						string NULLString = "";
-						sqlArg = NULLString.GetType();
+						sqlArg = "".GetType();
 					}
 					mCoreParser.ArgumentTypes.Add(sqlArg);
 
