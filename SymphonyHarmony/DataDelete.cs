@@ -97,19 +97,19 @@ namespace Symphony.Harmony
             mConnector = connector;
             mCoreParser = parser;
 
-            int IfSwitch = 1;
+            int isRemote = 1;
             if (mConnector.DBIsLocal)
-                IfSwitch = 0;
+                isRemote = 0;
 
-            if (IfSwitch != 0)
+            if (isRemote != 0)
                 throw new DataException("HARMONY-INVALIDONREMOTE", "Invalid call for Remote data access.");
 
-            int SwitchValue0 = 1;
+            int authenticationOff = 1;
             Harmony.Server.Authentication authenticationObject = new Harmony.Server.Authentication();
             if (authenticationObject.AuthenticationEnabled == doAuthentication)
-                SwitchValue0 = 0;
+                authenticationOff = 0;
 
-            if (SwitchValue0 == 0)
+            if (authenticationOff == 0)
             {
                 var parsedGUID = Guid.TryParse(connector.ClientID, out var clientGUID);
 
@@ -178,20 +178,20 @@ namespace Symphony.Harmony
             /// --------------------------------------------------------
             /// sort out bind variables
             /// 
-            int IfSwitch = 1;
+            int haveWhereVars = 1;
             if (whereVars == null)
-                IfSwitch = 0;
+                haveWhereVars = 0;
 
-            if (IfSwitch != 0)
+            if (haveWhereVars != 0)
             {
-                int SwitchValue0 = 1;
+                int whereVarsNotEmpty = 1;
                 if (whereVars.Length <= 0)
-                    SwitchValue0 = 0;
+                    whereVarsNotEmpty = 0;
 
-                IfSwitch = IfSwitch & SwitchValue0;
+                haveWhereVars = haveWhereVars & whereVarsNotEmpty;
             }
 
-            if (IfSwitch != 0)
+            if (haveWhereVars != 0)
             {
                 mCoreParser.InitBindVarialbes();
                 for (int idx = 0; idx <= whereVars.Length - 1; idx += 1)
@@ -295,11 +295,11 @@ namespace Symphony.Harmony
                     mRemoteComms = new Harmony.Client.Execution(mConnector);
                     mCoreParser.parseCommand(deleteCommand, false);
 
-                    int SwitchValue0 = 1;
+                    int notDeleteCommand = 1;
                     if (mCoreParser.CommandType == Harmony.Enumerations.TypeOfCommand.Deletion)
-                        SwitchValue0 = 0;
+                        notDeleteCommand = 0;
 
-                    if (SwitchValue0 != 0)
+                    if (notDeleteCommand != 0)
                         throw new DataException("HARMONIC-NOTUPDCMD", "Command provided is not a DELETE operation.");
 
                     await executeAsync();
@@ -320,11 +320,11 @@ namespace Symphony.Harmony
                     Core.Tracing.TraceInstance.Write("HARMONY-DataDelete::objectInitializer, command is : " + deleteCommand, true);
                     mCoreParser.parseCommand(deleteCommand, true);
 
-                    int SwitchValue0 = 1;
+                    int notDeleteCommand = 1;
                     if (mCoreParser.CommandType == Harmony.Enumerations.TypeOfCommand.Deletion)
-                        SwitchValue0 = 0;
+                        notDeleteCommand = 0;
 
-                    if (SwitchValue0 != 0)
+                    if (notDeleteCommand != 0)
                         throw new DataException("HARMONIC-NOTSELCMD", "Command provided is not an DELETE operation.");
 
                     if (String.IsNullOrEmpty(mCoreParser.TableName))
@@ -374,11 +374,11 @@ namespace Symphony.Harmony
         /// </summary>
         internal void Execute()
         {
-            int IfSwitch = 1;
+            int isRemote = 1;
             if (mConnector.DBIsLocal)
-                IfSwitch = 0;
+                isRemote = 0;
 
-            if (IfSwitch != 0)
+            if (isRemote != 0)
                 throw new DataException("HARMONY-INVALIDONREMOTE", "Invalid call for remote data access, use RunDataUpdate() static method");
 
             var tresult = executeInternal();
@@ -461,11 +461,11 @@ namespace Symphony.Harmony
 
             int logOption = 0;
 
-            int SwitchValue0 = 1;
+            int isLocal = 1;
             if (!mConnector.DBIsLocal)
-                SwitchValue0 = 0;
+                isLocal = 0;
 
-            if (SwitchValue0 != 0)
+            if (isLocal != 0)
             {
                 SysRoutines.s_setlog(_NS_SymphonyHarmony.Literals.AlphaLiteral103, (VariantDesc)_NS_SymphonyHarmony.Literals.AlphaLiteral104, (NumericParam)IntegerDesc.WrapDesc(ref logOption));
                 SysRoutines.s_setlog(_NS_SymphonyHarmony.Literals.AlphaLiteral105, (VariantDesc)AlphaDesc.Cnvrt(mCoreParser.CallMatrix.Select_logging_file_spec), (NumericParam)IntegerDesc.WrapDesc(ref logOption));
@@ -496,11 +496,11 @@ namespace Symphony.Harmony
                                                                     )
                                                             );
             
-            int SwitchValue1 = 1;
+            int hasWhereClause = 1;
             if (mCoreParser.WhereClause == null)
-                SwitchValue1 = 0;
+                hasWhereClause = 0;
 
-            if (SwitchValue1 != 0)
+            if (hasWhereClause != 0)
                 mSelectObject = new Synergex.SynergyDE.Select.Select(mFromObject, mCoreParser.WhereClause);
             else
                 mSelectObject = new Synergex.SynergyDE.Select.Select(mFromObject);
@@ -587,22 +587,22 @@ namespace Symphony.Harmony
                     mConnector.ClientGUID = objRemoteResponse.ClientGUID;
                 }
 
-                int SwitchValue0 = 1;
+                int exceptionOccured = 1;
                 if (objRemoteResponse.ExceptionOccured != true)
-                    SwitchValue0 = 0;
+                    exceptionOccured = 0;
 
-                if (SwitchValue0 != 0)
+                if (exceptionOccured != 0)
                 {
                     throw new DataException("HARMONY-EXCEPTION", objRemoteResponse.ExceptionDetails.Message);
                 }
 
                 else
                 {
-                    int SwitchValue1 = 1;
+                    int hasCollection = 1;
                     if (objRemoteResponse.CollectionObject == null)
-                        SwitchValue1 = 0;
+                        hasCollection = 0;
 
-                    if (SwitchValue1 != 0)
+                    if (hasCollection != 0)
                     {
                         var collectionObject = (Conductor.Model.DataObjectBase)(Activator.CreateInstance(mCoreParser.DataObject));
 
