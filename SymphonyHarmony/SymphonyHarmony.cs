@@ -388,7 +388,7 @@ namespace Symphony.Harmony.Server
                                     else
                                     {
                                         mResponse.CollectionObject.Add(new IntResponse_Data(inserter.InsertCount));
-                                        Tracing.TraceInstance.Write(((VariantDesc)(Literals.AlphaLiteral139 + SysRoutines.f_string(inserter.InsertCount))).ToString());
+                                        Tracing.TraceInstance.Write((Literals.AlphaLiteral139 + SysRoutines.f_string(inserter.InsertCount)).ToString());
                                     }
                                 }
                                 break;
@@ -399,7 +399,7 @@ namespace Symphony.Harmony.Server
                                     Tracing.TraceInstance.Write("HARMONY-Execution: Call(jsonString) perform the DataUpdate()");
                                     using var updater = new DataUpdate(mCoreParser.CoreInitializer, mCoreParser);
                                     mResponse.CollectionObject.Add(new IntResponse_Data(updater.UpdateCount));
-                                    Tracing.TraceInstance.Write(((VariantDesc)(Literals.AlphaLiteral140 + SysRoutines.f_string(updater.UpdateCount))).ToString());
+                                    Tracing.TraceInstance.Write((Literals.AlphaLiteral140 + SysRoutines.f_string(updater.UpdateCount)).ToString());
                                     break;
                                 }
                             case Enumerations.TypeOfCommand.Selection:
@@ -413,7 +413,7 @@ namespace Symphony.Harmony.Server
                                         mResponse.CollectionObject.Add(resultObject);
                                     }
                                 }
-                                Tracing.TraceInstance.Write(((VariantDesc)(Literals.AlphaLiteral141 + SysRoutines.f_string(mResponse.CollectionObject.Count))).ToString());
+                                Tracing.TraceInstance.Write((Literals.AlphaLiteral141 + SysRoutines.f_string(mResponse.CollectionObject.Count)).ToString());
                                 break;
                             case Enumerations.TypeOfCommand.Deletion:
                                 {
@@ -422,7 +422,7 @@ namespace Symphony.Harmony.Server
                                     Tracing.TraceInstance.Write("HARMONY-Execution: Call(jsonString) perform the DataDelete()");
                                     using var deleter = new DataDelete(mCoreParser.CoreInitializer, mCoreParser);
                                     mResponse.CollectionObject.Add(new IntResponse_Data(deleter.DeleteCount));
-                                    Tracing.TraceInstance.Write(((VariantDesc)(Literals.AlphaLiteral142 + SysRoutines.f_string(deleter.DeleteCount))).ToString());
+                                    Tracing.TraceInstance.Write((Literals.AlphaLiteral142 + SysRoutines.f_string(deleter.DeleteCount)).ToString());
                                     break;
                                 }
                             case Enumerations.TypeOfCommand.StoreProcedure:
@@ -434,7 +434,7 @@ namespace Symphony.Harmony.Server
                                 {
                                     mResponse.CollectionObject.Add(resultObject);
                                 }
-                                Tracing.TraceInstance.Write(((VariantDesc)(Literals.AlphaLiteral143 + SysRoutines.f_string(mResponse.CollectionObject.Count))).ToString());
+                                Tracing.TraceInstance.Write((Literals.AlphaLiteral143 + SysRoutines.f_string(mResponse.CollectionObject.Count)).ToString());
                                 break;
                             default:
                                 Tracing.TraceInstance.Write("HARMONY-Execution: Call(jsonString) found type UNKNOWN command");
@@ -478,7 +478,7 @@ namespace Symphony.Harmony.Server
                     serializer.ContractResolver = new Core.ContractResolver();
                     serializer.Serialize(writer, mResponse);
                     sResponse = Convert.ToBase64String(ms.ToArray());
-                    Tracing.TraceInstance.Write(((VariantDesc)(Literals.AlphaLiteral144 + SysRoutines.f_string(sResponse.Length))).ToString());
+                    Tracing.TraceInstance.Write((Literals.AlphaLiteral144 + SysRoutines.f_string(sResponse.Length)).ToString());
                 }
             }
             else
@@ -487,7 +487,7 @@ namespace Symphony.Harmony.Server
                 var jSettings = new JsonSerializerSettings();
                 jSettings.ContractResolver = new Core.ContractResolver();
                 sResponse = JsonConvert.SerializeObject(mResponse, jSettings);
-                Tracing.TraceInstance.Write(((VariantDesc)(Literals.AlphaLiteral144 + SysRoutines.f_string(sResponse.Length))).ToString());
+                Tracing.TraceInstance.Write((Literals.AlphaLiteral144 + SysRoutines.f_string(sResponse.Length)).ToString());
             }
             if (mCoreParser != null)
                 methodData.SynergyRecord = mCoreParser.CallMatrix.SynergyRecord;

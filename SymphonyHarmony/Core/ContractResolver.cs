@@ -26,7 +26,7 @@ namespace Symphony.Harmony.Core
         {
 			if (typeof(DataObjectBase).GetTypeInfo().IsAssignableFrom(objectType.GetTypeInfo()))
 			{
-				var info = objectType.GetRuntimeField("SynergyMemberInfo") as FieldInfo;
+				var info = objectType.GetRuntimeField("SynergyMemberInfo");
 				if (info != null)
 				{
 					return info.GetValue(null) as List<MemberInfo>;

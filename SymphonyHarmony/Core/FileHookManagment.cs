@@ -21,15 +21,15 @@ namespace Symphony.Harmony.Core
 
 			mHookClassAssigned = false;
 
-			SysRoutines.s_getlog(Literals.AlphaLiteral89, (VariantDesc)logContext.Binding.logValue, (NumericParam)IntegerDesc.WrapDesc(ref hlen));
+			SysRoutines.s_getlog(Literals.AlphaLiteral89, logContext.Binding.logValue, IntegerDesc.WrapDesc(ref hlen));
 
 			// Harmony is using an IO Hook so let's try and load it
 			if (hlen != 0)
 			{
-				Type lclIohookObj = Type.GetType(((VariantDesc)logContext.Binding.logValue).RelRange(1, hlen).ToString());
+				Type lclIohookObj = Type.GetType(logContext.Binding.logValue.RelRange(1, hlen).ToString());
 
 				if (lclIohookObj == null)
-					throw new DataException("HARMONY-NOIOHOOK", ((VariantDesc)(Literals.AlphaLiteral90 + SysRoutines.f_atrim(logContext.Binding.logValue))).ToString());
+					throw new DataException("HARMONY-NOIOHOOK", (Literals.AlphaLiteral90 + SysRoutines.f_atrim(logContext.Binding.logValue)).ToString());
 
 				try
 				{

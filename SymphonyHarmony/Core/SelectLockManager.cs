@@ -66,15 +66,15 @@ namespace Symphony.Harmony.Core {
             LockResultBlock result = default(LockResultBlock);
             result.Response.response = true;
 
-            SysRoutines.Sleep((ImpliedNumericParam)Literals.ImpliedDecimalLiteral92);
+            SysRoutines.Sleep(Literals.ImpliedDecimalLiteral92);
             lockHolder.Record.mLockedCount++;
 
             if(lockHolder.Record.mLockedCount > maxRetry) {
                 if(this.lockResponse == retValue) {
-                    Tracing.TraceInstance.Write(((VariantDesc)(Literals.AlphaLiteral93 + SysRoutines.f_keyval(lockHolder.Record.mChannelNumber.ToNumericParam(), recordArea, (NumericParam)Literals.IntegerLiteral91, VariantDesc.notPassedAlpha))).ToString());
-                    ((VariantDesc)lockQualifier).Store(Literals.IntegerLiteral91);
+                    Tracing.TraceInstance.Write((Literals.AlphaLiteral93 + SysRoutines.f_keyval(lockHolder.Record.mChannelNumber.ToNumericParam(), recordArea, Literals.IntegerLiteral91, VariantDesc.notPassedAlpha)).ToString());
+                    lockQualifier.Store(Literals.IntegerLiteral91);
                 } else {
-                    Tracing.TraceInstance.Write(((VariantDesc)(Literals.AlphaLiteral94 + SysRoutines.f_keyval(lockHolder.Record.mChannelNumber.ToNumericParam(), recordArea, (NumericParam)Literals.IntegerLiteral91, VariantDesc.notPassedAlpha))).ToString());
+                    Tracing.TraceInstance.Write((Literals.AlphaLiteral94 + SysRoutines.f_keyval(lockHolder.Record.mChannelNumber.ToNumericParam(), recordArea, Literals.IntegerLiteral91, VariantDesc.notPassedAlpha)).ToString());
                     result.Response.response = false;
                 }
             }
@@ -88,7 +88,7 @@ namespace Symphony.Harmony.Core {
             LogBufferHolder logHolder = new LogBufferHolder(ref logBlock);
 
             if(lockHolder.Record.mmaxRetyr == Literals.IntegerLiteral91) {            
-                SysRoutines.s_getlog(Literals.AlphaLiteral95, (VariantDesc)logHolder.Log.logValue, (NumericParam)logHolder.Log.logLength);
+                SysRoutines.s_getlog(Literals.AlphaLiteral95, logHolder.Log.logValue, logHolder.Log.logLength);
 
                 try {
                     if(logBlock.Log.logLength != 0) {

@@ -418,7 +418,7 @@ namespace Symphony.Harmony.Core
             string record = (DataObjectRecord ?? dataObject).SynergyRecord;
             structureSize = record.Length;
             int memPointer = SysRoutines.memproc(memHandles, Literals.DecimalLiteral51, IntegerDesc.Cnvrt(structureSize), VariantDesc.notPassedDecimal);
-            ((AlphaDesc)SysRoutines.hatm1(((VariantDesc)WhereMemMapper.MemPointerDesc.CopyDesc()).RelRangeNC(1, structureSize), memPointer)).Store(record);
+            ((AlphaDesc)SysRoutines.hatm1(WhereMemMapper.MemPointerDesc.CopyDesc().RelRangeNC(1, structureSize), memPointer)).Store(record);
             return memPointer;
         }
 

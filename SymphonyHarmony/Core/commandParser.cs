@@ -171,8 +171,8 @@ namespace Symphony.Harmony.Core
                         
                     }
                     //END
-                    WhereClause = addWhereItem(WhereClause, (AlphaDesc)SysRoutines.hatm1((AlphaDesc)((VariantDesc)WhereMemMapper.MemPointerDesc.CopyDesc()).RelRangeNC(1, memSize), memPointer),
-                        WhereConnectors[index1], (FieldDataDefinition)WhereFieldsLeft[index1],
+                    WhereClause = addWhereItem(WhereClause, (AlphaDesc)SysRoutines.hatm1((AlphaDesc)WhereMemMapper.MemPointerDesc.CopyDesc().RelRangeNC(1, memSize), memPointer),
+                        WhereConnectors[index1], WhereFieldsLeft[index1],
                         WhereOperator[index1], AlphaDesc.Cnvrt(WhereFieldsRight[index1]),
                         endBetweenValue);
                     iii = index1 + 1;
@@ -194,11 +194,11 @@ namespace Symphony.Harmony.Core
                 AlphaDesc fieldMapperName = findName;
                 try
                 {
-                    mapAddress64 = SysRoutines.f_xaddr(findName, VariantDesc.notPassedAlpha, (NumericParam)VariantDesc.notPassedDecimal);
+                    mapAddress64 = SysRoutines.f_xaddr(findName, VariantDesc.notPassedAlpha, VariantDesc.notPassedDecimal);
                 }
                 catch (Exception e)
                 {
-                    throw new DataException("HARMONY-METHNOTFOUND", String.Format("The {0} method cannot be found.", (AlphaDesc)fieldMapperName));
+                    throw new DataException("HARMONY-METHNOTFOUND", String.Format("The {0} method cannot be found.", fieldMapperName));
                 }
                 FieldMappingList.Add(findName.ToString(), mapAddress64);
 
@@ -243,10 +243,10 @@ namespace Symphony.Harmony.Core
             switch (OrderByDirection)
             {
                 case OrderByDirection.Ascending:
-                    OrderObject = OrderBy.Ascending(buildVarArgArray((AlphaDesc)SysRoutines.hatm1((AlphaDesc)((VariantDesc)OrderByMemMapper.MemMapperDesc.CopyDesc()).RelRangeNC(1, memSize), memPointer), OrderByFields));
+                    OrderObject = OrderBy.Ascending(buildVarArgArray((AlphaDesc)SysRoutines.hatm1((AlphaDesc)OrderByMemMapper.MemMapperDesc.CopyDesc().RelRangeNC(1, memSize), memPointer), OrderByFields));
                     break;
                 case OrderByDirection.Descending:
-                    OrderObject = OrderBy.Descending(buildVarArgArray((AlphaDesc)SysRoutines.hatm1((AlphaDesc)((VariantDesc)OrderByMemMapper.MemMapperDesc.CopyDesc()).RelRangeNC(1, memSize), memPointer), OrderByFields));
+                    OrderObject = OrderBy.Descending(buildVarArgArray((AlphaDesc)SysRoutines.hatm1((AlphaDesc)OrderByMemMapper.MemMapperDesc.CopyDesc().RelRangeNC(1, memSize), memPointer), OrderByFields));
                     break;
                 default:
                     break;
@@ -287,11 +287,11 @@ namespace Symphony.Harmony.Core
             FieldDataDefinition currentElement = null;
             for (var ii = 0; ii <= AllFields.Count - 1; ii += 1)
             {
-                currentElement = (FieldDataDefinition)AllFields[ii];
+                currentElement = AllFields[ii];
                 if (currentElement.DataType == FieldDataType.IntegerField &&
                     currentElement.ClearField == true)
                 {
-                    ((VariantDesc)SysRoutines.H_ICSTU((AlphaDesc)dataBuffer.RelRange(currentElement.StructurePosition, currentElement.ElementSize))).Clear();
+                    SysRoutines.H_ICSTU((AlphaDesc)dataBuffer.RelRange(currentElement.StructurePosition, currentElement.ElementSize)).Clear();
                 }
             }
         }

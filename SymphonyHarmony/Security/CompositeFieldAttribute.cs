@@ -29,13 +29,13 @@ namespace Symphony.Harmony.Security
 			mCompositeFieldList = new List<string>();
 
 			stateHolder.State.endPos = 0;
-			((VariantDesc)Element(context.Descriptors.itmPos, 1)).Clear();
+			Element(context.Descriptors.itmPos, 1).Clear();
 
-			SysRoutines.s_s_parse(AlphaDesc.Cnvrt(fieldList), (NumericParam)context.Descriptors.endPos, (NumericParam)Literals.IntegerLiteral133,
-					((VariantDesc)Element(context.Descriptors.itmPos, 1)).ToNumericParam(),
-					((VariantDesc)Element(context.Descriptors.itmLen, 1)).ToNumericParam(),
-					((VariantDesc)Element(context.Descriptors.itemTypes, 1)).ToNumericParam(),
-					(NumericParam)context.Descriptors.numItm, (NumericParam)context.Descriptors.endPos, (NumericParam)VariantDesc.notPassedDecimal);
+			SysRoutines.s_s_parse(AlphaDesc.Cnvrt(fieldList), context.Descriptors.endPos, Literals.IntegerLiteral133,
+					Element(context.Descriptors.itmPos, 1).ToNumericParam(),
+					Element(context.Descriptors.itmLen, 1).ToNumericParam(),
+					Element(context.Descriptors.itemTypes, 1).ToNumericParam(),
+					context.Descriptors.numItm, context.Descriptors.endPos, VariantDesc.notPassedDecimal);
 
 			int numItm = stateHolder.State.numItm;
 			for (stateHolder.State.ItemIndex = 1; stateHolder.State.ItemIndex <= numItm; stateHolder.State.ItemIndex++)
@@ -91,9 +91,9 @@ namespace Symphony.Harmony.Security
 			public ParseDescriptors(ref ParseState ptr)
 			{
 				nint statePointer = SysUtil2.MakePtr<ParseState>(ref ptr);
-				itmPos = new ArrayDesc((VariantDesc)IntegerDesc.CreateRelative(0, 4), statePointer, 0, 100);
-				itemTypes = new ArrayDesc((VariantDesc)IntegerDesc.CreateRelative(800, 1), statePointer, 800, 100);
-				itmLen = new ArrayDesc((VariantDesc)IntegerDesc.CreateRelative(400, 4), statePointer, 400, 100);
+				itmPos = new ArrayDesc(IntegerDesc.CreateRelative(0, 4), statePointer, 0, 100);
+				itemTypes = new ArrayDesc(IntegerDesc.CreateRelative(800, 1), statePointer, 800, 100);
+				itmLen = new ArrayDesc(IntegerDesc.CreateRelative(400, 4), statePointer, 400, 100);
 				endPos = new IntegerDesc(statePointer, 904, 4);
 				numItm = new IntegerDesc(statePointer, 900, 4);
 				basePointer = statePointer;
