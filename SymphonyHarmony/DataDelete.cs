@@ -467,8 +467,8 @@ namespace Symphony.Harmony
 
             if (isLocal != 0)
             {
-                SysRoutines.s_setlog(_NS_SymphonyHarmony.Literals.AlphaLiteral103, (VariantDesc)_NS_SymphonyHarmony.Literals.AlphaLiteral104, (NumericParam)IntegerDesc.WrapDesc(ref logOption));
-                SysRoutines.s_setlog(_NS_SymphonyHarmony.Literals.AlphaLiteral105, (VariantDesc)AlphaDesc.Cnvrt(mCoreParser.CallMatrix.Select_logging_file_spec), (NumericParam)IntegerDesc.WrapDesc(ref logOption));
+                SysRoutines.s_setlog(_NS_SymphonyHarmony.Literals.AlphaLiteral103, _NS_SymphonyHarmony.Literals.AlphaLiteral104, IntegerDesc.WrapDesc(ref logOption));
+                SysRoutines.s_setlog(_NS_SymphonyHarmony.Literals.AlphaLiteral105, AlphaDesc.Cnvrt(mCoreParser.CallMatrix.Select_logging_file_spec), IntegerDesc.WrapDesc(ref logOption));
             }
 
             mChannelNumber.Store(_NS_SymphonyHarmony.Literals.IntegerLiteral91);
@@ -477,7 +477,7 @@ namespace Symphony.Harmony
             {
                 if (mFromObject != null)
                         mFromObject.Dispose();
-                    SysRoutines.ioopen((NumericParam)mChannelNumber, _NS_SymphonyHarmony.Literals.AlphaLiteral106, AlphaDesc.Cnvrt(mCoreParser.TableName));
+                    SysRoutines.ioopen(mChannelNumber, _NS_SymphonyHarmony.Literals.AlphaLiteral106, AlphaDesc.Cnvrt(mCoreParser.TableName));
             }
             catch(Exception ioex)
             {
@@ -489,9 +489,9 @@ namespace Symphony.Harmony
             Symphony.Harmony.Core.FileHookManagment hm = new Core.FileHookManagment((int)mChannelNumber);
             mHookInOperation = hm.HookClassAssigned;
 
-            mFromObject = new Synergex.SynergyDE.Select.From(((VariantDesc)mChannelNumber).ToNumericParam()
+            mFromObject = new Synergex.SynergyDE.Select.From(mChannelNumber.ToNumericParam()
                                                                 , (AlphaDesc)SysRoutines.hatm1(
-                                                                    (AlphaDesc)((VariantDesc)DeleteCommandMemMapper.memberMapper.CopyDesc()).RelRangeNC(1, mStructureSize)
+                                                                    (AlphaDesc)DeleteCommandMemMapper.memberMapper.CopyDesc().RelRangeNC(1, mStructureSize)
                                                                     ,mMemPnt
                                                                     )
                                                             );
@@ -608,7 +608,7 @@ namespace Symphony.Harmony
 
                         foreach (var item in objRemoteResponse.CollectionObject)
                         {
-                            collectionObject = (Conductor.Model.DataObjectBase)item;
+                            collectionObject = item;
                             mDeleteCount = (int)((Symphony.Harmony.Model.IntResponse_Data)collectionObject).IntValue;
                         }
                     }
@@ -639,29 +639,29 @@ namespace Symphony.Harmony
                     while (recordEnumerator.MoveNext())
                     {
                         ((AlphaDesc)SysRoutines.hatm1(
-                                                        (AlphaDesc)((VariantDesc)PutResultsMemMapper.memberMapper.CopyDesc()).RelRangeNC(1, mStructureSize)
+                                                        (AlphaDesc)PutResultsMemMapper.memberMapper.CopyDesc().RelRangeNC(1, mStructureSize)
                                                         ,mMemPnt
                                     )
-                        ).Store((AlphaDesc)((Synergex.SynergyDE.Select.RestrictedAlphaEnumerator)recordEnumerator).Current);
+                        ).Store(recordEnumerator.Current);
 
 
                         try
                         {
-                            Synergex.SynergyDE.Select.Select.GetEnum((System.Collections.IEnumerator)recordEnumerator).DeleteCurrent();
+                            Synergex.SynergyDE.Select.Select.GetEnum(recordEnumerator).DeleteCurrent();
                             mDeleteCount += 1;
                         }
                         catch(Exception e)
                         {
                             Core.Tracing.TraceInstance.Write("HARMONY-DataDelete::localPutResultsInObject::Locked record exception occured when attempting to delete.");
-                            Core.Tracing.TraceInstance.Write(((VariantDesc)(_NS_SymphonyHarmony.Literals.AlphaLiteral107 + SysRoutines.f_keyval(((VariantDesc)mChannelNumber).ToNumericParam()
+                            Core.Tracing.TraceInstance.Write((_NS_SymphonyHarmony.Literals.AlphaLiteral107 + SysRoutines.f_keyval(mChannelNumber.ToNumericParam()
                                             ,(AlphaDesc)SysRoutines.hatm1(
-                                                                (AlphaDesc)((VariantDesc)PutResultsMemMapper.memberMapper.CopyDesc()).RelRangeNC( 1 ,mStructureSize)
+                                                                (AlphaDesc)PutResultsMemMapper.memberMapper.CopyDesc().RelRangeNC( 1 ,mStructureSize)
                                                                 ,mMemPnt
                                                             )
-                                            ,(NumericParam)_NS_SymphonyHarmony.Literals.IntegerLiteral91
+                                            ,_NS_SymphonyHarmony.Literals.IntegerLiteral91
                                             ,Synergex.SynergyDE.VariantDesc.notPassedAlpha
                                             )
-                                    )).ToString()
+                                    ).ToString()
                                 );
                         }
                     }
@@ -693,7 +693,7 @@ namespace Symphony.Harmony
 
             if (mChannelNumber)
             {
-                SysRoutines.ioclose(((VariantDesc)mChannelNumber).ToInt());
+                SysRoutines.ioclose(mChannelNumber.ToInt());
                 mChannelNumber.Store(0);
             }
 
@@ -709,20 +709,20 @@ namespace Symphony.Harmony
                             AlphaDesc traceBuffer = new AlphaDesc(tracePointer, 0, 2000);
                             IntegerDesc traceChannel = new IntegerDesc(tracePointer, 2000, 4);
 
-                            SysRoutines.ioopen((NumericParam)traceChannel, AlphaDesc.Cnvrt("i"), 
+                            SysRoutines.ioopen(traceChannel, AlphaDesc.Cnvrt("i"), 
                                                 AlphaDesc.Cnvrt(mCoreParser.CallMatrix.Select_logging_file_spec));                                
                             try
                             {
-                                while (SysRoutines.ioreads(((VariantDesc)traceChannel).ToInt()
+                                while (SysRoutines.ioreads(traceChannel.ToInt()
                                                                         ,traceBuffer
                                                                         , new SysRoutines.SynIoQual().SetIoErrorList(new short[] { (short)SysRoutines.SynIo.EOF })) == SysRoutines.SynIo.NORMAL)
                                 {
-                                    Core.Tracing.TraceInstance.Write(((VariantDesc)SysRoutines.f_atrim(traceBuffer)).ToString());
+                                    Core.Tracing.TraceInstance.Write(SysRoutines.f_atrim(traceBuffer).ToString());
                                 }
                             }
                             finally
                             {
-                                SysRoutines.ioclose(((VariantDesc)traceChannel).ToInt());
+                                SysRoutines.ioclose(traceChannel.ToInt());
                             }
                             Core.Tracing.TraceInstance.Write("******** UPDATE trace end  ***********");
                         }

@@ -473,7 +473,7 @@ namespace Symphony.Harmony
 					
 					foreach(var item in response.CollectionObject)
 					{
-						dataObjectRecord = (DataObjectBase)item;
+						dataObjectRecord = item;
 						if(dataObjectRecord is StringResponse_Data)
 							mKeyValue = ((StringResponse_Data)dataObjectRecord).StringValue;
 						else
@@ -501,7 +501,7 @@ namespace Symphony.Harmony
 		private void localPutResultsInObject()
 		{
 			int channel = _NS_SymphonyHarmony.Literals.IntegerLiteral91;
-			AlphaDesc record = (AlphaDesc)SysRoutines.hatm1(((VariantDesc)MemMapperLayout.memberDescriptor.CopyDesc()).RelRangeNC(1, mStructureSize), mMemPnt);
+			AlphaDesc record = (AlphaDesc)SysRoutines.hatm1(MemMapperLayout.memberDescriptor.CopyDesc().RelRangeNC(1, mStructureSize), mMemPnt);
 
 			mCoreParser.applyValueItems(record);
 			SysRoutines.ioopen(IntegerDesc.WrapDesc(ref channel), _NS_SymphonyHarmony.Literals.AlphaLiteral106, AlphaDesc.Cnvrt(mCoreParser.TableName));

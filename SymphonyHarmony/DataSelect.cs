@@ -350,7 +350,7 @@ namespace Symphony.Harmony
         // Maps the record area held at mMemPnt for the current structure size
         private AlphaDesc mappedRecord()
         {
-            return (AlphaDesc)SysRoutines.hatm1((VariantDesc)(AlphaDesc)((VariantDesc)sMemMapper.CopyDesc()).RelRangeNC(1, mStructureSize), mMemPnt);
+            return (AlphaDesc)SysRoutines.hatm1((AlphaDesc)sMemMapper.CopyDesc().RelRangeNC(1, mStructureSize), mMemPnt);
         }
 
         // Set the data object type and load its record into the record area
@@ -366,8 +366,8 @@ namespace Symphony.Harmony
 
             if (mConnector.DBIsLocal == true)
             {
-                SysRoutines.s_setlog(Literals.AlphaLiteral103, (VariantDesc)Literals.AlphaLiteral104, (NumericParam)IntegerDesc.WrapDesc(ref status));
-                SysRoutines.s_setlog(Literals.AlphaLiteral105, (VariantDesc)AlphaDesc.Cnvrt(mCoreParser.CallMatrix.Select_logging_file_spec), (NumericParam)IntegerDesc.WrapDesc(ref status));
+                SysRoutines.s_setlog(Literals.AlphaLiteral103, Literals.AlphaLiteral104, IntegerDesc.WrapDesc(ref status));
+                SysRoutines.s_setlog(Literals.AlphaLiteral105, AlphaDesc.Cnvrt(mCoreParser.CallMatrix.Select_logging_file_spec), IntegerDesc.WrapDesc(ref status));
             }
 
             bool threadHasRunOnce = Conductor.Static.ThreadSafe.ThreadHasRunOnce;
@@ -383,7 +383,7 @@ namespace Symphony.Harmony
                     Core.Tracing.TraceInstance.Write("HARMONY-DataSelect::buildSelectCommand: Attempt open INDEX file");
                     SysRoutines.ioopen(IntegerDesc.WrapDesc(ref channel), Literals.AlphaLiteral120, AlphaDesc.Cnvrt(mCoreParser.TableName));
                     mChannelNumber = channel;
-                    Core.Tracing.TraceInstance.Write((Literals.AlphaLiteral121 + SysRoutines.f_isinfoa(((VariantDesc)mChannelNumber).ToNumericParam(), Literals.AlphaLiteral122, (NumericParam)VariantDesc.notPassedDecimal, (NumericParam)VariantDesc.notPassedDecimal)).ToString());
+                    Core.Tracing.TraceInstance.Write((Literals.AlphaLiteral121 + SysRoutines.f_isinfoa(((VariantDesc)mChannelNumber).ToNumericParam(), Literals.AlphaLiteral122, VariantDesc.notPassedDecimal, VariantDesc.notPassedDecimal)).ToString());
                 }
                 catch (Synergex.SynergyDE.FileIOException)
                 {
@@ -393,7 +393,7 @@ namespace Symphony.Harmony
 
                     //Get the full filename from the channel
                     AlphaDesc fName = new AlphaDesc(255);
-                    SysRoutines.s_filnm(((VariantDesc)mChannelNumber).ToNumericParam(), fName, (NumericParam)VariantDesc.notPassedDecimal);
+                    SysRoutines.s_filnm(((VariantDesc)mChannelNumber).ToNumericParam(), fName, VariantDesc.notPassedDecimal);
                     Core.Tracing.TraceInstance.Write((Literals.AlphaLiteral121 + SysRoutines.f_atrim(fName)).ToString());
                 }
             }
@@ -540,7 +540,7 @@ namespace Symphony.Harmony
 
                 while (selectEnum.MoveNext())
                 {
-                    mappedRecord().Store((AlphaDesc)selectEnum.Current);
+                    mappedRecord().Store(selectEnum.Current);
                     currentCount += 1;
 
                     if (mCoreParser.TopCount != 0 && currentCount > mCoreParser.TopCount)
@@ -549,7 +549,7 @@ namespace Symphony.Harmony
                     mCoreParser.clearTheDataArea(mappedRecord());
                     dataObject = (Conductor.Model.DataObjectBase)Activator.CreateInstance(mCoreParser.DataObject);
                     dataObject.SynergyRecord = mappedRecord().ToString();
-                    Synergex.SynergyDE.Select.Select.GetEnum((System.Collections.IEnumerator)selectEnum).CurrentRFA(grfa);
+                    Synergex.SynergyDE.Select.Select.GetEnum(selectEnum).CurrentRFA(grfa);
                     dataObject.GlobalRFA = grfa;
                     this.Add(dataObject);
                 }
@@ -590,17 +590,17 @@ namespace Symphony.Harmony
                     Core.Tracing.TraceInstance.Write("******** SELECT trace start **********");
                     DecimalDesc channel = new DecimalDesc(4);
                     AlphaDesc inBuf = new AlphaDesc(2000);
-                    SysRoutines.ioopen((NumericParam)channel, AlphaDesc.Cnvrt("i"), AlphaDesc.Cnvrt(mCoreParser.CallMatrix.Select_logging_file_spec));
+                    SysRoutines.ioopen(channel, AlphaDesc.Cnvrt("i"), AlphaDesc.Cnvrt(mCoreParser.CallMatrix.Select_logging_file_spec));
                     try
                     {
-                        while (SysRoutines.ioreads(((VariantDesc)channel).ToInt(), inBuf, new SysRoutines.SynIoQual().SetIoErrorList(new short[] { (short)SysRoutines.SynIo.EOF })) != SysRoutines.SynIo.EOF)
+                        while (SysRoutines.ioreads(channel.ToInt(), inBuf, new SysRoutines.SynIoQual().SetIoErrorList(new short[] { SysRoutines.SynIo.EOF })) != SysRoutines.SynIo.EOF)
                         {
-                            Core.Tracing.TraceInstance.Write(((VariantDesc)SysRoutines.f_atrim(inBuf)).ToString());
+                            Core.Tracing.TraceInstance.Write(SysRoutines.f_atrim(inBuf).ToString());
                         }
                     }
                     finally
                     {
-                        SysRoutines.ioclose(((VariantDesc)channel).ToInt());
+                        SysRoutines.ioclose(channel.ToInt());
                     }
                     Core.Tracing.TraceInstance.Write("******** SELECT trace end  ***********");
                 }

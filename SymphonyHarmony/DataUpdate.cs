@@ -397,8 +397,8 @@ namespace Symphony.Harmony
             if(mConnector.DBIsLocal)
             {
                 int logStatus = 0;
-                Synergex.SynergyDE.SysRoutines.s_setlog(Literals.AlphaLiteral103, (Synergex.SynergyDE.VariantDesc)Literals.AlphaLiteral124, (Synergex.SynergyDE.NumericParam)IntegerDesc.WrapDesc(ref logStatus));
-                Synergex.SynergyDE.SysRoutines.s_setlog(Literals.AlphaLiteral105, (Synergex.SynergyDE.VariantDesc)AlphaDesc.Cnvrt(mCoreParser.CallMatrix.Select_logging_file_spec), (Synergex.SynergyDE.NumericParam)IntegerDesc.WrapDesc(ref logStatus));
+                Synergex.SynergyDE.SysRoutines.s_setlog(Literals.AlphaLiteral103, Literals.AlphaLiteral124, IntegerDesc.WrapDesc(ref logStatus));
+                Synergex.SynergyDE.SysRoutines.s_setlog(Literals.AlphaLiteral105, AlphaDesc.Cnvrt(mCoreParser.CallMatrix.Select_logging_file_spec), IntegerDesc.WrapDesc(ref logStatus));
             }
 
             RecordAccess.Record.mChannelNumber.Store(Literals.IntegerLiteral91);
@@ -409,8 +409,8 @@ namespace Symphony.Harmony
                     mFromObject.Dispose();
 
                 Core.Tracing.TraceInstance.Write("HARMONY-DataUpdate::buildUpdateCommand: Attempt open file");
-                Synergex.SynergyDE.SysRoutines.ioopen((Synergex.SynergyDE.NumericParam)RecordAccess.Record.mChannelNumber, Literals.AlphaLiteral106, AlphaDesc.Cnvrt(mCoreParser.TableName));
-                Core.Tracing.TraceInstance.Write(((Synergex.SynergyDE.VariantDesc)(Literals.AlphaLiteral125 + SysRoutines.f_isinfoa(((Synergex.SynergyDE.VariantDesc)RecordAccess.Record.mChannelNumber).ToNumericParam(), Literals.AlphaLiteral122, (Synergex.SynergyDE.NumericParam)Synergex.SynergyDE.VariantDesc.notPassedDecimal, (Synergex.SynergyDE.NumericParam)Synergex.SynergyDE.VariantDesc.notPassedDecimal))).ToString());
+                Synergex.SynergyDE.SysRoutines.ioopen(RecordAccess.Record.mChannelNumber, Literals.AlphaLiteral106, AlphaDesc.Cnvrt(mCoreParser.TableName));
+                Core.Tracing.TraceInstance.Write((Literals.AlphaLiteral125 + SysRoutines.f_isinfoa(RecordAccess.Record.mChannelNumber.ToNumericParam(), Literals.AlphaLiteral122, Synergex.SynergyDE.VariantDesc.notPassedDecimal, Synergex.SynergyDE.VariantDesc.notPassedDecimal)).ToString());
 
 
             }
@@ -423,10 +423,10 @@ namespace Symphony.Harmony
             
             Core.FileHookManagment objFileHookManagment = new Core.FileHookManagment((int)RecordAccess.Record.mChannelNumber);
 
-            AlphaDesc memMapper = (AlphaDesc)((Synergex.SynergyDE.VariantDesc)BuildUpdateMapper.RelativeAlpha.CopyDesc()).RelRangeNC(1, mStructureSize);
+            AlphaDesc memMapper = (AlphaDesc)BuildUpdateMapper.RelativeAlpha.CopyDesc().RelRangeNC(1, mStructureSize);
 
-            mFromObject  = new From(((Synergex.SynergyDE.VariantDesc)RecordAccess.Record.mChannelNumber).ToNumericParam(),
-                (AlphaDesc)SysRoutines.hatm1((Synergex.SynergyDE.VariantDesc)memMapper, mMemPnt));
+            mFromObject  = new From(RecordAccess.Record.mChannelNumber.ToNumericParam(),
+                (AlphaDesc)SysRoutines.hatm1(memMapper, mMemPnt));
 
             if(mCoreParser.WhereClause != null)
             {
@@ -532,7 +532,7 @@ namespace Symphony.Harmony
                 {
                     Symphony.Conductor.Model.DataObjectBase objectResponse = (Symphony.Conductor.Model.DataObjectBase)Activator.CreateInstance(mCoreParser.DataObject);
 
-                    foreach( Symphony.Harmony.Model.IntResponse_Data localObject in response.CollectionObject as List<Symphony.Conductor.Model.DataObjectBase>)
+                    foreach( Symphony.Harmony.Model.IntResponse_Data localObject in response.CollectionObject)
                     {
                         objectResponse  = localObject;
 
