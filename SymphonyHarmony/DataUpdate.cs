@@ -46,15 +46,12 @@ namespace Symphony.Harmony
         {
             try 
             {
-                int updateCount;
                 using DataUpdate dupdate = new DataUpdate(connector, updateCommand, dataObject, whereVars);
                 if (dupdate.isRunningRemote)
                 {
                     await dupdate.objectInitializer(connector,updateCommand);
                 }
-                updateCount = dupdate.mUpdateCount;
-
-               return updateCount;
+                return dupdate.mUpdateCount;
             }
             catch (AggregateException ex)
             {
