@@ -16,7 +16,6 @@ using Synergex.SynergyDE.Select;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using System.IO;
-using System.Resources;
 
 namespace SymphonyDataExplorer.Model
 {
@@ -556,7 +555,7 @@ namespace SymphonyDataExplorer.Model
             get
             {
                 clsstrData_fields l_tmpSTRUCT;
-                l_tmpSTRUCT.csField_name = (String)mAlphaConveter.Convert((AlphaDesc)((AlphaDesc)SysRoutines.f_atrim(RecordAccessor.Record.data_fields_main.field_name)).ValueCopy(), null, null, null);
+                l_tmpSTRUCT.csField_name = (String)mAlphaConveter.Convert((AlphaDesc)SysRoutines.f_atrim(RecordAccessor.Record.data_fields_main.field_name).ValueCopy(), null, null, null);
                 l_tmpSTRUCT.csSelect_data = SysUtil2.MakeRef<DataFieldsStorage>(RecordHandle).Buffer.data_fields_main.select_data;
                 return structureToByteArray(l_tmpSTRUCT);
             }
@@ -628,7 +627,7 @@ namespace SymphonyDataExplorer.Model
                     delegate (object sender, string param)
                     {
                         cls.Select_data=!cls.Select_data;
-                        FieldSelectionChangedEventHandler handler = cls.FieldSelectionChangedEvent; if (handler != null) { handler(((Data_fields_Data)cls).Field_name.ToString(), cls.Select_data); }
+                        FieldSelectionChangedEventHandler handler = cls.FieldSelectionChangedEvent; if (handler != null) { handler(cls.Field_name.ToString(), cls.Select_data); }
                     }
                                                                                          ));
                 return mChangeStateCommand ;

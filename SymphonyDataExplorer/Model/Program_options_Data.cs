@@ -324,7 +324,7 @@ namespace SymphonyDataExplorer.Model
 		{
 			[SynLoad(tp=1)]
 			get {
-				return (AlphaDesc)((VariantDesc)SysRoutines.f_atrim(RecordHandle.Buffer.program_options_main.username)).ValueCopy();
+				return (AlphaDesc)SysRoutines.f_atrim(RecordHandle.Buffer.program_options_main.username).ValueCopy();
 			}
 
 			[param: In]
@@ -346,7 +346,7 @@ namespace SymphonyDataExplorer.Model
 		{
 			[SynLoad(tp=1)]
 			get {
-				return (AlphaDesc)((VariantDesc)SysRoutines.f_atrim(RecordHandle.Buffer.program_options_main.password)).ValueCopy();
+				return (AlphaDesc)SysRoutines.f_atrim(RecordHandle.Buffer.program_options_main.password).ValueCopy();
 			}
 
 			[param: In]
@@ -368,7 +368,7 @@ namespace SymphonyDataExplorer.Model
 		{
 			[SynLoad(tp=1)]
 			get {
-				return (AlphaDesc)((VariantDesc)SysRoutines.f_atrim(RecordHandle.Buffer.program_options_main.server_name)).ValueCopy();
+				return (AlphaDesc)SysRoutines.f_atrim(RecordHandle.Buffer.program_options_main.server_name).ValueCopy();
 			}
 
 			[param: In]
@@ -412,7 +412,7 @@ namespace SymphonyDataExplorer.Model
 		{
 			[SynLoad(tp=1)]
 			get {
-				return (AlphaDesc)((VariantDesc)SysRoutines.f_atrim(RecordHandle.Buffer.program_options_main.data_assembly)).ValueCopy();
+				return (AlphaDesc)SysRoutines.f_atrim(RecordHandle.Buffer.program_options_main.data_assembly).ValueCopy();
 			}
 
 			[param: In]
@@ -434,7 +434,7 @@ namespace SymphonyDataExplorer.Model
 		{
 			[SynLoad(tp=1)]
 			get {
-				return (AlphaDesc)((VariantDesc)SysRoutines.f_atrim(RecordHandle.Buffer.program_options_main.table_mapper_method)).ValueCopy();
+				return (AlphaDesc)SysRoutines.f_atrim(RecordHandle.Buffer.program_options_main.table_mapper_method).ValueCopy();
 			}
 
 			[param: In]

@@ -5,7 +5,7 @@ using Synergex.SynergyDE;
 
 namespace SymphonyDataExplorer.Model
 {
-    [SynStruct(nm = "SymphonyDataExplorer.Model.STRData_fields", md = unchecked((int)0x80), sz = 36)]
+    [SynStruct(nm = "SymphonyDataExplorer.Model.STRData_fields", md = 0x80, sz = 36)]
     [SynLoad(tp = 44, tn = "SymphonyDataExplorer.Model.STRData_fields")]
     [StructLayout(LayoutKind.Explicit, Size = 36)]
     public struct DataFieldsRaw

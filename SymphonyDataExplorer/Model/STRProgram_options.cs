@@ -4,7 +4,7 @@ using Synergex.SynergyDE;
 
 namespace SymphonyDataExplorer.Model
 {
-    [SynStruct(nm = "SymphonyDataExplorer.Model.STRProgram_options", md = unchecked((int)0x80), sz = 423)]
+    [SynStruct(nm = "SymphonyDataExplorer.Model.STRProgram_options", md = 0x80, sz = 423)]
     [SynLoad(tp = 44, tn = "SymphonyDataExplorer.Model.STRProgram_options")]
     [StructLayout(LayoutKind.Explicit, Size = 423)]
     public struct ProgramOptionsRaw
