@@ -331,8 +331,7 @@ namespace SymphonyDataExplorer.AppLogic
 
         private DataObjectBase locateDataObjectType([In]System.Type objectType)
         {
-            DataObjectBase returnObject = (DataObjectBase)Activator.CreateInstance(objectType);
-            return returnObject;
+            return (DataObjectBase)Activator.CreateInstance(objectType);
         }
 
         private sealed class LayoutContext

@@ -22,17 +22,13 @@ namespace SymphonyDataExplorer.Model
         }
         public DataFieldsRecord(ref DataFieldsRaw ptr)
         {
-            IntPtr lv_ptr;
-            lv_ptr = SysUtil2.MakePtr<DataFieldsRaw>(ref ptr);
-            this.InitDescr(lv_ptr,0);
+            this.InitDescr(SysUtil2.MakePtr<DataFieldsRaw>(ref ptr),0);
             this.InitStructure(0,36,3);
         }
         public static DataFieldsRecord FromPointer(ref DataFieldsRaw ptr)
         {
-            IntPtr l_ptr;
             DataFieldsRecord l_result = new DataFieldsRecord();
-            l_ptr = SysUtil2.MakePtr<DataFieldsRaw>(ref ptr);
-            l_result.InitDescr(l_ptr,0);
+            l_result.InitDescr(SysUtil2.MakePtr<DataFieldsRaw>(ref ptr),0);
             return l_result;
         }
         public void InitDescr(nint ptr, int offs)

@@ -595,8 +595,7 @@ namespace SymphonyDataExplorer.Model
             {
                 clsstrData_fields l_tmpSTRUCT;
                 l_tmpSTRUCT.csField_name = breader.ReadString();
-                String temp = breader.ReadString();
-                l_tmpSTRUCT.csSelect_data = Convert.ToBoolean(temp);
+                l_tmpSTRUCT.csSelect_data = Convert.ToBoolean(breader.ReadString());
                 return l_tmpSTRUCT;
             }
         }

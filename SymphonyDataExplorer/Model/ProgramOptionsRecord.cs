@@ -37,17 +37,13 @@ namespace SymphonyDataExplorer.Model
         }
         public ProgramOptionsRecord(ref ProgramOptionsRaw ptr)
         {
-            IntPtr lv_ptr;
-            lv_ptr = SysUtil2.MakePtr<ProgramOptionsRaw>(ref ptr);
-            this.InitDescr(lv_ptr,0);
+            this.InitDescr(SysUtil2.MakePtr<ProgramOptionsRaw>(ref ptr),0);
             this.InitStructure(0,423,3);
         }
         public static ProgramOptionsRecord FromPointer(ref ProgramOptionsRaw ptr)
         {
-            IntPtr l_ptr;
             ProgramOptionsRecord l_result = new ProgramOptionsRecord();
-            l_ptr = SysUtil2.MakePtr<ProgramOptionsRaw>(ref ptr);
-            l_result.InitDescr(l_ptr,0);
+            l_result.InitDescr(SysUtil2.MakePtr<ProgramOptionsRaw>(ref ptr),0);
             return l_result;
         }
         public void InitDescr(nint ptr, int offs)

@@ -144,8 +144,7 @@ namespace SymphonyDataExplorer.Model
 		static Program_options_Data()
 		{
 			InitStructureInfo(0, 56, 3);
-			Type t = typeof(Program_options_Data);
-			SynergyMemberInfo = new List<MemberInfo> {t.GetRuntimeProperty("SerializableSynergyRecord")};
+			SynergyMemberInfo = new List<MemberInfo> {typeof(Program_options_Data).GetRuntimeProperty("SerializableSynergyRecord")};
 			mStaticFieldList = new List<BaseFieldInformation>();
 			mStaticFieldDictionary = new Dictionary<String, Int32>();
 			mStaticFieldNameList = new List<string>();
@@ -1230,8 +1229,7 @@ bool mTable_mapper_methodIsFocused;
 				tmpSTRUCT.csUsername = binaryReader.ReadString();
 				tmpSTRUCT.csPassword = binaryReader.ReadString();
 				tmpSTRUCT.csServer_name = binaryReader.ReadString();
-				string csPort_number_str = binaryReader.ReadString();
-				tmpSTRUCT.csPort_number = Convert.ToInt32(csPort_number_str);
+				tmpSTRUCT.csPort_number = Convert.ToInt32(binaryReader.ReadString());
 				tmpSTRUCT.csData_assembly = binaryReader.ReadString();
 				tmpSTRUCT.csTable_mapper_method = binaryReader.ReadString();
 				return tmpSTRUCT;
