@@ -1283,14 +1283,14 @@ bool mTable_mapper_methodIsFocused;
 			}
 		}
 
-private ObservableCollection<string> _1MapperList;
+private ObservableCollection<string> mMapperList;
 public ObservableCollection<string> MapperList { 
 get {
-			return _1MapperList;
+			return mMapperList;
 }
 [param: In]
 set {
-  _1MapperList = value;
+  mMapperList = value;
 }
 }
 #endregion // Program_options_Data Protected Methods
