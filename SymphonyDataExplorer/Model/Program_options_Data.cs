@@ -926,12 +926,12 @@ bool mTable_mapper_methodIsFocused;
 				{
 					if (((Program_options_Data)obj1).Username > ((Program_options_Data)obj2).Username)
 					{
-						Int32 _cse_var_1 = 1;
+						Int32 ascending = 1;
 						if (sortDir != SynergySortOrder.Ascending)
 						{
-							_cse_var_1 = 0;
+							ascending = 0;
 						}
-						if (_cse_var_1 == 1)
+						if (ascending == 1)
 						{
 							me.Value.result = -1;
 						}
@@ -942,12 +942,12 @@ bool mTable_mapper_methodIsFocused;
 					}
 					else
 					{
-						Int32 _cse_var_2 = 1;
+						Int32 descending = 1;
 						if (sortDir != SynergySortOrder.Descending)
 						{
-							_cse_var_2 = 0;
+							descending = 0;
 						}
-						if (_cse_var_2 == 1)
+						if (descending == 1)
 						{
 							me.Value.result = -1;
 						}
@@ -968,12 +968,12 @@ bool mTable_mapper_methodIsFocused;
 				{
 					if (((Program_options_Data)obj1).Password > ((Program_options_Data)obj2).Password)
 					{
-						Int32 _cse_var_3 = 1;
+						Int32 ascending = 1;
 						if (sortDir != SynergySortOrder.Ascending)
 						{
-							_cse_var_3 = 0;
+							ascending = 0;
 						}
-						if (_cse_var_3 == 1)
+						if (ascending == 1)
 						{
 							me.Value.result = -1;
 						}
@@ -984,12 +984,12 @@ bool mTable_mapper_methodIsFocused;
 					}
 					else
 					{
-						Int32 _cse_var_4 = 1;
+						Int32 descending = 1;
 						if (sortDir != SynergySortOrder.Descending)
 						{
-							_cse_var_4 = 0;
+							descending = 0;
 						}
-						if (_cse_var_4 == 1)
+						if (descending == 1)
 						{
 							me.Value.result = -1;
 						}
@@ -1010,12 +1010,12 @@ bool mTable_mapper_methodIsFocused;
 				{
 					if (((Program_options_Data)obj1).Server_name > ((Program_options_Data)obj2).Server_name)
 					{
-						Int32 _cse_var_5 = 1;
+						Int32 ascending = 1;
 						if (sortDir != SynergySortOrder.Ascending)
 						{
-							_cse_var_5 = 0;
+							ascending = 0;
 						}
-						if (_cse_var_5 == 1)
+						if (ascending == 1)
 						{
 							me.Value.result = -1;
 						}
@@ -1026,12 +1026,12 @@ bool mTable_mapper_methodIsFocused;
 					}
 					else
 					{
-						Int32 _cse_var_6 = 1;
+						Int32 descending = 1;
 						if (sortDir != SynergySortOrder.Descending)
 						{
-							_cse_var_6 = 0;
+							descending = 0;
 						}
-						if (_cse_var_6 == 1)
+						if (descending == 1)
 						{
 							me.Value.result = -1;
 						}
@@ -1052,12 +1052,12 @@ bool mTable_mapper_methodIsFocused;
 				{
 					if (((Program_options_Data)obj1).Port_number > ((Program_options_Data)obj2).Port_number)
 					{
-						Int32 _cse_var_7 = 1;
+						Int32 ascending = 1;
 						if (sortDir != SynergySortOrder.Ascending)
 						{
-							_cse_var_7 = 0;
+							ascending = 0;
 						}
-						if (_cse_var_7 == 1)
+						if (ascending == 1)
 						{
 							me.Value.result = -1;
 						}
@@ -1068,12 +1068,12 @@ bool mTable_mapper_methodIsFocused;
 					}
 					else
 					{
-						Int32 _cse_var_8 = 1;
+						Int32 descending = 1;
 						if (sortDir != SynergySortOrder.Descending)
 						{
-							_cse_var_8 = 0;
+							descending = 0;
 						}
-						if (_cse_var_8 == 1)
+						if (descending == 1)
 						{
 							me.Value.result = -1;
 						}
@@ -1094,12 +1094,12 @@ bool mTable_mapper_methodIsFocused;
 				{
 					if (((Program_options_Data)obj1).Data_assembly > ((Program_options_Data)obj2).Data_assembly)
 					{
-						Int32 _cse_var_9 = 1;
+						Int32 ascending = 1;
 						if (sortDir != SynergySortOrder.Ascending)
 						{
-							_cse_var_9 = 0;
+							ascending = 0;
 						}
-						if (_cse_var_9 == 1)
+						if (ascending == 1)
 						{
 							me.Value.result = -1;
 						}
@@ -1110,12 +1110,12 @@ bool mTable_mapper_methodIsFocused;
 					}
 					else
 					{
-						Int32 _cse_var_10 = 1;
+						Int32 descending = 1;
 						if (sortDir != SynergySortOrder.Descending)
 						{
-							_cse_var_10 = 0;
+							descending = 0;
 						}
-						if (_cse_var_10 == 1)
+						if (descending == 1)
 						{
 							me.Value.result = -1;
 						}
@@ -1136,12 +1136,12 @@ bool mTable_mapper_methodIsFocused;
 				{
 					if (((Program_options_Data)obj1).Table_mapper_method > ((Program_options_Data)obj2).Table_mapper_method)
 					{
-						Int32 _cse_var_11 = 1;
+						Int32 ascending = 1;
 						if (sortDir != SynergySortOrder.Ascending)
 						{
-							_cse_var_11 = 0;
+							ascending = 0;
 						}
-						if (_cse_var_11 == 1)
+						if (ascending == 1)
 						{
 							me.Value.result = -1;
 						}
@@ -1152,12 +1152,12 @@ bool mTable_mapper_methodIsFocused;
 					}
 					else
 					{
-						Int32 _cse_var_12 = 1;
+						Int32 descending = 1;
 						if (sortDir != SynergySortOrder.Descending)
 						{
-							_cse_var_12 = 0;
+							descending = 0;
 						}
-						if (_cse_var_12 == 1)
+						if (descending == 1)
 						{
 							me.Value.result = -1;
 						}
