@@ -358,16 +358,16 @@ namespace SymphonyDataExplorer.AppLogic
             private IntPtr _baseptr;
             public ItemBuffers(ref ItemTable ptr)
             {
-                IntPtr a;
-                a = Synergex.SynergyDE.SysUtil2.MakePtr<ItemTable>(ref ptr);
-                itemStart = new Synergex.SynergyDE.IntegerDesc(a, 0, 4);
-                tmpItem = new Synergex.SynergyDE.AlphaDesc(a, 4016, 255);
-                itemPosition = new Synergex.SynergyDE.ArrayDesc(Synergex.SynergyDE.IntegerDesc.CreateRelative(4, 2), a, 4, 1000);
-                itemEnd = new Synergex.SynergyDE.IntegerDesc(a, 4008, 4);
-                itemLength = new Synergex.SynergyDE.ArrayDesc(Synergex.SynergyDE.IntegerDesc.CreateRelative(2004, 1), a, 2004, 1000);
-                itemType = new Synergex.SynergyDE.ArrayDesc(Synergex.SynergyDE.IntegerDesc.CreateRelative(3004, 1), a, 3004, 1000);
-                itemCount = new Synergex.SynergyDE.IntegerDesc(a, 4004, 4);
-                _baseptr = a;
+                IntPtr address;
+                address = Synergex.SynergyDE.SysUtil2.MakePtr<ItemTable>(ref ptr);
+                itemStart = new Synergex.SynergyDE.IntegerDesc(address, 0, 4);
+                tmpItem = new Synergex.SynergyDE.AlphaDesc(address, 4016, 255);
+                itemPosition = new Synergex.SynergyDE.ArrayDesc(Synergex.SynergyDE.IntegerDesc.CreateRelative(4, 2), address, 4, 1000);
+                itemEnd = new Synergex.SynergyDE.IntegerDesc(address, 4008, 4);
+                itemLength = new Synergex.SynergyDE.ArrayDesc(Synergex.SynergyDE.IntegerDesc.CreateRelative(2004, 1), address, 2004, 1000);
+                itemType = new Synergex.SynergyDE.ArrayDesc(Synergex.SynergyDE.IntegerDesc.CreateRelative(3004, 1), address, 3004, 1000);
+                itemCount = new Synergex.SynergyDE.IntegerDesc(address, 4004, 4);
+                _baseptr = address;
                 InitItems(0, 4280, 3);
             }
             public void InitItems(int pos, int len, int flg)
@@ -386,10 +386,10 @@ namespace SymphonyDataExplorer.AppLogic
             }
             public ColumnBuffers(ref ColumnTable ptr)
             {
-                IntPtr a;
-                a = Synergex.SynergyDE.SysUtil2.MakePtr<ColumnTable>(ref ptr);
-                fieldName = new Synergex.SynergyDE.AlphaDesc(a, 0, 32);
-                _baseptr = a;
+                IntPtr address;
+                address = Synergex.SynergyDE.SysUtil2.MakePtr<ColumnTable>(ref ptr);
+                fieldName = new Synergex.SynergyDE.AlphaDesc(address, 0, 32);
+                _baseptr = address;
                 InitFields(0, 32, 3);
             }
             public void InitFields(int pos, int len, int flg)
