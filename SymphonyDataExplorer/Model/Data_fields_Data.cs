@@ -469,12 +469,12 @@ namespace SymphonyDataExplorer.Model
         /// <returns>-1, 0 or 1 depending on the values and the sort direction.</returns>
         public override Int32 CompareObjects([In]Object obj1, [In]Object obj2, [In]String colName, [In]SynergySortOrder sortDir)
         {
-            CompareResultHolder compareEnv = new CompareResultHolder();
+            CompareResultHolder comparison = new CompareResultHolder();
             if (colName == "Field_name")
             {
                 if (((Data_fields_Data)obj1).Field_name == ((Data_fields_Data)obj2).Field_name)
                 {
-                    compareEnv.Result.result=0;
+                    comparison.Result.result=0;
                 }
                 else
                 {
@@ -482,22 +482,22 @@ namespace SymphonyDataExplorer.Model
                     {
                         if (sortDir==SynergySortOrder.Ascending)
                         {
-                            compareEnv.Result.result=-1;
+                            comparison.Result.result=-1;
                         }
                         else
                         {
-                            compareEnv.Result.result=1;
+                            comparison.Result.result=1;
                         }
                     }
                     else
                     {
                         if (sortDir==SynergySortOrder.Descending)
                         {
-                            compareEnv.Result.result=-1;
+                            comparison.Result.result=-1;
                         }
                         else
                         {
-                            compareEnv.Result.result=1;
+                            comparison.Result.result=1;
                         }
                     }
                 }
@@ -506,7 +506,7 @@ namespace SymphonyDataExplorer.Model
             {
                 if (((Data_fields_Data)obj1).Select_data == ((Data_fields_Data)obj2).Select_data)
                 {
-                    compareEnv.Result.result=0;
+                    comparison.Result.result=0;
                 }
                 else
                 {
@@ -514,31 +514,31 @@ namespace SymphonyDataExplorer.Model
                     {
                         if (sortDir==SynergySortOrder.Ascending)
                         {
-                            compareEnv.Result.result=-1;
+                            comparison.Result.result=-1;
                         }
                         else
                         {
-                            compareEnv.Result.result=1;
+                            comparison.Result.result=1;
                         }
                     }
                     else
                     {
                         if (sortDir==SynergySortOrder.Descending)
                         {
-                            compareEnv.Result.result=-1;
+                            comparison.Result.result=-1;
                         }
                         else
                         {
-                            compareEnv.Result.result=1;
+                            comparison.Result.result=1;
                         }
                     }
                 }
             }
             else
             {
-                compareEnv.Result.result=CustomCompareObjects(obj1, obj2, colName, sortDir);
+                comparison.Result.result=CustomCompareObjects(obj1, obj2, colName, sortDir);
             }
-            return compareEnv.Result.result;
+            return comparison.Result.result;
         }
         [StructLayout(LayoutKind.Sequential, Size=16)]
         private struct clsstrData_fields

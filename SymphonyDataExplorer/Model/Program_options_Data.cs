@@ -914,13 +914,13 @@ bool mTable_mapper_methodIsFocused;
 		String colName, [In]
 		SynergySortOrder sortDir)
 		{
-			ComparisonHolder me;
-			me.Value.result = 0;
+			ComparisonHolder comparison;
+			comparison.Value.result = 0;
 			if (colName == "Username")
 			{
 				if (((Program_options_Data)obj1).Username == ((Program_options_Data)obj2).Username)
 				{
-					me.Value.result = 0;
+					comparison.Value.result = 0;
 				}
 				else
 				{
@@ -933,11 +933,11 @@ bool mTable_mapper_methodIsFocused;
 						}
 						if (ascending == 1)
 						{
-							me.Value.result = -1;
+							comparison.Value.result = -1;
 						}
 						else
 						{
-							me.Value.result = 1;
+							comparison.Value.result = 1;
 						}
 					}
 					else
@@ -949,11 +949,11 @@ bool mTable_mapper_methodIsFocused;
 						}
 						if (descending == 1)
 						{
-							me.Value.result = -1;
+							comparison.Value.result = -1;
 						}
 						else
 						{
-							me.Value.result = 1;
+							comparison.Value.result = 1;
 						}
 					}
 				}
@@ -962,7 +962,7 @@ bool mTable_mapper_methodIsFocused;
 			{
 				if (((Program_options_Data)obj1).Password == ((Program_options_Data)obj2).Password)
 				{
-					me.Value.result = 0;
+					comparison.Value.result = 0;
 				}
 				else
 				{
@@ -975,11 +975,11 @@ bool mTable_mapper_methodIsFocused;
 						}
 						if (ascending == 1)
 						{
-							me.Value.result = -1;
+							comparison.Value.result = -1;
 						}
 						else
 						{
-							me.Value.result = 1;
+							comparison.Value.result = 1;
 						}
 					}
 					else
@@ -991,11 +991,11 @@ bool mTable_mapper_methodIsFocused;
 						}
 						if (descending == 1)
 						{
-							me.Value.result = -1;
+							comparison.Value.result = -1;
 						}
 						else
 						{
-							me.Value.result = 1;
+							comparison.Value.result = 1;
 						}
 					}
 				}
@@ -1004,7 +1004,7 @@ bool mTable_mapper_methodIsFocused;
 			{
 				if (((Program_options_Data)obj1).Server_name == ((Program_options_Data)obj2).Server_name)
 				{
-					me.Value.result = 0;
+					comparison.Value.result = 0;
 				}
 				else
 				{
@@ -1017,11 +1017,11 @@ bool mTable_mapper_methodIsFocused;
 						}
 						if (ascending == 1)
 						{
-							me.Value.result = -1;
+							comparison.Value.result = -1;
 						}
 						else
 						{
-							me.Value.result = 1;
+							comparison.Value.result = 1;
 						}
 					}
 					else
@@ -1033,11 +1033,11 @@ bool mTable_mapper_methodIsFocused;
 						}
 						if (descending == 1)
 						{
-							me.Value.result = -1;
+							comparison.Value.result = -1;
 						}
 						else
 						{
-							me.Value.result = 1;
+							comparison.Value.result = 1;
 						}
 					}
 				}
@@ -1046,7 +1046,7 @@ bool mTable_mapper_methodIsFocused;
 			{
 				if (((Program_options_Data)obj1).Port_number == ((Program_options_Data)obj2).Port_number)
 				{
-					me.Value.result = 0;
+					comparison.Value.result = 0;
 				}
 				else
 				{
@@ -1059,11 +1059,11 @@ bool mTable_mapper_methodIsFocused;
 						}
 						if (ascending == 1)
 						{
-							me.Value.result = -1;
+							comparison.Value.result = -1;
 						}
 						else
 						{
-							me.Value.result = 1;
+							comparison.Value.result = 1;
 						}
 					}
 					else
@@ -1075,11 +1075,11 @@ bool mTable_mapper_methodIsFocused;
 						}
 						if (descending == 1)
 						{
-							me.Value.result = -1;
+							comparison.Value.result = -1;
 						}
 						else
 						{
-							me.Value.result = 1;
+							comparison.Value.result = 1;
 						}
 					}
 				}
@@ -1088,7 +1088,7 @@ bool mTable_mapper_methodIsFocused;
 			{
 				if (((Program_options_Data)obj1).Data_assembly == ((Program_options_Data)obj2).Data_assembly)
 				{
-					me.Value.result = 0;
+					comparison.Value.result = 0;
 				}
 				else
 				{
@@ -1101,11 +1101,11 @@ bool mTable_mapper_methodIsFocused;
 						}
 						if (ascending == 1)
 						{
-							me.Value.result = -1;
+							comparison.Value.result = -1;
 						}
 						else
 						{
-							me.Value.result = 1;
+							comparison.Value.result = 1;
 						}
 					}
 					else
@@ -1117,11 +1117,11 @@ bool mTable_mapper_methodIsFocused;
 						}
 						if (descending == 1)
 						{
-							me.Value.result = -1;
+							comparison.Value.result = -1;
 						}
 						else
 						{
-							me.Value.result = 1;
+							comparison.Value.result = 1;
 						}
 					}
 				}
@@ -1130,7 +1130,7 @@ bool mTable_mapper_methodIsFocused;
 			{
 				if (((Program_options_Data)obj1).Table_mapper_method == ((Program_options_Data)obj2).Table_mapper_method)
 				{
-					me.Value.result = 0;
+					comparison.Value.result = 0;
 				}
 				else
 				{
@@ -1143,11 +1143,11 @@ bool mTable_mapper_methodIsFocused;
 						}
 						if (ascending == 1)
 						{
-							me.Value.result = -1;
+							comparison.Value.result = -1;
 						}
 						else
 						{
-							me.Value.result = 1;
+							comparison.Value.result = 1;
 						}
 					}
 					else
@@ -1159,20 +1159,20 @@ bool mTable_mapper_methodIsFocused;
 						}
 						if (descending == 1)
 						{
-							me.Value.result = -1;
+							comparison.Value.result = -1;
 						}
 						else
 						{
-							me.Value.result = 1;
+							comparison.Value.result = 1;
 						}
 					}
 				}
 			}
 			else
 			{
-				me.Value.result = CustomCompareObjects(obj1, obj2, colName, sortDir);
+				comparison.Value.result = CustomCompareObjects(obj1, obj2, colName, sortDir);
 			}
-			return me.Value.result;
+			return comparison.Value.result;
 		}
 		#endregion // Program_options_Data Public Methods
 
