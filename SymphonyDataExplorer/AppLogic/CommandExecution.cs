@@ -56,13 +56,13 @@ namespace SymphonyDataExplorer.AppLogic
             layout.Items.itemStart = 1;
             Synergex.SynergyDE.SysRoutines.s_s_parse(
                 Synergex.SynergyDE.AlphaDesc.Cnvrt(context.Items.tempCommand),
-                (Synergex.SynergyDE.NumericParam)context.Items.itemStart,
+                context.Items.itemStart,
                 (Synergex.SynergyDE.NumericParam)Synergex.SynergyDE.AlphaDesc.Cnvrt("\\"),
                 ((Synergex.SynergyDE.IntegerDesc)((Synergex.SynergyDE.IArrayDesc)context.Items.itemPosition).GetElement(1)).ToNumericParam(),
                 ((Synergex.SynergyDE.IntegerDesc)((Synergex.SynergyDE.IArrayDesc)context.Items.itemLength).GetElement(1)).ToNumericParam(),
                 ((Synergex.SynergyDE.IntegerDesc)((Synergex.SynergyDE.IArrayDesc)context.Items.itemType).GetElement(1)).ToNumericParam(),
-                (Synergex.SynergyDE.NumericParam)context.Items.itemCount,
-                (Synergex.SynergyDE.NumericParam)context.Items.itemEnd,
+                context.Items.itemCount,
+                context.Items.itemEnd,
                 (Synergex.SynergyDE.NumericParam)Synergex.SynergyDE.AlphaDesc.Cnvrt("\""));
             Synergex.SynergyDE.AlphaDesc tmpItem = context.Items.tmpItem;
             System.Windows.Controls.DataGridLength itemWidthMax = new System.Windows.Controls.DataGridLength(100, System.Windows.Controls.DataGridLengthUnitType.Auto);
