@@ -2,6 +2,6 @@ namespace Symphony.Harmony.Model
 {
     public sealed partial class PulseStats
     {
-        private static PulseRecord ban = RecordImage.Create<PulseRecord>("D8 I72 D30 I20");
+        private static PulseRecord Defaults = RecordImage.Create<PulseRecord>("D8 I72 D30 I20");
     }
 }

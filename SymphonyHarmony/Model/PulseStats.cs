@@ -163,7 +163,7 @@ namespace Symphony.Harmony.Model
         }
         public unsafe void InitRecord(int pos, int len, int flg)
         {
-            SysRoutines.init((System.IntPtr)((byte*)dataPointer + pos), SysUtil2.MakePtr(ref ban), pos, len);
+            SysRoutines.init((System.IntPtr)((byte*)dataPointer + pos), SysUtil2.MakePtr(ref Defaults), pos, len);
             return ;
         }
     }

@@ -5,10 +5,10 @@ namespace Symphony.Harmony.Model
 	public sealed partial class RoutineRecord
 	{
 		[StructLayout(LayoutKind.Explicit, Size = 800)]
-		private struct hz
+		private struct DefaultImage
 		{
 		}
 
-		private static hz bbh = RecordImage.Create<hz>("A800");
+		private static DefaultImage Defaults = RecordImage.Create<DefaultImage>("A800");
 	}
 }

@@ -81,7 +81,7 @@ namespace Symphony.Harmony.Model
 
 		public void InitBuffer(int pos, int len, int flg)
 		{
-			SysRoutines.init((IntPtr)((byte*)dataPtr + pos), SysUtil2.MakePtr<hz>(ref bbh), pos, len);
+			SysRoutines.init((IntPtr)((byte*)dataPtr + pos), SysUtil2.MakePtr<DefaultImage>(ref Defaults), pos, len);
 		}
 
 		#endregion

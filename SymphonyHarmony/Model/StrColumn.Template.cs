@@ -5,10 +5,10 @@ namespace Symphony.Harmony.Model
     public sealed partial class StrColumn
     {
         [StructLayout( LayoutKind.Explicit, Size = 204 )]
-        private struct ge
+        private struct DefaultImage
         {
         }
 
-        private static ge awu = RecordImage.Create<ge>( "A200 I4" );
+        private static DefaultImage Defaults = RecordImage.Create<DefaultImage>( "A200 I4" );
     }
 }

@@ -70,7 +70,7 @@ namespace Symphony.Harmony.Model
 
         public void InitRecord( int pos, int len, int flg )
         {
-            SysRoutines.init( IntPtr.Add( mPointer, pos ), SysUtil2.MakePtr<ge>( ref awu ), pos, len );
+            SysRoutines.init( IntPtr.Add( mPointer, pos ), SysUtil2.MakePtr<DefaultImage>( ref Defaults ), pos, len );
         }
     }
 }

@@ -289,7 +289,7 @@ namespace Symphony.Harmony.Model
 
         public unsafe void InitRegion(int pos, int len, int flg)
         {
-            Synergex.SynergyDE.SysRoutines.init(new IntPtr(((byte*)recordPointer) + pos), Synergex.SynergyDE.SysUtil2.MakePtr<SysInfoHandle>(ref bcg), pos, len);
+            Synergex.SynergyDE.SysRoutines.init(new IntPtr(((byte*)recordPointer) + pos), Synergex.SynergyDE.SysUtil2.MakePtr<DefaultImage>(ref Defaults), pos, len);
         }
     }
 }

@@ -5,10 +5,10 @@ namespace Symphony.Harmony.Model
     public sealed partial class SysInfo
     {
         [StructLayout(LayoutKind.Explicit, Size = 52)]
-        private struct SysInfoHandle
+        private struct DefaultImage
         {
         }
 
-        private static SysInfoHandle bcg = RecordImage.Create<SysInfoHandle>("A40 I12");
+        private static DefaultImage Defaults = RecordImage.Create<DefaultImage>("A40 I12");
     }
 }

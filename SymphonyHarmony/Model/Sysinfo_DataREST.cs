@@ -480,7 +480,7 @@ namespace Symphony.Harmony.Model {
     /// <param name="flg">Flags controlling the initialization process</param>
     public unsafe void InitBuffer(int pos, int len, int flg)
     {
-      SysRoutines.init((IntPtr) ((byte*) dataPointer + pos), SysUtil2.MakePtr<TableBuffer>(ref TableRecord.bdg), pos, len);
+      SysRoutines.init((IntPtr) ((byte*) dataPointer + pos), SysUtil2.MakePtr<TableBuffer>(ref TableRecord.Defaults), pos, len);
     }
   }
 }

@@ -9,6 +9,6 @@ namespace Symphony.Harmony.Model
     {
     }
 
-    private static TableBuffer bdg = RecordImage.Create<TableBuffer>("A400 I4 A400");
+    private static TableBuffer Defaults = RecordImage.Create<TableBuffer>("A400 I4 A400");
   }
 }
