@@ -117,13 +117,13 @@ namespace Symphony.Harmony.Model
 
         private STRBooleanResponse byteArrayToStructure( [In] byte[] bytearray )
         {
-            STRBooleanResponse tmtSTRUCT;
+            STRBooleanResponse tmpSTRUCT;
             using ( BinaryReader lBR = new BinaryReader( new MemoryStream( bytearray ) ) )
             {
-                tmtSTRUCT.STRBooleanValue = lBR.ReadBoolean();
+                tmpSTRUCT.STRBooleanValue = lBR.ReadBoolean();
             }
 
-            return tmtSTRUCT;
+            return tmpSTRUCT;
         }
 
         #endregion

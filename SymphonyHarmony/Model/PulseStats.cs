@@ -85,20 +85,20 @@ namespace Symphony.Harmony.Model
         public PulseStats(ref PulseRecord ptr)
             : base()
         {
-            System.IntPtr vva;
-            vva = SysUtil2.MakePtr(ref ptr);
-            InitDescr(vva, 0);
+            System.IntPtr mappedAddress;
+            mappedAddress = SysUtil2.MakePtr(ref ptr);
+            InitDescr(mappedAddress, 0);
             InitRecord(0, 130, 3);
             return ;
         }
         public static PulseStats FromPointer(ref PulseRecord ptr)
         {
-            System.IntPtr vva;
-            PulseStats vvb;
-            vvb = new PulseStats();
-            vva = SysUtil2.MakePtr(ref ptr);
-            vvb.InitDescr(vva, 0);
-            return vvb;
+            System.IntPtr mappedAddress;
+            PulseStats retVal;
+            retVal = new PulseStats();
+            mappedAddress = SysUtil2.MakePtr(ref ptr);
+            retVal.InitDescr(mappedAddress, 0);
+            return retVal;
         }
         public unsafe void InitDescr(System.IntPtr ptr, int offs)
         {

@@ -44,13 +44,13 @@ namespace Symphony.Harmony.Model
 
 		public static RoutineRecord FromPointer(ref RoutineBuffer ptr)
 		{
-			RoutineRecord b;
+			RoutineRecord retVal;
 			IntPtr thisPtr;
 
-			b = new RoutineRecord();
+			retVal = new RoutineRecord();
 			thisPtr = SysUtil2.MakePtr(ref ptr);
-			b.InitDescr(thisPtr, 0);
-			return b;
+			retVal.InitDescr(thisPtr, 0);
+			return retVal;
 		}
 
 		public void InitDescr(IntPtr ptr, int offs)

@@ -237,18 +237,18 @@ namespace Symphony.Harmony.Model
 
         public static SysInfo CreateFrom(ref SysinfoStructure ptr)
         {
-            System.IntPtr a;
+            System.IntPtr mappedAddress;
             SysInfo retval = new SysInfo();
-            a = Synergex.SynergyDE.SysUtil2.MakePtr<SysinfoStructure>(ref ptr);
-            retval.InitDescr(a, 0);
+            mappedAddress = Synergex.SynergyDE.SysUtil2.MakePtr<SysinfoStructure>(ref ptr);
+            retval.InitDescr(mappedAddress, 0);
             return retval;
         }
 
         public SysInfo(ref SysinfoStructure ptr)
         {
-            System.IntPtr a;
-            a = Synergex.SynergyDE.SysUtil2.MakePtr<SysinfoStructure>(ref ptr);
-            InitDescr(a, 0);
+            System.IntPtr mappedAddress;
+            mappedAddress = Synergex.SynergyDE.SysUtil2.MakePtr<SysinfoStructure>(ref ptr);
+            InitDescr(mappedAddress, 0);
             InitRegion(0, 52, 3);
         }
 
