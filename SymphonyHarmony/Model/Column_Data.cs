@@ -330,7 +330,7 @@ namespace Symphony.Harmony.Model
         public sealed class ColumnRecordHandle
         {
             public ColumnRecordView Record;
-            public ColumnRecordHandle(ref ColumnBuffer sn) => Record = new ColumnRecordView(ref sn.Layout);
+            public ColumnRecordHandle(ref ColumnBuffer buffer) => Record = new ColumnRecordView(ref buffer.Layout);
 
         }
 

@@ -750,9 +750,9 @@ namespace Symphony.Harmony.Model
         public sealed class ParameterRecordHolder
         {
             public ParameterMainView View;
-            public ParameterRecordHolder(ref ParameterRecordStorage sn)
+            public ParameterRecordHolder(ref ParameterRecordStorage storage)
             {
-                View = new ParameterMainView(ref sn.Buffer);
+                View = new ParameterMainView(ref storage.Buffer);
             }
         }
         #endregion

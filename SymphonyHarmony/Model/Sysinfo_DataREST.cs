@@ -363,9 +363,9 @@ namespace Symphony.Harmony.Model {
     {
       public SysinfoMainHolder MainHolder;
 
-      public SysinfoRecordAccessor(ref SysinfoRecordBuffer sn)
+      public SysinfoRecordAccessor(ref SysinfoRecordBuffer buffer)
       {
-        this.MainHolder = new SysinfoMainHolder(ref sn.MainLayout);
+        this.MainHolder = new SysinfoMainHolder(ref buffer.MainLayout);
       }
 
     }

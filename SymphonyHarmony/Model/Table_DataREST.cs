@@ -237,9 +237,9 @@ namespace Symphony.Harmony.Model
 		}
 		public sealed class TableDataHandle
 		{
-			public TableDataHandle([In] ref TableRecordStorage sn)
+			public TableDataHandle([In] ref TableRecordStorage storage)
 			{
-				this.RecordView = new TableRecordFields(ref sn.Buffer);
+				this.RecordView = new TableRecordFields(ref storage.Buffer);
 			}
 			public TableRecordFields RecordView;
 		}
