@@ -31,10 +31,9 @@ namespace Symphony.Harmony.Model
 
         static BooleanResponse_Data()
         {
-            Type type = typeof( BooleanResponse_Data );
             SynergyMemberInfo = new List<MemberInfo>
             {
-                type.GetRuntimeProperty( "SerializableSynergyRecord" ) as MemberInfo
+                typeof( BooleanResponse_Data ).GetRuntimeProperty( "SerializableSynergyRecord" ) as MemberInfo
             };
         }
         #endregion

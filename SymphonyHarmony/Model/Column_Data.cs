@@ -753,14 +753,12 @@ namespace Symphony.Harmony.Model
             clsstrColumn result = new clsstrColumn();
             BinaryReader br = null;
             MemoryStream ms = new MemoryStream(bytearray);
-            string worker;
             try
             {
                 br = new BinaryReader(ms);
                 result.csName = br.ReadString();
                 result.csType = br.ReadString();
-                worker = br.ReadString();
-                result.csReadonly = Convert.ToBoolean(worker);
+                result.csReadonly = Convert.ToBoolean(br.ReadString());
             }
             finally
             {

@@ -17,11 +17,9 @@ namespace Symphony.Harmony.Model
 
         static IntResponse_Data()
         {
-            Type tmpType = typeof(IntResponse_Data);
-
             SynergyMemberInfo = new List<MemberInfo>
             {
-                tmpType.GetRuntimeProperty("SerializableSynergyRecord")
+                typeof(IntResponse_Data).GetRuntimeProperty("SerializableSynergyRecord")
             };
         }
 

@@ -36,8 +36,7 @@ namespace Symphony.Harmony.Model
         static Matrix_Data()
         {
             SetStructureInfo(0, 20, 3);
-            Type temp_Type = typeof(Matrix_Data);
-            SynergyMemberInfo = new List<MemberInfo>() { temp_Type.GetRuntimeProperty("SerializableSynergyRecord") };
+            SynergyMemberInfo = new List<MemberInfo>() { typeof(Matrix_Data).GetRuntimeProperty("SerializableSynergyRecord") };
         }
 
         public void InitConverters(int pos, int len, int flg)

@@ -720,8 +720,7 @@ namespace Symphony.Harmony.Model
                {
                     tmpSTRUCT.csName = binReader.ReadString();
                     tmpSTRUCT.csType = binReader.ReadString();
-                    string l_bool = binReader.ReadString();
-                    tmpSTRUCT.csIsreturned = Convert.ToBoolean(l_bool);
+                    tmpSTRUCT.csIsreturned = Convert.ToBoolean(binReader.ReadString());
                }
             }
             return tmpSTRUCT;
@@ -743,7 +742,6 @@ namespace Symphony.Harmony.Model
             public StrParameter parameter_main;
             public ParameterMainView(ref ParameterRecordBuffer ptr)
             {
-                nint ptrAsInt = SysUtil2.MakePtr(ref ptr);
                 parameter_main = new StrParameter(ref ptr.parameter_main);
             }
         }

@@ -354,7 +354,6 @@ namespace Symphony.Harmony.Model {
 
       public SysinfoMainHolder(ref SysinfoMainLayout ptr)
       {
-        IntPtr mappedAddress = SysUtil2.MakePtr<SysinfoMainLayout>(ref ptr);
         mSysinfo_main = new SysInfo(ref ptr.mSysinfo_main);
       }
 

@@ -967,8 +967,7 @@ namespace Symphony.Harmony.Model
                 objData.csName = br.ReadString();
                 objData.csAssemblyname = br.ReadString();
                 objData.csFullyqualifiedname = br.ReadString();
-                string csRestableString = br.ReadString();
-                objData.csRestable = Convert.ToBoolean(csRestableString);
+                objData.csRestable = Convert.ToBoolean(br.ReadString());
                 objData.csRestablename = br.ReadString();
                 objData.csTablespec = br.ReadString();
             }
