@@ -236,7 +236,7 @@ namespace Symphony.Harmony.Model
         public AlphaDesc Name
         {
             [SynLoad(tp = 1)]
-            get => (AlphaDesc)(System.Object)((VariantDesc)SysRoutines.f_atrim(RecordHandle.Record.column_main.str_name)).ValueCopy();
+            get => (AlphaDesc)SysRoutines.f_atrim(RecordHandle.Record.column_main.str_name).ValueCopy();
             [param: In]
             [param: SynLoad(tp = 1)]
             set
@@ -256,7 +256,7 @@ namespace Symphony.Harmony.Model
         public AlphaDesc Type
         {
             [SynLoad(tp = 1)]
-            get => (AlphaDesc)(System.Object)((VariantDesc)SysRoutines.f_atrim(RecordHandle.Record.column_main.str_type)).ValueCopy();
+            get => (AlphaDesc)SysRoutines.f_atrim(RecordHandle.Record.column_main.str_type).ValueCopy();
             [param: In]
             [param: SynLoad(tp = 1)]
             set
@@ -706,8 +706,8 @@ namespace Symphony.Harmony.Model
             get
             {
                 clsstrColumn tmpSTRUCT = new clsstrColumn();
-                tmpSTRUCT.csName = (string)mAlphaConveter.Convert((AlphaDesc)(System.Object)((VariantDesc)RecordHandle.Record.column_main.str_name).ValueCopy(), null, null, null);
-                tmpSTRUCT.csType = (string)mAlphaConveter.Convert((AlphaDesc)(System.Object)((VariantDesc)RecordHandle.Record.column_main.str_type).ValueCopy(), null, null, null);
+                tmpSTRUCT.csName = (string)mAlphaConveter.Convert((AlphaDesc)RecordHandle.Record.column_main.str_name.ValueCopy(), null, null, null);
+                tmpSTRUCT.csType = (string)mAlphaConveter.Convert((AlphaDesc)RecordHandle.Record.column_main.str_type.ValueCopy(), null, null, null);
                 tmpSTRUCT.csReadonly = SysUtil2.MakeRef<ColumnBuffer>(RecordPointer).Layout.column_main.str_readonly;
                 return structureToByteArray(tmpSTRUCT);
             }

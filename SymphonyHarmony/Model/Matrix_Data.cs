@@ -93,7 +93,7 @@ namespace Symphony.Harmony.Model
         {
             get
             {
-                return (int)mIntegerConveter.Convert((DecimalDesc)((VariantDesc)Record.View.matrix_main.STRCALL_TYPE).ValueCopy(), null, null, null);
+                return (int)mIntegerConveter.Convert((DecimalDesc)Record.View.matrix_main.STRCALL_TYPE.ValueCopy(), null, null, null);
             }
             set
             {
@@ -115,7 +115,7 @@ namespace Symphony.Harmony.Model
         {
             get
             {
-                return (string)mAlphaConveter.Convert((AlphaDesc)((VariantDesc)Record.View.matrix_main.STRMETHOD_NAME).ValueCopy(), null, null, null);
+                return (string)mAlphaConveter.Convert((AlphaDesc)Record.View.matrix_main.STRMETHOD_NAME.ValueCopy(), null, null, null);
             }
             set
             {
@@ -137,7 +137,7 @@ namespace Symphony.Harmony.Model
         {
             get
             {
-                return (string)mAlphaConveter.Convert((AlphaDesc)((VariantDesc)Record.View.matrix_main.STRLOGGING_FOLDER).ValueCopy(), null, null, null);
+                return (string)mAlphaConveter.Convert((AlphaDesc)Record.View.matrix_main.STRLOGGING_FOLDER.ValueCopy(), null, null, null);
             }
             set
             {
@@ -159,7 +159,7 @@ namespace Symphony.Harmony.Model
         {
             get
             {
-                return (string)mAlphaConveter.Convert((AlphaDesc)((VariantDesc)Record.View.matrix_main.STRLOGGING_FULL_FILE_SPEC).ValueCopy(), null, null, null);
+                return (string)mAlphaConveter.Convert((AlphaDesc)Record.View.matrix_main.STRLOGGING_FULL_FILE_SPEC.ValueCopy(), null, null, null);
             }
             set
             {
@@ -181,7 +181,7 @@ namespace Symphony.Harmony.Model
         {
             get
             {
-                return (string)mAlphaConveter.Convert((AlphaDesc)((VariantDesc)Record.View.matrix_main.STRSELECT_LOGGING_FILE_SPEC).ValueCopy(), null, null, null);
+                return (string)mAlphaConveter.Convert((AlphaDesc)Record.View.matrix_main.STRSELECT_LOGGING_FILE_SPEC.ValueCopy(), null, null, null);
             }
             set
             {
@@ -225,7 +225,7 @@ namespace Symphony.Harmony.Model
         {
             get
             {
-                return (string)mAlphaConveter.Convert((AlphaDesc)((VariantDesc)Record.View.matrix_main.STRERROR_MNEMONIC).ValueCopy(), null, null, null);
+                return (string)mAlphaConveter.Convert((AlphaDesc)Record.View.matrix_main.STRERROR_MNEMONIC.ValueCopy(), null, null, null);
             }
             set
             {
@@ -247,7 +247,7 @@ namespace Symphony.Harmony.Model
         {
             get
             {
-                return (string)mAlphaConveter.Convert((AlphaDesc)((VariantDesc)Record.View.matrix_main.STRERROR_TEXT).ValueCopy(), null, null, null);
+                return (string)mAlphaConveter.Convert((AlphaDesc)Record.View.matrix_main.STRERROR_TEXT.ValueCopy(), null, null, null);
             }
             set
             {
@@ -269,7 +269,7 @@ namespace Symphony.Harmony.Model
         {
             get
             {
-                return Convert.ToInt32(mIntegerConveter.Convert((IntegerDesc)((VariantDesc)Record.View.matrix_main.STRERROR_HTTP_CODE).ValueCopy(), null, null, null));
+                return Convert.ToInt32(mIntegerConveter.Convert((IntegerDesc)Record.View.matrix_main.STRERROR_HTTP_CODE.ValueCopy(), null, null, null));
             }
             set
             {
@@ -291,7 +291,7 @@ namespace Symphony.Harmony.Model
         {
             get
             {
-                return (string)mAlphaConveter.Convert((AlphaDesc)((VariantDesc)Record.View.matrix_main.STRERROR_HTTP_INFO).ValueCopy(), null, null, null);
+                return (string)mAlphaConveter.Convert((AlphaDesc)Record.View.matrix_main.STRERROR_HTTP_INFO.ValueCopy(), null, null, null);
             }
             set
             {
@@ -313,7 +313,7 @@ namespace Symphony.Harmony.Model
         {
             get
             {
-                return (int)mIntegerConveter.Convert((DecimalDesc)((VariantDesc)Record.View.matrix_main.STRSESSION_TIMEOUT).ValueCopy(), null, null, null);
+                return (int)mIntegerConveter.Convert((DecimalDesc)Record.View.matrix_main.STRSESSION_TIMEOUT.ValueCopy(), null, null, null);
             }
             set
             {
@@ -335,7 +335,7 @@ namespace Symphony.Harmony.Model
         {
             get
             {
-                return (decimal)mImpliedDecimalConveter.Convert((ImpliedDecimalDesc)((VariantDesc)Record.View.matrix_main.STREXECUTION_TIME).ValueCopy(), null, null, null);
+                return (decimal)mImpliedDecimalConveter.Convert((ImpliedDecimalDesc)Record.View.matrix_main.STREXECUTION_TIME.ValueCopy(), null, null, null);
             }
             set
             {
@@ -357,7 +357,7 @@ namespace Symphony.Harmony.Model
         {
             get
             {
-                return Convert.ToInt64(mLongConveter.Convert((IntegerDesc)((VariantDesc)Record.View.matrix_main.STRBYTES_RECEIVED).ValueCopy(), null, null, null));
+                return Convert.ToInt64(mLongConveter.Convert((IntegerDesc)Record.View.matrix_main.STRBYTES_RECEIVED.ValueCopy(), null, null, null));
             }
             set
             {
@@ -379,7 +379,7 @@ namespace Symphony.Harmony.Model
         {
             get
             {
-                return Convert.ToInt64(mLongConveter.Convert((IntegerDesc)((VariantDesc)Record.View.matrix_main.STRBYTES_SENT).ValueCopy(), null, null, null));
+                return Convert.ToInt64(mLongConveter.Convert((IntegerDesc)Record.View.matrix_main.STRBYTES_SENT.ValueCopy(), null, null, null));
             }
             set
             {
@@ -401,7 +401,7 @@ namespace Symphony.Harmony.Model
         {
             get
             {
-                return Convert.ToInt32(mIntegerConveter.Convert((IntegerDesc)((VariantDesc)Record.View.matrix_main.STRSELECT_OPTIMIZED).ValueCopy(), null, null, null));
+                return Convert.ToInt32(mIntegerConveter.Convert((IntegerDesc)Record.View.matrix_main.STRSELECT_OPTIMIZED.ValueCopy(), null, null, null));
             }
             set
             {
@@ -423,7 +423,7 @@ namespace Symphony.Harmony.Model
         {
             get
             {
-                return Convert.ToInt32(mIntegerConveter.Convert((IntegerDesc)((VariantDesc)Record.View.matrix_main.STRSELECT_ORDER_BY).ValueCopy(), null, null, null));
+                return Convert.ToInt32(mIntegerConveter.Convert((IntegerDesc)Record.View.matrix_main.STRSELECT_ORDER_BY.ValueCopy(), null, null, null));
             }
             set
             {
@@ -445,7 +445,7 @@ namespace Symphony.Harmony.Model
         {
             get
             {
-                return (string)mAlphaConveter.Convert((AlphaDesc)((VariantDesc)Record.View.matrix_main.STRSELECT_QUERY_STRING).ValueCopy(), null, null, null);
+                return (string)mAlphaConveter.Convert((AlphaDesc)Record.View.matrix_main.STRSELECT_QUERY_STRING.ValueCopy(), null, null, null);
             }
             set
             {

@@ -196,7 +196,7 @@ namespace Symphony.Harmony.Model
         public AlphaDesc Name
         {
             [SynLoad(tp = 1)]
-            get { return (AlphaDesc)((VariantDesc)SysRoutines.f_atrim(RecordHolder.View.parameter_main.str_name)).ValueCopy(); }
+            get { return (AlphaDesc)SysRoutines.f_atrim(RecordHolder.View.parameter_main.str_name).ValueCopy(); }
             [param:In]
             [param:SynLoad(tp = 1)]
             set
@@ -216,7 +216,7 @@ namespace Symphony.Harmony.Model
         public AlphaDesc Type
         {
             [SynLoad(tp = 1)]
-            get { return (AlphaDesc)((VariantDesc)SysRoutines.f_atrim(RecordHolder.View.parameter_main.str_type)).ValueCopy(); }
+            get { return (AlphaDesc)SysRoutines.f_atrim(RecordHolder.View.parameter_main.str_type).ValueCopy(); }
             [param:In]
             [param:SynLoad(tp = 1)]
             set
@@ -672,8 +672,8 @@ namespace Symphony.Harmony.Model
             {
                 var tmpSTRUCT = new clsstrParameter();
                 {
-                    tmpSTRUCT.csName = (String)mAlphaConveter.Convert((AlphaDesc)((VariantDesc)RecordHolder.View.parameter_main.str_name).ValueCopy(), null, null, null);
-                    tmpSTRUCT.csType = (String)mAlphaConveter.Convert((AlphaDesc)((VariantDesc)RecordHolder.View.parameter_main.str_type).ValueCopy(), null, null, null);
+                    tmpSTRUCT.csName = (String)mAlphaConveter.Convert((AlphaDesc)RecordHolder.View.parameter_main.str_name.ValueCopy(), null, null, null);
+                    tmpSTRUCT.csType = (String)mAlphaConveter.Convert((AlphaDesc)RecordHolder.View.parameter_main.str_type.ValueCopy(), null, null, null);
                     tmpSTRUCT.csIsreturned = SysUtil2.MakeRef<ParameterRecordStorage>(RecordPointer).Buffer.parameter_main.str_isreturned;
                 }
                 return structureToByteArray(tmpSTRUCT);

@@ -170,7 +170,7 @@ namespace Symphony.Harmony.Model
         public AlphaDesc Name {
             [SynLoad(tp = 1)]
             get
-            { return (AlphaDesc)((VariantDesc)SysRoutines.f_atrim(Handle.View.routine_main.str_name)).ValueCopy();}
+            { return (AlphaDesc)SysRoutines.f_atrim(Handle.View.routine_main.str_name).ValueCopy();}
             [param: In]
             [param: SynLoad(tp = 1)]
             set
@@ -188,7 +188,7 @@ namespace Symphony.Harmony.Model
         public AlphaDesc Classname {
             [SynLoad(tp = 1)]
             get
-            { return (AlphaDesc)((VariantDesc)SysRoutines.f_atrim(Handle.View.routine_main.str_classname)).ValueCopy();}
+            { return (AlphaDesc)SysRoutines.f_atrim(Handle.View.routine_main.str_classname).ValueCopy();}
             [param: In]
             [param: SynLoad(tp = 1)]
             set
@@ -206,7 +206,7 @@ namespace Symphony.Harmony.Model
         public AlphaDesc Assembly {
             [SynLoad(tp = 1)]
             get
-            { return (AlphaDesc)((VariantDesc)SysRoutines.f_atrim(Handle.View.routine_main.str_assembly)).ValueCopy();}
+            { return (AlphaDesc)SysRoutines.f_atrim(Handle.View.routine_main.str_assembly).ValueCopy();}
             [param: In]
             [param: SynLoad(tp = 1)]
             set
@@ -224,7 +224,7 @@ namespace Symphony.Harmony.Model
         public AlphaDesc Fullyqualifiedname {
             [SynLoad(tp = 1)]
             get
-            { return (AlphaDesc)((VariantDesc)SysRoutines.f_atrim(Handle.View.routine_main.str_fullyqualifiedname)).ValueCopy();}
+            { return (AlphaDesc)SysRoutines.f_atrim(Handle.View.routine_main.str_fullyqualifiedname).ValueCopy();}
             [param: In]
             [param: SynLoad(tp = 1)]
             set
@@ -242,7 +242,7 @@ namespace Symphony.Harmony.Model
         public AlphaDesc Returntype {
             [SynLoad(tp = 1)]
             get
-            { return (AlphaDesc)((VariantDesc)SysRoutines.f_atrim(Handle.View.routine_main.str_returntype)).ValueCopy();}
+            { return (AlphaDesc)SysRoutines.f_atrim(Handle.View.routine_main.str_returntype).ValueCopy();}
             [param: In]
             [param: SynLoad(tp = 1)]
             set
@@ -693,11 +693,11 @@ namespace Symphony.Harmony.Model
             get
             {
                 var retval = new clsstrRoutine();
-                retval.csName = (string)mAlphaConveter.Convert((AlphaDesc)((VariantDesc)Handle.View.routine_main.str_name).ValueCopy(), null, null, null);
-                retval.csClassname = (string)mAlphaConveter.Convert((AlphaDesc)((VariantDesc)Handle.View.routine_main.str_classname).ValueCopy(), null, null, null);
-                retval.csAssembly = (string)mAlphaConveter.Convert((AlphaDesc)((VariantDesc)Handle.View.routine_main.str_assembly).ValueCopy(), null, null, null);
-                retval.csFullyqualifiedname = (string)mAlphaConveter.Convert((AlphaDesc)((VariantDesc)Handle.View.routine_main.str_fullyqualifiedname).ValueCopy(), null, null, null);
-                retval.csReturntype = (string)mAlphaConveter.Convert((AlphaDesc)((VariantDesc)Handle.View.routine_main.str_returntype).ValueCopy(), null, null, null);
+                retval.csName = (string)mAlphaConveter.Convert((AlphaDesc)Handle.View.routine_main.str_name.ValueCopy(), null, null, null);
+                retval.csClassname = (string)mAlphaConveter.Convert((AlphaDesc)Handle.View.routine_main.str_classname.ValueCopy(), null, null, null);
+                retval.csAssembly = (string)mAlphaConveter.Convert((AlphaDesc)Handle.View.routine_main.str_assembly.ValueCopy(), null, null, null);
+                retval.csFullyqualifiedname = (string)mAlphaConveter.Convert((AlphaDesc)Handle.View.routine_main.str_fullyqualifiedname.ValueCopy(), null, null, null);
+                retval.csReturntype = (string)mAlphaConveter.Convert((AlphaDesc)Handle.View.routine_main.str_returntype.ValueCopy(), null, null, null);
                 return structureToByteArray(retval);
             }
             [param: In]

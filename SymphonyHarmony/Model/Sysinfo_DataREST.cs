@@ -166,7 +166,7 @@ namespace Symphony.Harmony.Model {
     public string Api_verion {
       get
       {
-        return (String) mAlphaConveter.Convert(((AlphaDesc) ((VariantDesc) accessor.MainHolder.mSysinfo_main.str_api_verion).ValueCopy()), null, null, null);
+        return (String) mAlphaConveter.Convert(((AlphaDesc) accessor.MainHolder.mSysinfo_main.str_api_verion.ValueCopy()), null, null, null);
       }
       [param: In]
       set
@@ -187,7 +187,7 @@ namespace Symphony.Harmony.Model {
     public string Framework_verison {
       get
       {
-        return (String) mAlphaConveter.Convert(((AlphaDesc) ((VariantDesc) accessor.MainHolder.mSysinfo_main.str_framework_verison).ValueCopy()), null, null, null);
+        return (String) mAlphaConveter.Convert(((AlphaDesc) accessor.MainHolder.mSysinfo_main.str_framework_verison.ValueCopy()), null, null, null);
       }
       [param: In]
       set
@@ -208,7 +208,7 @@ namespace Symphony.Harmony.Model {
     public string Synergy_version {
       get
       {
-        return (String) mAlphaConveter.Convert(((AlphaDesc) ((VariantDesc) accessor.MainHolder.mSysinfo_main.str_synergy_version).ValueCopy()), null, null, null);
+        return (String) mAlphaConveter.Convert(((AlphaDesc) accessor.MainHolder.mSysinfo_main.str_synergy_version.ValueCopy()), null, null, null);
       }
       [param: In]
       set
@@ -271,7 +271,7 @@ namespace Symphony.Harmony.Model {
     public int Current_domain_count {
       get
       {
-        return (int) mIntegerConveter.Convert(((IntegerDesc) ((VariantDesc) accessor.MainHolder.mSysinfo_main.str_current_domain_count).ValueCopy()), null, null, null);
+        return (int) mIntegerConveter.Convert(((IntegerDesc) accessor.MainHolder.mSysinfo_main.str_current_domain_count.ValueCopy()), null, null, null);
       }
       [param: In]
       set

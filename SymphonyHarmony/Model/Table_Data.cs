@@ -256,7 +256,7 @@ namespace Symphony.Harmony.Model
         public AlphaDesc Name
         {
             [SynLoad(tp=1)]
-            get { return (AlphaDesc)((VariantDesc)SysRoutines.f_atrim(Record.RecordWrapper.table_main.str_name)).ValueCopy(); }
+            get { return (AlphaDesc)SysRoutines.f_atrim(Record.RecordWrapper.table_main.str_name).ValueCopy(); }
 
             [param: SynLoad(tp=1)]
             set
@@ -274,7 +274,7 @@ namespace Symphony.Harmony.Model
         public AlphaDesc Assemblyname
         {
             [SynLoad(tp=1)]
-            get { return (AlphaDesc)((VariantDesc)SysRoutines.f_atrim(Record.RecordWrapper.table_main.str_assemblyname)).ValueCopy(); }
+            get { return (AlphaDesc)SysRoutines.f_atrim(Record.RecordWrapper.table_main.str_assemblyname).ValueCopy(); }
 
             [param: SynLoad(tp=1)]
             set
@@ -292,7 +292,7 @@ namespace Symphony.Harmony.Model
         public AlphaDesc Fullyqualifiedname
         {
             [SynLoad(tp=1)]
-            get { return (AlphaDesc)((VariantDesc)SysRoutines.f_atrim(Record.RecordWrapper.table_main.str_fullyqualifiedname)).ValueCopy(); }
+            get { return (AlphaDesc)SysRoutines.f_atrim(Record.RecordWrapper.table_main.str_fullyqualifiedname).ValueCopy(); }
 
             [param: SynLoad(tp=1)]
             set
@@ -324,7 +324,7 @@ namespace Symphony.Harmony.Model
         public AlphaDesc Restablename
         {
             [SynLoad(tp=1)]
-            get { return (AlphaDesc)((VariantDesc)SysRoutines.f_atrim(Record.RecordWrapper.table_main.str_restablename)).ValueCopy(); }
+            get { return (AlphaDesc)SysRoutines.f_atrim(Record.RecordWrapper.table_main.str_restablename).ValueCopy(); }
 
             [param: SynLoad(tp=1)]
             set
@@ -342,7 +342,7 @@ namespace Symphony.Harmony.Model
         public AlphaDesc Tablespec
         {
             [SynLoad(tp=1)]
-            get { return (AlphaDesc)((VariantDesc)SysRoutines.f_atrim(Record.RecordWrapper.table_main.str_tablespec)).ValueCopy(); }
+            get { return (AlphaDesc)SysRoutines.f_atrim(Record.RecordWrapper.table_main.str_tablespec).ValueCopy(); }
 
             [param: SynLoad(tp=1)]
             set
