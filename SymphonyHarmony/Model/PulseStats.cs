@@ -102,27 +102,27 @@ namespace Symphony.Harmony.Model
         }
         public unsafe void InitDescr(System.IntPtr ptr, int offs)
         {
-            RecordDesc = new AlphaDesc(ptr, offs, (int)130);
-            str_client_server_timeouts = new IntegerDesc(ptr, 110 + offs, (int)4);
-            str_number_of_log_files = new IntegerDesc(ptr, 28 + offs, (int)4);
-            str_number_update_calls = new IntegerDesc(ptr, 64 + offs, (int)8);
-            str_number_delete_calls = new IntegerDesc(ptr, 48 + offs, (int)8);
-            str_max_active_domains = new IntegerDesc(ptr, 20 + offs, (int)4);
-            str_log_minute = new IntegerDesc(ptr, 10 + offs, (int)2);
-            str_agv_response_time = new ImpliedDecimalDesc(ptr, 100 + offs, (int)10, (short)6);
-            str_number_insert_calls = new IntegerDesc(ptr, 56 + offs, (int)8);
-            str_bytes_recieved = new IntegerDesc(ptr, 114 + offs, (int)8);
-            str_number_exec_calls = new IntegerDesc(ptr, 32 + offs, (int)8);
-            str_domain_timeout = new IntegerDesc(ptr, 12 + offs, (int)4);
-            str_min_response_time = new ImpliedDecimalDesc(ptr, 80 + offs, (int)10, (short)6);
-            str_log_file_expire_days = new IntegerDesc(ptr, 24 + offs, (int)4);
-            str_log_hour = new IntegerDesc(ptr, 8 + offs, (int)2);
-            str_log_date = new DecimalDesc(ptr, 0 + offs, (int)8);
-            str_number_of_active_domains = new IntegerDesc(ptr, 16 + offs, (int)4);
-            str_total_calls = new IntegerDesc(ptr, 72 + offs, (int)8);
-            str_bytes_sent = new IntegerDesc(ptr, 122 + offs, (int)8);
-            str_number_select_calls = new IntegerDesc(ptr, 40 + offs, (int)8);
-            str_max_response_time = new ImpliedDecimalDesc(ptr, 90 + offs, (int)10, (short)6);
+            RecordDesc = new AlphaDesc(ptr, offs, 130);
+            str_client_server_timeouts = new IntegerDesc(ptr, 110 + offs, 4);
+            str_number_of_log_files = new IntegerDesc(ptr, 28 + offs, 4);
+            str_number_update_calls = new IntegerDesc(ptr, 64 + offs, 8);
+            str_number_delete_calls = new IntegerDesc(ptr, 48 + offs, 8);
+            str_max_active_domains = new IntegerDesc(ptr, 20 + offs, 4);
+            str_log_minute = new IntegerDesc(ptr, 10 + offs, 2);
+            str_agv_response_time = new ImpliedDecimalDesc(ptr, 100 + offs, 10, (short)6);
+            str_number_insert_calls = new IntegerDesc(ptr, 56 + offs, 8);
+            str_bytes_recieved = new IntegerDesc(ptr, 114 + offs, 8);
+            str_number_exec_calls = new IntegerDesc(ptr, 32 + offs, 8);
+            str_domain_timeout = new IntegerDesc(ptr, 12 + offs, 4);
+            str_min_response_time = new ImpliedDecimalDesc(ptr, 80 + offs, 10, (short)6);
+            str_log_file_expire_days = new IntegerDesc(ptr, 24 + offs, 4);
+            str_log_hour = new IntegerDesc(ptr, 8 + offs, 2);
+            str_log_date = new DecimalDesc(ptr, 0 + offs, 8);
+            str_number_of_active_domains = new IntegerDesc(ptr, 16 + offs, 4);
+            str_total_calls = new IntegerDesc(ptr, 72 + offs, 8);
+            str_bytes_sent = new IntegerDesc(ptr, 122 + offs, 8);
+            str_number_select_calls = new IntegerDesc(ptr, 40 + offs, 8);
+            str_max_response_time = new ImpliedDecimalDesc(ptr, 90 + offs, 10, (short)6);
             dataPointer = (System.IntPtr)((byte*)ptr + offs);
             return ;
         }
@@ -133,27 +133,27 @@ namespace Symphony.Harmony.Model
         }
         static PulseStats()
         {
-            RelativeRecordDesc = AlphaDesc.CreateRelative((int)0, (int)130);
-            ClientServerTimeoutsDesc = IntegerDesc.CreateRelative((int)110, (int)4);
-            NumberOfLogFilesDesc = IntegerDesc.CreateRelative((int)28, (int)4);
-            NumberUpdateCallsDesc = IntegerDesc.CreateRelative((int)64, (int)8);
-            NumberDeleteCallsDesc = IntegerDesc.CreateRelative((int)48, (int)8);
-            MaxActiveDomainsDesc = IntegerDesc.CreateRelative((int)20, (int)4);
-            LogMinuteDesc = IntegerDesc.CreateRelative((int)10, (int)2);
-            AgvResponseTimeDesc = ImpliedDecimalDesc.CreateRelative((int)100, (int)10, (short)6);
-            NumberInsertCallsDesc = IntegerDesc.CreateRelative((int)56, (int)8);
-            BytesReceivedDesc = IntegerDesc.CreateRelative((int)114, (int)8);
-            NumberExecCallsDesc = IntegerDesc.CreateRelative((int)32, (int)8);
-            DomainTimeoutDesc = IntegerDesc.CreateRelative((int)12, (int)4);
-            MinResponseTimeDesc = ImpliedDecimalDesc.CreateRelative((int)80, (int)10, (short)6);
-            LogFileExpireDaysDesc = IntegerDesc.CreateRelative((int)24, (int)4);
-            LogHourDesc = IntegerDesc.CreateRelative((int)8, (int)2);
-            LogDateDesc = DecimalDesc.CreateRelative((int)0, (int)8);
-            NumberOfActiveDomainsDesc = IntegerDesc.CreateRelative((int)16, (int)4);
-            TotalCallsDesc = IntegerDesc.CreateRelative((int)72, (int)8);
-            BytesSentDesc = IntegerDesc.CreateRelative((int)122, (int)8);
-            NumberSelectCallsDesc = IntegerDesc.CreateRelative((int)40, (int)8);
-            MaxResponseTimeDesc = ImpliedDecimalDesc.CreateRelative((int)90, (int)10, (short)6);
+            RelativeRecordDesc = AlphaDesc.CreateRelative(0, 130);
+            ClientServerTimeoutsDesc = IntegerDesc.CreateRelative(110, 4);
+            NumberOfLogFilesDesc = IntegerDesc.CreateRelative(28, 4);
+            NumberUpdateCallsDesc = IntegerDesc.CreateRelative(64, 8);
+            NumberDeleteCallsDesc = IntegerDesc.CreateRelative(48, 8);
+            MaxActiveDomainsDesc = IntegerDesc.CreateRelative(20, 4);
+            LogMinuteDesc = IntegerDesc.CreateRelative(10, 2);
+            AgvResponseTimeDesc = ImpliedDecimalDesc.CreateRelative(100, 10, (short)6);
+            NumberInsertCallsDesc = IntegerDesc.CreateRelative(56, 8);
+            BytesReceivedDesc = IntegerDesc.CreateRelative(114, 8);
+            NumberExecCallsDesc = IntegerDesc.CreateRelative(32, 8);
+            DomainTimeoutDesc = IntegerDesc.CreateRelative(12, 4);
+            MinResponseTimeDesc = ImpliedDecimalDesc.CreateRelative(80, 10, (short)6);
+            LogFileExpireDaysDesc = IntegerDesc.CreateRelative(24, 4);
+            LogHourDesc = IntegerDesc.CreateRelative(8, 2);
+            LogDateDesc = DecimalDesc.CreateRelative(0, 8);
+            NumberOfActiveDomainsDesc = IntegerDesc.CreateRelative(16, 4);
+            TotalCallsDesc = IntegerDesc.CreateRelative(72, 8);
+            BytesSentDesc = IntegerDesc.CreateRelative(122, 8);
+            NumberSelectCallsDesc = IntegerDesc.CreateRelative(40, 8);
+            MaxResponseTimeDesc = ImpliedDecimalDesc.CreateRelative(90, 10, (short)6);
             return ;
         }
         public PulseStats Assign(PulseStats rhs)
