@@ -33,7 +33,7 @@ namespace Symphony.Harmony.Model
         {
             SynergyMemberInfo = new List<MemberInfo>
             {
-                typeof( BooleanResponse_Data ).GetRuntimeProperty( "SerializableSynergyRecord" ) as MemberInfo
+                typeof( BooleanResponse_Data ).GetRuntimeProperty( "SerializableSynergyRecord" )
             };
         }
         #endregion

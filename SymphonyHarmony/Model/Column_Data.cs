@@ -19,7 +19,7 @@ namespace Symphony.Harmony.Model
         /// <summary>                                                                                                                         
         /// Serialization string specification                                                                                                
         /// </summary>                                                                                                                        
-        public static List<MemberInfo> SynergyMemberInfo = new List<MemberInfo> { typeof(Column_Data).GetRuntimeProperty("SerializableSynergyRecord") as MemberInfo };
+        public static List<MemberInfo> SynergyMemberInfo = new List<MemberInfo> { typeof(Column_Data).GetRuntimeProperty("SerializableSynergyRecord") };
         /// <summary>                                                                                                                         
         /// Name of the RPS structure                                                                                                         
         /// </summary>                                                                                                                        

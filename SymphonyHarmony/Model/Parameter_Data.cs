@@ -47,7 +47,7 @@ namespace Symphony.Harmony.Model
 
             SynergyMemberInfo = new List<MemberInfo>()
             {
-                typeof(Parameter_Data).GetRuntimeProperty("SerializableSynergyRecord") as MemberInfo
+                typeof(Parameter_Data).GetRuntimeProperty("SerializableSynergyRecord")
             };
             
             mStaticFieldList = new List<BaseFieldInformation>();

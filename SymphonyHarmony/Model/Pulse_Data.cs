@@ -57,7 +57,7 @@ namespace Symphony.Harmony.Model
 		static Pulse_Data()
 		{
 			InitStructure(0, 56, 3);
-			SynergyMemberInfo = new List<MemberInfo> { (MemberInfo)(typeof(Pulse_Data).GetRuntimeProperty("SerializableSynergyRecord")) };
+			SynergyMemberInfo = new List<MemberInfo> { typeof(Pulse_Data).GetRuntimeProperty("SerializableSynergyRecord") };
 			mStaticFieldList = new List<BaseFieldInformation>();
 			mStaticFieldDictionary = new Dictionary<string, int>();
 			mStaticFieldNameList = new List<string>();

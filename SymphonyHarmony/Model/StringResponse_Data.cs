@@ -21,7 +21,7 @@ namespace Symphony.Harmony.Model
     public class StringResponse_Data : DataObjectBase
     {
         STRStringResponse mSerializableData;
-        public static List<MemberInfo> SynergyMemberInfo = new List<MemberInfo> { typeof(StringResponse_Data).GetRuntimeProperty("SerializableSynergyRecord") as MemberInfo };
+        public static List<MemberInfo> SynergyMemberInfo = new List<MemberInfo> { typeof(StringResponse_Data).GetRuntimeProperty("SerializableSynergyRecord") };
 
         #region Constructors
 

@@ -144,18 +144,18 @@ namespace Symphony.Harmony.Model {
       Type classRef = typeof(Sysinfo_DataREST);
       if ( fieldList == null )
       {
-        SynergyMemberInfo.Add(classRef.GetRuntimeProperty("Api_verion") as MemberInfo);
-        SynergyMemberInfo.Add(classRef.GetRuntimeProperty("Framework_verison") as MemberInfo);
-        SynergyMemberInfo.Add(classRef.GetRuntimeProperty("Synergy_version") as MemberInfo);
-        SynergyMemberInfo.Add(classRef.GetRuntimeProperty("Catalogue_exposed") as MemberInfo);
-        SynergyMemberInfo.Add(classRef.GetRuntimeProperty("Authentication_enabled") as MemberInfo);
-        SynergyMemberInfo.Add(classRef.GetRuntimeProperty("Current_domain_count") as MemberInfo);
+        SynergyMemberInfo.Add(classRef.GetRuntimeProperty("Api_verion"));
+        SynergyMemberInfo.Add(classRef.GetRuntimeProperty("Framework_verison"));
+        SynergyMemberInfo.Add(classRef.GetRuntimeProperty("Synergy_version"));
+        SynergyMemberInfo.Add(classRef.GetRuntimeProperty("Catalogue_exposed"));
+        SynergyMemberInfo.Add(classRef.GetRuntimeProperty("Authentication_enabled"));
+        SynergyMemberInfo.Add(classRef.GetRuntimeProperty("Current_domain_count"));
       }
       else
       {
         foreach ( String field in fieldList )
         {
-          SynergyMemberInfo.Add(classRef.GetRuntimeProperty(SysUtil.RelRange(field, 1, 1) + SysUtil.AbsRange(field, 2, field.Length).ToLower()) as MemberInfo);
+          SynergyMemberInfo.Add(classRef.GetRuntimeProperty(SysUtil.RelRange(field, 1, 1) + SysUtil.AbsRange(field, 2, field.Length).ToLower()));
         }
       }
     }

@@ -98,7 +98,7 @@ namespace Symphony.Harmony.Model
         {
             InitStructureInfo(0, 56, 3);
 
-            SynergyMemberInfo = new List<MemberInfo>() { typeof(Table_Data).GetRuntimeProperty("SerializableSynergyRecord") as MemberInfo };
+            SynergyMemberInfo = new List<MemberInfo>() { typeof(Table_Data).GetRuntimeProperty("SerializableSynergyRecord") };
 
             mStaticFieldList = new List<BaseFieldInformation>();
             mStaticFieldDictionary = new Dictionary<string, int>();

@@ -170,16 +170,16 @@ namespace Symphony.Harmony.Model
 			System.Type t = typeof(Table_DataREST);
 			if (fieldList == null)
 			{
-				SynergyMemberInfo.Add(t.GetRuntimeProperty("Name") as System.Reflection.MemberInfo);
-				SynergyMemberInfo.Add(t.GetRuntimeProperty("Assemblyname") as System.Reflection.MemberInfo);
-				SynergyMemberInfo.Add(t.GetRuntimeProperty("Fullyqualifiedname") as System.Reflection.MemberInfo);
-				SynergyMemberInfo.Add(t.GetRuntimeProperty("Restable") as System.Reflection.MemberInfo);
-				SynergyMemberInfo.Add(t.GetRuntimeProperty("Restablename") as System.Reflection.MemberInfo);
-				SynergyMemberInfo.Add(t.GetRuntimeProperty("Tablespec") as System.Reflection.MemberInfo);
+				SynergyMemberInfo.Add(t.GetRuntimeProperty("Name"));
+				SynergyMemberInfo.Add(t.GetRuntimeProperty("Assemblyname"));
+				SynergyMemberInfo.Add(t.GetRuntimeProperty("Fullyqualifiedname"));
+				SynergyMemberInfo.Add(t.GetRuntimeProperty("Restable"));
+				SynergyMemberInfo.Add(t.GetRuntimeProperty("Restablename"));
+				SynergyMemberInfo.Add(t.GetRuntimeProperty("Tablespec"));
 			}
 			else
 				foreach (string i in fieldList)
-					SynergyMemberInfo.Add(t.GetRuntimeProperty(SysUtil.RelRange(i, 1, 1) + SysUtil.AbsRange(i, 2, i.Length).ToLower()) as System.Reflection.MemberInfo);
+					SynergyMemberInfo.Add(t.GetRuntimeProperty(SysUtil.RelRange(i, 1, 1) + SysUtil.AbsRange(i, 2, i.Length).ToLower()));
 		}
 		public override string SynergyRecord
 		{
