@@ -139,7 +139,7 @@ namespace Symphony.Harmony.Model
             configureFieldInfo();
             setFieldNames();
 
-            ((VariantDesc)RecordHandle.Record.column_main.RecordDesc).Store(synRec);
+            RecordHandle.Record.column_main.RecordDesc.Store(synRec);
 
             extendedConstructor();
         }
@@ -183,7 +183,7 @@ namespace Symphony.Harmony.Model
             configureFieldInfo();
             setFieldNames();
 
-            ((VariantDesc)RecordHandle.Record.column_main.RecordDesc).Store(synRec);
+            RecordHandle.Record.column_main.RecordDesc.Store(synRec);
 
             extendedConstructor();
         }
@@ -338,7 +338,7 @@ namespace Symphony.Harmony.Model
         {
             get
             {
-                return ((VariantDesc)RecordHandle.Record.column_main.RecordDesc).ToString();
+                return RecordHandle.Record.column_main.RecordDesc.ToString();
             }
             [param: In]
             set
@@ -350,7 +350,7 @@ namespace Symphony.Harmony.Model
 
                 mDoneSynergyRecordValue = true;
                 setUsed();
-                ((VariantDesc)RecordHandle.Record.column_main.RecordDesc).Store(value);
+                RecordHandle.Record.column_main.RecordDesc.Store(value);
 
                 SetFieldValid("Name");
                 if (mValidateSynergyData)

@@ -70,7 +70,7 @@ namespace Symphony.Harmony.Model
                 Record = new RecordView(ref SysUtil2.MakeRef<RecordBuffer>(RecordPointer));
                 InitConverters(0, 3944, 3);
             }
-            SynergyRecord = ((VariantDesc)strRec.wrapper.Descriptor).ToString();
+            SynergyRecord = strRec.wrapper.Descriptor.ToString();
             extendedConstructor();
         }
 
@@ -464,11 +464,11 @@ namespace Symphony.Harmony.Model
         {
             get
             {
-                return ((VariantDesc)Record.View.matrix_main.Descriptor).ToString();
+                return Record.View.matrix_main.Descriptor.ToString();
             }
             set
             {
-                ((VariantDesc)Record.View.matrix_main.Descriptor).Store(value);
+                Record.View.matrix_main.Descriptor.Store(value);
             }
         }
 

@@ -110,7 +110,7 @@ namespace Symphony.Harmony.Model
             configureFieldInfo();
             setFieldNames();
 
-            ((VariantDesc)RecordHolder.View.parameter_main.parameter_s).Store(synRec);
+            RecordHolder.View.parameter_main.parameter_s.Store(synRec);
             extendedConstructor();
         }
 
@@ -147,7 +147,7 @@ namespace Symphony.Harmony.Model
             configureFieldInfo();
             setFieldNames();
 
-            ((VariantDesc)RecordHolder.View.parameter_main.parameter_s).Store(synRec);
+            RecordHolder.View.parameter_main.parameter_s.Store(synRec);
             extendedConstructor();
         }
 
@@ -261,7 +261,7 @@ namespace Symphony.Harmony.Model
         public override String SynergyRecord
         {
             get { 
-                return ((VariantDesc)RecordHolder.View.parameter_main.parameter_s).ToString();
+                return RecordHolder.View.parameter_main.parameter_s.ToString();
             }
 
             [param:In]
@@ -274,7 +274,7 @@ namespace Symphony.Harmony.Model
 
                 mDoneSynergyRecordValue = true;
                 setUsed();
-                ((VariantDesc)RecordHolder.View.parameter_main.parameter_s).Store(value);
+                RecordHolder.View.parameter_main.parameter_s.Store(value);
                 SetFieldValid("Name");
                 if (mValidateSynergyData)
                 {

@@ -291,8 +291,8 @@ namespace Symphony.Harmony.Model {
     #region Properties
 
     public override string SynergyRecord{
-        get { return ((VariantDesc) accessor.MainHolder.mSysinfo_main.FullRecord).ToString(); }
-        [param: In] set { ((VariantDesc) accessor.MainHolder.mSysinfo_main.FullRecord).Store(value); }
+        get { return accessor.MainHolder.mSysinfo_main.FullRecord.ToString(); }
+        [param: In] set { accessor.MainHolder.mSysinfo_main.FullRecord.Store(value); }
     }
     #endregion
     #region Validation methods

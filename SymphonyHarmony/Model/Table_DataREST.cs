@@ -185,11 +185,11 @@ namespace Symphony.Harmony.Model
 		{
 			get
 			{
-				return ((VariantDesc)this.RecordHandle.RecordView.mTable_main.FullRecord).ToString();
+				return this.RecordHandle.RecordView.mTable_main.FullRecord.ToString();
 			}
 			set
 			{
-				((VariantDesc)this.RecordHandle.RecordView.mTable_main.FullRecord).Store(value);
+				this.RecordHandle.RecordView.mTable_main.FullRecord.Store(value);
 			}
 		}
 		public override void InitialValidateData()
