@@ -290,7 +290,7 @@ namespace Symphony.Harmony.Model
                 {
                     ValidateEnteredData(3);
                 } 
-                RaisePropertyChanged((String)null);        
+                RaisePropertyChanged(null);        
                 RaiseSynergyRecordChanged();
             }
         }
@@ -300,7 +300,7 @@ namespace Symphony.Harmony.Model
         public override void InitData()
         {
             RecordHolder.View.parameter_main.ClearVariant(0, 204, 3);
-            RaisePropertyChanged((String)null);
+            RaisePropertyChanged(null);
             base.InitData();
         }
 

@@ -296,7 +296,7 @@ namespace Symphony.Harmony.Model
                 {
                     ValidateEnteredData(5);
                 }
-                RaisePropertyChanged((string)null);
+                RaisePropertyChanged(null);
                 RaiseSynergyRecordChanged();
             }
         }
@@ -304,7 +304,7 @@ namespace Symphony.Harmony.Model
         public override void InitData()
         {
             Handle.View.routine_main.InitBuffer(0, 800, 3);
-            RaisePropertyChanged((string)null);
+            RaisePropertyChanged(null);
             base.InitData();
         }
 

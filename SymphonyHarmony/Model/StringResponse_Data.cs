@@ -59,7 +59,7 @@ namespace Symphony.Harmony.Model
 
         public string StringValue
         {
-            get { return (string)(mSerializableData.STRStringValue); }
+            get { return mSerializableData.STRStringValue; }
             [param: In]
             set { mSerializableData.STRStringValue = value; }
         }
@@ -101,7 +101,7 @@ namespace Symphony.Harmony.Model
             {
                 using (BinaryWriter binaryWriter = new BinaryWriter(memoryStream))
                 {
-                    binaryWriter.Write((string)(tmpSTRUCT.STRStringValue));
+                    binaryWriter.Write(tmpSTRUCT.STRStringValue);
                 }
                 return (memoryStream.ToArray());
             }
@@ -112,7 +112,7 @@ namespace Symphony.Harmony.Model
             STRStringResponse returnedStructure;
             using (BinaryReader binaryReader = new BinaryReader(new MemoryStream(bytearray)))
             {
-                returnedStructure.STRStringValue = (string)(binaryReader.ReadString());
+                returnedStructure.STRStringValue = binaryReader.ReadString();
             }
             return (returnedStructure);
         }
@@ -151,7 +151,7 @@ namespace Symphony.Harmony.Model
         [JsonProperty]
         public string StringValue
         {
-            get { return (string)(mSerializableData.STRStringValue); }
+            get { return mSerializableData.STRStringValue; }
             [param: In]
             set { mSerializableData.STRStringValue = value; }
         }
@@ -193,7 +193,7 @@ namespace Symphony.Harmony.Model
             {
                 using (BinaryWriter binaryWriter = new BinaryWriter(memoryStream))
                 {
-                    binaryWriter.Write((string)(tmpSTRUCT.STRStringValue));
+                    binaryWriter.Write(tmpSTRUCT.STRStringValue);
                 }
                 return (memoryStream.ToArray());
             }
@@ -204,7 +204,7 @@ namespace Symphony.Harmony.Model
             STRStringResponse returnedStructure;
             using (BinaryReader binaryReader = new BinaryReader(new MemoryStream(bytearray)))
             {
-                returnedStructure.STRStringValue = (string)(binaryReader.ReadString());
+                returnedStructure.STRStringValue = binaryReader.ReadString();
             }
             return (returnedStructure);
         }
