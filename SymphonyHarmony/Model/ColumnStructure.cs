@@ -4,7 +4,7 @@ using Synergex.SynergyDE;
 
 namespace Symphony.Harmony.Model
 {
-    [SynStruct(nm = "Symphony.Harmony.Model.STRColumn", md = unchecked((int)0x80), sz = 204)]
+    [SynStruct(nm = "Symphony.Harmony.Model.STRColumn", md = 0x80, sz = 204)]
     [SynLoad(tp = 44, tn = "Symphony.Harmony.Model.STRColumn")]
     [StructLayout(LayoutKind.Explicit, Size = 204)]
     public struct ColumnStructure

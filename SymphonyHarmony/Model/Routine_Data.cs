@@ -703,7 +703,7 @@ namespace Symphony.Harmony.Model
             [param: In]
             set
             {
-                var initStructure = byteArrayToStructure((byte[])value);
+                var initStructure = byteArrayToStructure(value);
                 Handle.View.routine_main.str_name.Store((AlphaDesc)mAlphaConveter.ConvertBack(initStructure.csName, null, null, null));
                 Handle.View.routine_main.str_classname.Store((AlphaDesc)mAlphaConveter.ConvertBack(initStructure.csClassname, null, null, null));
                 Handle.View.routine_main.str_assembly.Store((AlphaDesc)mAlphaConveter.ConvertBack(initStructure.csAssembly, null, null, null));

@@ -4,7 +4,7 @@ using Synergex.SynergyDE;
 
 namespace Symphony.Harmony.Model
 {
-    [SynStruct(nm = "Symphony.Harmony.Model.STRMatrix", md = unchecked((int)0x80), sz = 3943)]
+    [SynStruct(nm = "Symphony.Harmony.Model.STRMatrix", md = 0x80, sz = 3943)]
     [SynLoad(tp = 44, tn = "Symphony.Harmony.Model.STRMatrix")]
     [StructLayout(LayoutKind.Explicit, Size = 3943)]
     public struct MatrixStructure

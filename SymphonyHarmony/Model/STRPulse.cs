@@ -4,7 +4,7 @@ using Synergex.SynergyDE;
 
 namespace Symphony.Harmony.Model
 {
-    [SynStruct(nm = "Symphony.Harmony.Model.STRPulse", md = unchecked((int)0x80), sz = 130)]
+    [SynStruct(nm = "Symphony.Harmony.Model.STRPulse", md = 0x80, sz = 130)]
     [SynLoad(tp = 44, tn = "Symphony.Harmony.Model.STRPulse")]
     [StructLayout(LayoutKind.Explicit, Size = 130)]
     public struct PulseRecord

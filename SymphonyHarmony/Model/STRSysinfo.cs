@@ -4,7 +4,7 @@ using Synergex.SynergyDE;
 
 namespace Symphony.Harmony.Model
 {
-    [SynStruct(nm = "Symphony.Harmony.Model.STRSysinfo", md = unchecked((int)0x80), sz = 52)]
+    [SynStruct(nm = "Symphony.Harmony.Model.STRSysinfo", md = 0x80, sz = 52)]
     [SynLoad(tp = 44, tn = "Symphony.Harmony.Model.STRSysinfo")]
     [StructLayout(LayoutKind.Explicit, Size = 52)]
     public struct SysinfoStructure

@@ -4,7 +4,7 @@ using Synergex.SynergyDE;
 
 namespace Symphony.Harmony.Model
 {
-    [SynStruct(nm = "Symphony.Harmony.Model.STRTable", md = unchecked((int)0x80), sz = 804)]
+    [SynStruct(nm = "Symphony.Harmony.Model.STRTable", md = 0x80, sz = 804)]
     [SynLoad(tp = 44, tn = "Symphony.Harmony.Model.STRTable")]
     [StructLayout(LayoutKind.Explicit, Size = 804)]
     public struct TableStructure
