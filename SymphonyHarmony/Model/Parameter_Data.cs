@@ -299,7 +299,7 @@ namespace Symphony.Harmony.Model
         /// </summary>
         public override void InitData()
         {
-            RecordHolder.View.parameter_main.ClearVariant(0, 204, 3);
+            RecordHolder.View.parameter_main.InitRecord(0, 204, 3);
             RaisePropertyChanged(null);
             base.InitData();
         }

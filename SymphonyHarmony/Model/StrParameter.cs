@@ -24,7 +24,7 @@ namespace Symphony.Harmony.Model
             parameter_s = new AlphaDesc( mPointer, 0, 204 );
             str_type = new AlphaDesc( mPointer, 100, 100 );
             str_name = new AlphaDesc( mPointer, 0, 100 );
-            ClearVariant( 0, 204, 3 );
+            InitRecord( 0, 204, 3 );
         }
 
         public StrParameter Assign( StrParameter rhs )
@@ -33,7 +33,7 @@ namespace Symphony.Harmony.Model
             return this;
         }
 
-        public void ClearVariant( int pos, int len, int flg )
+        public void InitRecord( int pos, int len, int flg )
         {
             SysRoutines.init( IntPtr.Add( mPointer, pos ), SysUtil2.MakePtr<ParameterStructure>( ref Defaults ), pos, len );
         }
