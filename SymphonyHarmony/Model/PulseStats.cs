@@ -109,12 +109,12 @@ namespace Symphony.Harmony.Model
             str_number_delete_calls = new IntegerDesc(ptr, 48 + offs, 8);
             str_max_active_domains = new IntegerDesc(ptr, 20 + offs, 4);
             str_log_minute = new IntegerDesc(ptr, 10 + offs, 2);
-            str_agv_response_time = new ImpliedDecimalDesc(ptr, 100 + offs, 10, (short)6);
+            str_agv_response_time = new ImpliedDecimalDesc(ptr, 100 + offs, 10, 6);
             str_number_insert_calls = new IntegerDesc(ptr, 56 + offs, 8);
             str_bytes_recieved = new IntegerDesc(ptr, 114 + offs, 8);
             str_number_exec_calls = new IntegerDesc(ptr, 32 + offs, 8);
             str_domain_timeout = new IntegerDesc(ptr, 12 + offs, 4);
-            str_min_response_time = new ImpliedDecimalDesc(ptr, 80 + offs, 10, (short)6);
+            str_min_response_time = new ImpliedDecimalDesc(ptr, 80 + offs, 10, 6);
             str_log_file_expire_days = new IntegerDesc(ptr, 24 + offs, 4);
             str_log_hour = new IntegerDesc(ptr, 8 + offs, 2);
             str_log_date = new DecimalDesc(ptr, 0 + offs, 8);
@@ -122,7 +122,7 @@ namespace Symphony.Harmony.Model
             str_total_calls = new IntegerDesc(ptr, 72 + offs, 8);
             str_bytes_sent = new IntegerDesc(ptr, 122 + offs, 8);
             str_number_select_calls = new IntegerDesc(ptr, 40 + offs, 8);
-            str_max_response_time = new ImpliedDecimalDesc(ptr, 90 + offs, 10, (short)6);
+            str_max_response_time = new ImpliedDecimalDesc(ptr, 90 + offs, 10, 6);
             dataPointer = (System.IntPtr)((byte*)ptr + offs);
             return ;
         }
@@ -140,12 +140,12 @@ namespace Symphony.Harmony.Model
             NumberDeleteCallsDesc = IntegerDesc.CreateRelative(48, 8);
             MaxActiveDomainsDesc = IntegerDesc.CreateRelative(20, 4);
             LogMinuteDesc = IntegerDesc.CreateRelative(10, 2);
-            AgvResponseTimeDesc = ImpliedDecimalDesc.CreateRelative(100, 10, (short)6);
+            AgvResponseTimeDesc = ImpliedDecimalDesc.CreateRelative(100, 10, 6);
             NumberInsertCallsDesc = IntegerDesc.CreateRelative(56, 8);
             BytesReceivedDesc = IntegerDesc.CreateRelative(114, 8);
             NumberExecCallsDesc = IntegerDesc.CreateRelative(32, 8);
             DomainTimeoutDesc = IntegerDesc.CreateRelative(12, 4);
-            MinResponseTimeDesc = ImpliedDecimalDesc.CreateRelative(80, 10, (short)6);
+            MinResponseTimeDesc = ImpliedDecimalDesc.CreateRelative(80, 10, 6);
             LogFileExpireDaysDesc = IntegerDesc.CreateRelative(24, 4);
             LogHourDesc = IntegerDesc.CreateRelative(8, 2);
             LogDateDesc = DecimalDesc.CreateRelative(0, 8);
@@ -153,7 +153,7 @@ namespace Symphony.Harmony.Model
             TotalCallsDesc = IntegerDesc.CreateRelative(72, 8);
             BytesSentDesc = IntegerDesc.CreateRelative(122, 8);
             NumberSelectCallsDesc = IntegerDesc.CreateRelative(40, 8);
-            MaxResponseTimeDesc = ImpliedDecimalDesc.CreateRelative(90, 10, (short)6);
+            MaxResponseTimeDesc = ImpliedDecimalDesc.CreateRelative(90, 10, 6);
             return ;
         }
         public PulseStats Assign(PulseStats rhs)
