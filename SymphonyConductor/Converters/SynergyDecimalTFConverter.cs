@@ -70,7 +70,7 @@ namespace Symphony.Conductor.Converters
         {
             if (value == null)
             {
-                return ((DecimalDesc)new VariantDesc(0D));
+                return ((DecimalDesc)_NS_SymphonyConductor.Literals.DecimalZero.ValueCopy());
             }
 
             if (value != null) DebugView.Write("DecimalTF ConvertBack Value : " + value.ToString());
@@ -89,7 +89,7 @@ namespace Symphony.Conductor.Converters
 
             DebugView.Write(("RESULT : " + SysRoutines.f_string(decVal)).ToString());
 
-            return ((DecimalDesc)new VariantDesc(decVal));
+            return ((DecimalDesc)decVal.ValueCopy());
         }
     }
 }

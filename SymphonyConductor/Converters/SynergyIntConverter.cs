@@ -64,7 +64,7 @@ namespace Symphony.Conductor.Converters
             {
                 if (value == null)
                 {
-                    return ((IntegerDesc)new VariantDesc(0));
+                    return (IntegerDesc.Cnvrt(0));
                 }
 
                 if (value != null) DebugView.Write("Integer ConvertBack Value : " + value.ToString());
